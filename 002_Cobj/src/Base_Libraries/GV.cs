@@ -47,6 +47,8 @@ namespace JaldaFen
         {//使用するcontent dataの種類
             NONE,//適応外
             ALL,//すべて
+            RAW_DATA = NONE,//生データ(png/wav)を直接読む
+            NORMAL_XNA_DATA = ALL,//Content.Loadで読む
         }
         public static CONTENT_USE_TYPE ContentUseType = CONTENT_USE_TYPE.NONE;
 

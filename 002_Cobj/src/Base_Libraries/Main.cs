@@ -17,7 +17,8 @@ namespace JaldaFen
 
         public enum STATUS_PROGRAM
         { //製品版 または 製品版(音なし) または 開発中 または 開発中(音なし)
-            NORMAL,NORMAL_NO_SOUND,DEBUG,DEBUG_NO_SOUND
+            NORMAL,NORMAL_NO_SOUND,DEBUG,DEBUG_NO_SOUND,
+            WINDOWS = NORMAL, EDITOR = DEBUG   //ゲーム側の呼び名
         }
 
         //描画系のメンバ
@@ -62,6 +63,10 @@ namespace JaldaFen
         //コンストラクタ
         public DdMain(Task first_task, String title_name, int width, int height, List<String> texname, List<int> texsize, Microsoft.Xna.Framework.Color background_color, STATUS_PROGRAM status)
         {
+#if LINUX
+            //.NETではShift_JISを使う前に登録が要る
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+#endif
             //グラフィックデバイスを作る
             GraphicManager = new Microsoft.Xna.Framework.GraphicsDeviceManager(this);
             Content.RootDirectory = "Content";

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Text;
+#if WINDOWS
 using System.Windows.Forms;
+#endif
 
 using System.IO;//ファイル読み込み用
 
@@ -19,11 +21,19 @@ namespace JaldaFen
         /// </summary>
         public static void Show(string mes)
         {
+#if WINDOWS
             System.Windows.Forms.MessageBox.Show(mes);
+#else
+            Console.WriteLine(mes);
+#endif
         }
         public static void Show()
         {
+#if WINDOWS
             System.Windows.Forms.MessageBox.Show("");
+#else
+            Console.WriteLine();
+#endif
         }
     }
 

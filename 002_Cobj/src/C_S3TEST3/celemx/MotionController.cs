@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+#if WINDOWS
 using System.Windows.Forms;
+#endif
 using Microsoft.Xna.Framework;
 namespace JaldaFen
 {

@@ -1,4 +1,6 @@
+#if WINDOWS
 using System.Windows.Forms;
+#endif
 
 namespace JaldaFen
 {

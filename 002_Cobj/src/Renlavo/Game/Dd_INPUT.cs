@@ -125,7 +125,12 @@ namespace JaldaFen
 
         public INPUTSYSTEM()
         {
-            if(GetIsUseOrigCursol())System.Windows.Forms.Cursor.Hide();
+            if(GetIsUseOrigCursol())
+#if WINDOWS
+            System.Windows.Forms.Cursor.Hide();
+#else
+            GV.G_Main.IsMouseVisible = false;
+#endif
 
             KeyBoardData = new KeyDataParam[23];
             for (int i = 0; i < KeyBoardData.Length; i++) KeyBoardData[i] = new KeyDataParam();
@@ -452,7 +457,12 @@ namespace JaldaFen
         public void SetIsUseOrogCursol(bool isuse)
         {
             IsUseOrigCursol = isuse;
-            if(!IsUseOrigCursol)System.Windows.Forms.Cursor.Show();
+            if(!IsUseOrigCursol)
+#if WINDOWS
+            System.Windows.Forms.Cursor.Show();
+#else
+            GV.G_Main.IsMouseVisible = true;
+#endif
         }
         public bool GetIsUseOrigCursol()
         {

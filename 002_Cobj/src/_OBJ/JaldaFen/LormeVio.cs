@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
+#if WINDOWS
 using System.Windows.Forms;
+#endif
 using JaldaFen;
 
 namespace JaldaFen

@@ -1224,12 +1224,11 @@ public class TexData : IDisposable
 
 		  Tex,
 		  DrawStartpound,							//オブジェクトの座標、第２引数
-		  null,
 		  RecArea,				//どの範囲の画像を描画するか
-		  pa.RoteCenter,						//回転の中心ベクトル（ローカル座標）
-		  pa.RoteRadius ,						//角度
-		  SizeChange_Vector2,					//画像の大きさ倍率（X,Y）	Vector2.Oneは(1、1)です
 		  pa.TexColor,							//Colorは(0～255 , 0～255 , 0～255 , 0～255)
+		  pa.RoteRadius ,						//角度
+		  pa.RoteCenter,						//回転の中心ベクトル（ローカル座標）
+		  SizeChange_Vector2,					//画像の大きさ倍率（X,Y）	Vector2.Oneは(1、1)です
 		  SpriteEffects.None,					//反転フラグ		Noneは反転なし　他に縦・横・その両方を選択できる[左上から右下に伸びる反転なのかな？]
 		  1.0f									//深度
 			);

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+#if WINDOWS
 using System.Windows.Forms;
+#endif
 using Microsoft.Xna.Framework;
 
 namespace JaldaFen
@@ -328,8 +330,13 @@ namespace JaldaFen
         /// <param name="writepath">書き出すファイルパス</param>
         public static void OpenFile(string readpath,string writepath)
         {
+#if WINDOWS
             if (!System.IO.Directory.Exists(Application.StartupPath + "/tyuukan"))
                 System.IO.Directory.CreateDirectory(Application.StartupPath + "/tyuukan");
+#else
+            if (!System.IO.Directory.Exists(AppContext.BaseDirectory + "/tyuukan"))
+                System.IO.Directory.CreateDirectory(AppContext.BaseDirectory + "/tyuukan");
+#endif
 
             System.IO.FileInfo fi = new FileInfo(readpath);
             Reader = fi.OpenText();

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
+#if WINDOWS
 using System.Windows.Forms;
+#endif
 
 namespace GALRENEX
 {
@@ -43,26 +45,32 @@ namespace GALRENEX
             }
         }
         //データ編集ウィンドウ
+#if WINDOWS
         public static BribeTra.GridEditorForm Editor;
+#endif
 
         public static void ShowEditor(bool isdebug)
         {
+#if WINDOWS
             if (isdebug)
             {
                 Editor = new BribeTra.GridEditorForm();
                 Editor.Show();
             }
+#endif
 
         }
         public static void Init(string data_path, bool isdebug)
         {
             JaldaFen.G_Data.DataSet = new JaldaFen.DdDataSet();
             JaldaFen.G_Data.DataSet.Load(data_path);
+#if WINDOWS
             if (isdebug)
             {
                 Editor.SetDataFromGData();
                 Editor.SetFileNameToTitle();
             }
+#endif
             //SEIRYOKUデータをロード
             SDataSet = new List<SEIRYOKU_DATASET>();
             JaldaFen.DdSR reader = new JaldaFen.DdSR(data_path + "/actiondata.csv", false, true);
@@ -177,7 +185,9 @@ namespace GALRENEX
 
         public static void UpDateEditor()
         {
+#if WINDOWS
             Editor.SetDataFromGData();
+#endif
         }
 
     }

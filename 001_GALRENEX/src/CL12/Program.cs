@@ -5,7 +5,7 @@ using CL12D = GALRENEX.CL17D;
 
 namespace GALRENEX
 {
-#if WINDOWS || XBOX
+#if WINDOWS || XBOX || LINUX
     public static class Program
     {
         /// <summary>

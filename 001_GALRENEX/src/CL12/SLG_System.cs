@@ -1,8 +1,4 @@
-using Cloe_Runtime;
-using Cobj_ForProject;
 using JaldaFen;
-using Dd_Utility;
-using Dd_Utility.Utility;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -12,7 +8,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+#if WINDOWS
 using System.Windows.Forms;
+#endif
 using GALRENEX;
 
 namespace GALRENEX {

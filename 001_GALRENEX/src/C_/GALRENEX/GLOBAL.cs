@@ -1,4 +1,3 @@
-using Dd.General;
 using JaldaFen;
 using System;
 using System.Collections.Generic;

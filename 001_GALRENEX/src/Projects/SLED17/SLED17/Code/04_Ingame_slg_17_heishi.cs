@@ -5,7 +5,7 @@ using Microsoft.Xna.Framework.Graphics;
 
 //２Ｄライブラリ本体用
 using JaldaFen;
-using JaldaFen.GV;
+using static JaldaFen.GV;
 
 //２．５Ｄライブラリ本体（２Ｄビルボード複数枚）用
 using JaldaFen_SECOND;

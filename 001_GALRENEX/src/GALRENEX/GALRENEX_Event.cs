@@ -1,0 +1,4 @@
+namespace GALRENEX.GALRENEX_Event
+{
+    public enum EVENT { }
+}

@@ -56,6 +56,7 @@ namespace GALRENEX
         X,
         Y,
         RINSETSU0,
+        NEXT_0 = RINSETSU0, CONNECT_0 = RINSETSU0,   // 隣接0の別名（続く RINSETSU1 は 4 のまま）
         RINSETSU1,
         RINSETSU2,
         RINSETSU3,

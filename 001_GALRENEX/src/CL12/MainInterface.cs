@@ -1082,7 +1082,7 @@ namespace GALRENEX
             this.ModeChangeControl();
         }
 
-        public void DrawInfo(int snum,int hosei_x,int hosei_y,bool isneed_unitinfo)
+        public void DrawInfo(int snum,int hosei_x,int hosei_y,bool isneed_unitinfo = false)
         {
             SeiryokuData seiryoku_data = GAMEGLOBAL.SDataList[snum];
 

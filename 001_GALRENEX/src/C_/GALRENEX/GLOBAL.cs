@@ -293,8 +293,8 @@ namespace GALRENEX
             }
             sw.Write(Shikin);
             sw.Write(Bussi);
-            sw.Write(GunjiGijyutu);
-            sw.Write(MajyutuGijyutu);
+            sw.Write(GunjiGijyutu_Base);
+            sw.Write(MajyutuGijyutu_Base);
             sw.Write(GunjiNaiseiPoint);
             sw.Write(GaikouTyouryakuPoint);
             sw.Write(SpecialPoint);

@@ -5,6 +5,7 @@ namespace GALRENEX {
 public class HeishiData : IDisposable {
     public enum HeishiStatus {
         NORMAL = 0,
+        TAIKI = NORMAL, //待機（通常）の別名
         KUNREN = 1,
         SENTOU = 2,
         PREPARATION = 3,

@@ -37,7 +37,7 @@ namespace GALRENEX
 				LevelButtonList[i].SetTexUV(DdButton.ButtonStatus.CURSOLED_NOTPUSH, 896, 1088);
 				LevelButtonList[i].SetTexUV(DdButton.ButtonStatus.CURSOLED_PUSHING, 896, 1088);
 				LevelButtonList[i].SetTexUV(DdButton.ButtonStatus.CLICKED, 896, 1088);
-				LevelButtonList[i].SetTexUV(DdButton.ButtonStatus.ON, 1024, 1088);
+				LevelButtonList[i].SetTexUV(DdButton.ButtonStatus.SELECTED, 1024, 1088);
 			}
 
 			ClerConditionButtonList = new List<DdButton>();
@@ -48,7 +48,7 @@ namespace GALRENEX
 				ClerConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.CURSOLED_NOTPUSH, 896, 1088);
 				ClerConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.CURSOLED_PUSHING, 896, 1088);
 				ClerConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.CLICKED, 896, 1088);
-				ClerConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.ON, 1024, 1088);
+				ClerConditionButtonList[i].SetTexUV(DdButton.ButtonStatus.SELECTED, 1024, 1088);
 			}
 
 			OKButton = new DdButton(13, 0, 0, 256, 64, 191, 43);
@@ -106,7 +106,7 @@ namespace GALRENEX
 					LevelButtonList[i].Alpha = Alpha;
 					if (current_level == i)
 					{
-						LevelButtonList[i].OnlyDraw(DdButton.ButtonStatus.ON, 315 + i * 131, pos_y + 62);
+						LevelButtonList[i].OnlyDraw(DdButton.ButtonStatus.SELECTED, 315 + i * 131, pos_y + 62);
 					}
 					else
 					{
@@ -122,10 +122,10 @@ namespace GALRENEX
 
 						LevelButtonList[GAMEGLOBAL.GameLevel].SetButtonStatus(DdButton.ButtonStatus.NOT_PRESSED);
 						GAMEGLOBAL.GameLevel = i;
-						LevelButtonList[GAMEGLOBAL.GameLevel].SetButtonStatus(DdButton.ButtonStatus.ON);
+						LevelButtonList[GAMEGLOBAL.GameLevel].SetButtonStatus(DdButton.ButtonStatus.SELECTED);
 					}
 
-					if (r == DdButton.ButtonStatus.ON && current_level == -1)
+					if (r == DdButton.ButtonStatus.SELECTED && current_level == -1)
 					{
 						//すでにボタンがonである状態だったもの
 						current_level = i;
@@ -153,7 +153,7 @@ namespace GALRENEX
 					ClerConditionButtonList[i].Alpha = Alpha;
 					if (current_clear_condiotion == i)
 					{
-						ClerConditionButtonList[i].OnlyDraw(DdButton.ButtonStatus.ON, 315 + i * 131, pos_y + 189);
+						ClerConditionButtonList[i].OnlyDraw(DdButton.ButtonStatus.SELECTED, 315 + i * 131, pos_y + 189);
 					}
 					else
 					{
@@ -169,10 +169,10 @@ namespace GALRENEX
 
 						ClerConditionButtonList[(int)GAMEGLOBAL.ClearCondition].SetButtonStatus(DdButton.ButtonStatus.NOT_PRESSED);
 						GAMEGLOBAL.ClearCondition = (CLEAR_CONDITION)i;
-						ClerConditionButtonList[(int)GAMEGLOBAL.ClearCondition].SetButtonStatus(DdButton.ButtonStatus.ON);
+						ClerConditionButtonList[(int)GAMEGLOBAL.ClearCondition].SetButtonStatus(DdButton.ButtonStatus.SELECTED);
 					}
 
-					if (r == DdButton.ButtonStatus.ON && current_clear_condiotion == -1)
+					if (r == DdButton.ButtonStatus.SELECTED && current_clear_condiotion == -1)
 					{
 						//すでにボタンがonである状態だったもの
 						current_clear_condiotion = i;
@@ -267,13 +267,13 @@ namespace GALRENEX
 			{
 				LevelButtonList[i].SetButtonStatus(DdButton.ButtonStatus.NOT_PRESSED);
 			}
-			LevelButtonList[(int)GAMELEVEL.NORMAL].SetButtonStatus(DdButton.ButtonStatus.ON);
+			LevelButtonList[(int)GAMELEVEL.NORMAL].SetButtonStatus(DdButton.ButtonStatus.SELECTED);
 
 			for (int i = 0; i < ClerConditionButtonList.Count; i++)
 			{
 				ClerConditionButtonList[i].SetButtonStatus(DdButton.ButtonStatus.NOT_PRESSED);
 			}
-			ClerConditionButtonList[(int)CLEAR_CONDITION.TOP].SetButtonStatus(DdButton.ButtonStatus.ON);
+			ClerConditionButtonList[(int)CLEAR_CONDITION.TOP].SetButtonStatus(DdButton.ButtonStatus.SELECTED);
 		}
 
 		public bool IsCanSelect()

@@ -558,7 +558,7 @@ namespace JaldaFen
         /// 行を動かしながらintデータを戻り値で帰す
         /// </summary>
         /// <param name="values"></param>
-        public int ReadInt(int movedegree)
+        public int ReadInt(int movedegree = 1)
         {
             int value = -1;
 
@@ -575,7 +575,7 @@ namespace JaldaFen
         /// 行を動かしながらfloatデータを戻り値で帰す
         /// </summary>
         /// <param name="values"></param>
-        public float ReadFloat(int movedegree)
+        public float ReadFloat(int movedegree = 1)
         {
             float value = -1.0f;
 

@@ -862,19 +862,22 @@ namespace JaldaFen_SECOND
             for (int i = 0; i < this.Haba.Length; i++) this.Haba[i] = haba;
         }
 
-        // 数字描画do
-        public void Draw(int x, int y, int num, int alpha, int locate)
+        // locateの代わりに渡される描画補正モード（いずれも左揃え）
+        public static class DRAW_SIZEHOSEI_MODE { public const int NONE_10 = 0, NEGATIVE_10 = 0, NONE_16 = 0; }
+
+        // 数字描画do（suuji_shousuutenketasu:小数点以下の桁数。整数のみ描画するので使わない）
+        public void Draw(int x, int y, int num, int alpha = 255, int locate = 0, int suuji_shousuutenketasu = 0)
         {
-            // 数字をバラす
+            // 数字をバラす（数字画像は0-9のみなので負の数は絶対値で描く）
             List<int> num_list = new List<int>();
-            string num_str = num.ToString();
+            string num_str = Math.Abs(num).ToString();
             for (int i = 0; i < num_str.Length; i++) num_list.Add(int.Parse(num_str[i].ToString()));
 
             // 数字描画幅を取得する
             int draw_wid_total;
             int draw_wid_Count;
             draw_wid_total = 0;
-            for (int i = 0; i < num_list.Count; i++) draw_wid_total += this.Haba[i]; // Half方式は削除
+            for (int i = 0; i < num_list.Count; i++) draw_wid_total += this.Haba[num_list[i]]; // Half方式は削除
             draw_wid_Count = x;
             switch (locate)
             {

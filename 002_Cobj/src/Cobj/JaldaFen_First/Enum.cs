@@ -61,7 +61,8 @@ namespace JaldaFen
 		Q,
 		W,
 		V,
-		F1
+		F1,
+		UPARROW = UP, DOWNARROW = DOWN	//ゲーム側の呼び名
 	}
 
 	public enum CAMERADATA
@@ -74,7 +75,12 @@ namespace JaldaFen
 	public enum BUTTONDATA
 	{
 		MOUSELEFT,
-		MOUSERIGHT
+		MOUSERIGHT,
+		ANY_CLICK,//どちらかのボタン（離したときLEFT）//
+		//ゲーム側の呼び名//
+		LEFT_MOUSE = MOUSELEFT, LEFTCLICK = MOUSELEFT, MAINCLICK = MOUSELEFT, LEFT = MOUSELEFT, A = MOUSELEFT,
+		POINTER_BUTTON1 = MOUSELEFT, L = MOUSELEFT, SYSTEM_A = MOUSELEFT, BTN_OK = MOUSELEFT,
+		RIGHT_MOUSE = MOUSERIGHT, RIGHTCLICK = MOUSERIGHT, B = MOUSERIGHT, SYSTEM_B = MOUSERIGHT
 	}
 
 	///計算カウントステイタス///
@@ -83,7 +89,10 @@ namespace JaldaFen
 		OFF,//押されていない状態//
 		ON,//ボタンが押されたとき//
 		PUSH,//ボタンがはなされたとき//
-		LEFT//おされて離したとき//
+		LEFT,//おされて離したとき//
+		//ゲーム側の呼び名//
+		DOWN = ON, ON_COMBO = ON, NG = OFF,
+		UP = LEFT, PULLOFF = LEFT, ON_FRAME = LEFT, SHORT = LEFT, RELEASE = LEFT, PUSHED = LEFT, TRG_DOWN_NOW = LEFT
 	}
 
 	public enum CURSOL_HANTEI

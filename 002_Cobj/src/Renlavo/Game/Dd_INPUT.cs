@@ -109,7 +109,7 @@ namespace JaldaFen
 	    private bool IsMouseCurrentClicked = false;
 
         private BUTTONSTATUS MouseLeftButton = BUTTONSTATUS.OFF;
-        private BUTTONSTATUS MouseRightButton = BUTTONSTATUS.ON;
+        private BUTTONSTATUS MouseRightButton = BUTTONSTATUS.OFF;
 
 	    private Microsoft.Xna.Framework.Input.KeyboardState OldKeyState;
 
@@ -621,6 +621,7 @@ namespace JaldaFen
             {
                 case BUTTONDATA.MOUSELEFT: return MouseLeftButton;
                 case BUTTONDATA.MOUSERIGHT: return MouseRightButton;
+                case BUTTONDATA.ANY_CLICK: return (MouseLeftButton == BUTTONSTATUS.LEFT || MouseRightButton == BUTTONSTATUS.LEFT) ? BUTTONSTATUS.LEFT : BUTTONSTATUS.OFF;
             }
 
             MsgBox.Show("この値は設定されていません INPUTSYSTEM:GetButtonData");

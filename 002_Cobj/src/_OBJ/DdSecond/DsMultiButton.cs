@@ -108,7 +108,7 @@ namespace JaldaFen_SECOND
             this.Alpha = alpha;
             return GetButtonStatusAndDraw();
         }
-        public DdButton.ButtonStatus GetButtonStatusAndDraw(int x, int y, float alpha)
+        public DdButton.ButtonStatus GetButtonStatusAndDraw(int x, int y, float alpha = 255)
         {
             this.SetPosition(x, y);
             this.Alpha = (int)alpha;

@@ -154,7 +154,7 @@ namespace JaldaFen_SECOND
             }
         }
 
-        public void Draw(int x,int y,float alpha)
+        public void Draw(int x,int y,float alpha = 255)
         {
             this.ChangePosition(x, y);
             Alpha = alpha;

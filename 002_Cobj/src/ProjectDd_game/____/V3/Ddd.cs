@@ -595,6 +595,12 @@ public class DdButton : IDisposable
 		SELECTED ,
 		NOTSELECTED ,
 		NOTDRAW ,
+		//ゲーム側の呼び名（番号はUVの頂点番号を兼ねる）
+		MOUSE_MOUNT = ON, CURSOLED_NOTPUSH = ON, CURSOL = ON, PRESS = ON, BS_SELECT = ON,
+		TRG_MOUNT = DOWN, CURSOLED_PUSHING = DOWN, PUSHING = DOWN, PUSH = DOWN, BOTH_PRESS = DOWN,
+		PUSH_UP = CLICK, CLICKED = CLICK, TOUCH = CLICK, RELEASE = CLICK, MOUSE_ON = CLICK, BS_PRESS = CLICK,
+		NOT_PRESSED = NORMAL, BS_NORMAL = NORMAL, CANNOT_USE = NOUSE_0, NO = NOUSE_0, BS_DISABLE = NOUSE_0,
+		CURSOL_PARTS = SELECTED,
 	}
 	#endregion
 
@@ -646,7 +652,7 @@ public class DdButton : IDisposable
 	/// Buttonクラス初期化
 	/// Drawメソッド時にステータスを変更する
 	/// </summary>
-	public DdButton(int g_texnum , int posi_x , int posi_y , int tex_width , int tex_height , int button_width , int button_height , Sound sound )
+	public DdButton(int g_texnum , int posi_x , int posi_y , int tex_width , int tex_height , int button_width , int button_height , Sound sound = null )
 	{
 		ButtonGraph = new Tex2D( g_texnum , 9 ,  posi_x , posi_y , tex_width , tex_height );
 
@@ -808,6 +814,7 @@ public class DdButton : IDisposable
 		}
 	}
 
+	public void OnlyDraw(ButtonStatus status , int x , int y , float alpha = 255) { OnlyDraw((int)status , x , y , alpha); }
 	public void OnlyDraw(int vertnum , int x , int y , float alpha)
 	{
 		Alpha = (int)alpha;
@@ -1029,7 +1036,7 @@ public class DdButton : IDisposable
 		return bs;
 	}
 
-	public ButtonStatus GetButtonStatusAndDraw(int x, int y, float alpha)
+	public ButtonStatus GetButtonStatusAndDraw(int x, int y, float alpha = 255)
 	{
 		Posi_X = x;
 		Posi_Y = y;

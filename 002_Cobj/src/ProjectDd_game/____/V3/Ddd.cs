@@ -1136,9 +1136,11 @@ public class TexData : IDisposable
         Width = wid;
         Height = hei;
 
+#if WINDOWS
         string pdGetPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
 
         string[] pdGetfile = System.IO.Directory.GetDirectories(pdGetPath);
+#endif
         var fileStream = new System.IO.FileStream(Path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
         Tex = Texture2D.FromStream(GV.G_Main.GraphicManager.GraphicsDevice, fileStream);
         fileStream.Dispose();

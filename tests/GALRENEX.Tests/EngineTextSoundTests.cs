@@ -29,59 +29,33 @@ namespace GALRENEX.Tests
         [Fact]
         public void MusicKeepsPlayingTrackAndReplacesWithNewOne()
         {
-            Directory.CreateDirectory("data/music");
-            File.WriteAllBytes("data/music/test_a.mp3", SilentMp3(40));
-            File.WriteAllBytes("data/music/test_b.mp3", SilentMp3(40));
-            GV.P_Timer = new DdTimeController(null);
-            var m = new MusicController();
-            m.SetDataAndPlay("test_a.mp3", true);
-            var first = m.Cur;
-            Assert.NotNull(first);
-            m.FadeOutCalc();
-            m.SetDataAndPlay("test_a.mp3", false);
-            Assert.Same(first, m.Cur);
-            m.SetDataAndPlay("test_b.mp3", false);
-            Assert.Equal("test_b.mp3", m.CurFilePath);
-            Assert.NotSame(first, m.Cur);
-            Assert.Same(first, m.Old);   // fading out
-            m.End();
-            File.Delete("data/music/test_a.mp3");
-            File.Delete("data/music/test_b.mp3");
+            // ゲームの MusicController から、実際の data/music の曲で
+            GameHost.Start();
+            GameHost.Do(() =>
+            {
+                CL17G.MusicCtrl.Play(GALRENEX.MusicController.TYPE.OPENING_MUSIC, false);
+                var first = GV.P_Music.Cur;
+                Assert.NotNull(first);
+                GV.P_Music.SetDataAndPlay("kanashimi.mp3", false);
+                Assert.Same(first, GV.P_Music.Cur);
+                CL17G.MusicCtrl.Play(GALRENEX.MusicController.TYPE.FIELD_MUSIC, true);
+                Assert.Equal("makuragi.mp3", GV.P_Music.CurFilePath);
+                Assert.NotSame(first, GV.P_Music.Cur);
+                Assert.Same(first, GV.P_Music.Old);   // フェードアウト中
+            });
         }
 
         [Fact]
         public void SoundFromWavPlays()
         {
-            string path = Path.Combine(Path.GetTempPath(), "galrenex_test.wav");
-            File.WriteAllBytes(path, SilentWav(4410));
-            GV.ContentUseType = GV.CONTENT_USE_TYPE.RAW_DATA;
-            var s = new Sound(path, "sound/none", 0.5f, 0);
-            Assert.NotNull(s.Se);
-            s.Play();
-            s.End();
-            File.Delete(path);
-        }
-
-        // MPEG-1 Layer III, 128 kbps, 44.1 kHz, mono: 417-byte frames whose zero side info decodes to silence
-        static byte[] SilentMp3(int frames)
-        {
-            var b = new byte[417 * frames];
-            for (int f = 0; f < frames; f++)
+            GameHost.Start();
+            GameHost.Do(() =>
             {
-                b[f * 417] = 0xFF; b[f * 417 + 1] = 0xFB; b[f * 417 + 2] = 0x90; b[f * 417 + 3] = 0xC0;
-            }
-            return b;
-        }
-
-        // 16-bit mono 44.1 kHz PCM
-        static byte[] SilentWav(int samples)
-        {
-            var ms = new MemoryStream();
-            var w = new BinaryWriter(ms);
-            w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + samples * 2); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
-            w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(44100); w.Write(88200); w.Write((short)2); w.Write((short)16);
-            w.Write(Encoding.ASCII.GetBytes("data")); w.Write(samples * 2); w.Write(new byte[samples * 2]);
-            return ms.ToArray();
+                var s = new Sound("data/sound/button58.wav", "sound/button58", 0.5f, 0);
+                Assert.NotNull(s.Se);
+                s.Play();
+                s.End();
+            });
         }
     }
 }

@@ -13,6 +13,8 @@ namespace GALRENEX.Tests
         static Thread GameThread;
         static Exception GameError;
         static Action<Action> BlockOnUIThread;
+        // MsgBox.Show（Linux ではコンソール出力）に出たもの
+        public static StringWriter ConsoleLog = new StringWriter();
 
         // ゲームを一度だけ起動する（Program.Main と同じ手順、同じデータ）
         public static void Start()
@@ -21,6 +23,7 @@ namespace GALRENEX.Tests
             string dir = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(dir, "001_GALRENEX", "data"))) dir = Path.GetDirectoryName(dir);
             Directory.SetCurrentDirectory(Path.Combine(dir, "001_GALRENEX"));
+            Console.SetOut(TextWriter.Synchronized(ConsoleLog));
 
             MethodInfo main = typeof(CL17G).Assembly.GetType("GALRENEX.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
             GameThread = new Thread(() => { try { main.Invoke(null, null); } catch (Exception e) { GameError = e; } });
@@ -76,7 +79,8 @@ namespace GALRENEX.Tests
         public static void MoveMouse(int x, int y)
         {
             Microsoft.Xna.Framework.Rectangle r = Get(() => GV.G_Main.Window.ClientBounds);
-            XDoTool("mousemove " + (r.X + x) + " " + (r.Y + y));
+            // WM のない Xvfb では絶対移動だけだとゲームに届かないので、1px 往復させる
+            XDoTool("mousemove " + (r.X + x) + " " + (r.Y + y) + " mousemove_relative 1 0 mousemove_relative -- -1 0");
             Frames(3);
         }
 

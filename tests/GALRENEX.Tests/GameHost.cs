@@ -8,7 +8,7 @@ using JaldaFen;
 
 namespace GALRENEX.Tests
 {
-    public static class GameHost
+    public static partial class GameHost
     {
         static Thread GameThread;
         static Exception GameError;

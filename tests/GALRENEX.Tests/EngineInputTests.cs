@@ -1,4 +1,5 @@
 // エンジン: マウス入力の状態、ボタンの状態遷移、数字描画、データセットの保存と読み込み
+using System;
 using System.Collections.Generic;
 using System.IO;
 using JaldaFen;
@@ -9,39 +10,49 @@ namespace GALRENEX.Tests
 {
     public class EngineInputTests
     {
-        static BUTTONSTATUS State(BUTTONDATA b) { return GameHost.Get(() => GV.P_Input.GetButtonData(b)); }
+        // press→hold→release の間、毎フレーム look() の値を記録する
+        static List<T> RecordClick<T>(int button, Func<T> look, int x = 640, int y = 700)
+        {
+            GameHost.MoveMouse(x, y);
+            var seen = new List<T>();
+            Task rec = GameHost.EveryFrame(() => seen.Add(look()));
+            GameHost.Frames(2);
+            GameHost.XDoTool("mousedown " + button);
+            GameHost.Frames(4);
+            GameHost.XDoTool("mouseup " + button);
+            GameHost.Frames(4);
+            GameHost.Do(() => TaskManager.TargetKill(rec));
+            return GameHost.Get(() => new List<T>(seen));
+        }
+
+        // 続けて同じ値をまとめる
+        static List<T> Steps<T>(List<T> seen)
+        {
+            var steps = new List<T>();
+            foreach (T v in seen) if (steps.Count == 0 || !Equals(steps[steps.Count - 1], v)) steps.Add(v);
+            return steps;
+        }
 
         [Fact]
         public void LeftClickGivesEachStateOnItsFrame()
         {
             GameHost.Start();
-            GameHost.MoveMouse(640, 700);
-            Assert.Equal(BUTTONSTATUS.NG, State(BUTTONDATA.LEFTCLICK));
-            GameHost.XDoTool("mousedown 1");
-            GameHost.Frames(1);
-            for (int i = 0; i < 3; i++) Assert.Equal(BUTTONSTATUS.DOWN, State(BUTTONDATA.LEFT_MOUSE));   // 押している間
-            GameHost.XDoTool("mouseup 1");
-            GameHost.Frames(1);
-            // 離したフレームだけ、ゲームの各呼び名で一回きり
-            Assert.Equal(BUTTONSTATUS.TRG_DOWN_NOW, State(BUTTONDATA.MAINCLICK));
-            Assert.Equal(BUTTONSTATUS.OFF, State(BUTTONDATA.LEFT));
-            Assert.Equal(BUTTONSTATUS.OFF, State(BUTTONDATA.RIGHT_MOUSE));
+            var seen = RecordClick(1, () => GV.P_Input.GetButtonData(BUTTONDATA.LEFTCLICK));
+            // ゲームの呼び名で: 離している → 押している間 DOWN → 離した1フレームだけ UP → 離している
+            Assert.Equal(new[] { BUTTONSTATUS.NG, BUTTONSTATUS.DOWN, BUTTONSTATUS.UP, BUTTONSTATUS.NG }, Steps(seen));
+            Assert.Single(seen, BUTTONSTATUS.TRG_DOWN_NOW);
+            Assert.DoesNotContain(BUTTONSTATUS.ON, RecordClick(1, () => GV.P_Input.GetButtonData(BUTTONDATA.RIGHT_MOUSE)));
         }
 
         [Fact]
         public void AnyClickAnswersEitherButton()
         {
             GameHost.Start();
-            GameHost.MoveMouse(640, 700);
             foreach (int button in new[] { 3, 1 })
             {
-                GameHost.XDoTool("mousedown " + button);
-                GameHost.Frames(2);
-                Assert.Equal(BUTTONSTATUS.OFF, State(BUTTONDATA.ANY_CLICK));
-                GameHost.XDoTool("mouseup " + button);
-                GameHost.Frames(1);
-                Assert.Equal(BUTTONSTATUS.RELEASE, State(BUTTONDATA.ANY_CLICK));
-                GameHost.Frames(3);
+                var seen = RecordClick(button, () => GV.P_Input.GetButtonData(BUTTONDATA.ANY_CLICK));
+                Assert.Equal(new[] { BUTTONSTATUS.OFF, BUTTONSTATUS.RELEASE, BUTTONSTATUS.OFF }, Steps(seen));
+                Assert.Single(seen, BUTTONSTATUS.RELEASE);
             }
         }
 
@@ -50,16 +61,12 @@ namespace GALRENEX.Tests
         {
             GameHost.Start();
             DdButton button = GameHost.Get(() => new DdButton(9, 900, 600, 128, 64, 128, 64));
-            var seen = new List<DdButton.ButtonStatus>();
-            System.Action look = () => seen.Add(GameHost.Get(() => button.GetButtonStatusAndDraw()));
-
-            GameHost.MoveMouse(700, 600); look();
-            GameHost.MoveMouse(950, 630); look();
-            GameHost.XDoTool("mousedown 1"); GameHost.Frames(1); look();
-            GameHost.XDoTool("mouseup 1"); GameHost.Frames(1); look();
-            GameHost.Frames(1); look();
-            Assert.Equal(new[] { DdButton.ButtonStatus.NOT_PRESSED, DdButton.ButtonStatus.CURSOL, DdButton.ButtonStatus.PUSHING,
-                DdButton.ButtonStatus.CLICKED, DdButton.ButtonStatus.MOUSE_MOUNT }, seen);
+            GameHost.MoveMouse(700, 600);
+            Assert.Equal(DdButton.ButtonStatus.NOT_PRESSED, GameHost.Get(() => button.GetButtonStatusAndDraw()));
+            var seen = RecordClick(1, () => button.GetButtonStatusAndDraw(), 950, 630);
+            Assert.Equal(new[] { DdButton.ButtonStatus.CURSOL, DdButton.ButtonStatus.PUSHING, DdButton.ButtonStatus.CLICKED,
+                DdButton.ButtonStatus.MOUSE_MOUNT }, Steps(seen));
+            Assert.Single(seen, DdButton.ButtonStatus.CLICKED);
         }
 
         [Fact]

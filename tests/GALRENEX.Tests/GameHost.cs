@@ -48,7 +48,8 @@ namespace GALRENEX.Tests
         public static void Do(Action action)
         {
             Exception err = null;
-            BlockOnUIThread(() => { try { action(); } catch (Exception e) { err = e; } });
+            System.Threading.Tasks.Task wait = System.Threading.Tasks.Task.Run(() => BlockOnUIThread(() => { try { action(); } catch (Exception e) { err = e; } }));
+            if (!wait.Wait(30000)) throw new TimeoutException("ゲームスレッドが応答しない", GameError);
             if (err != null) throw new Exception("ゲームスレッドで例外", err);
             if (GameError != null) throw new Exception("ゲームが止まった", GameError);
         }
@@ -63,6 +64,21 @@ namespace GALRENEX.Tests
         public static void Frames(int n)
         {
             for (int i = 0; i < n; i++) Do(() => { });
+        }
+
+        // 毎フレーム（入力の計算の後）action を実行するタスクを登録する。止めるときは TaskManager.TargetKill
+        public static Task EveryFrame(Action action)
+        {
+            return Get(() => { Task t = new FrameTask(action); TaskManager.Add(t, TaskType.GAMEPARTS, 1); return (Task)t; });
+        }
+
+        class FrameTask : Task
+        {
+            public FrameTask(Action action)
+            {
+                MainFunc = new taskMainFunc[1];
+                MainFunc[0] = () => action();
+            }
         }
 
         // 条件が成り立つまでフレームを進める

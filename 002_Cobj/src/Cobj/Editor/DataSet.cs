@@ -452,7 +452,8 @@ namespace JaldaFen
                     sw.Write(((int)SubFormatPartType[i]).ToString());
                     sw.Write(InitPartParam[i]);
                     sw.Write(ColumnWidth[i]);
-                    string editstring = Comment[i].Replace("\r\n", "@");
+                    //改行が \n だけ (Mono の TextBox) でも @ にする
+                    string editstring = Comment[i].Replace("\r\n", "@").Replace("\n", "@");
                     sw.Write(editstring);
 
                 }
@@ -512,7 +513,8 @@ namespace JaldaFen
                     for (int i = 0; i < lisnum; i++)
                     {
                         string str = Data_L[data_l_num].Data_S[i][j].Data_S;
-                        str = str.Replace("\r\n", "@");
+                        //改行が \n だけ (Mono の TextBox) でも @ にする
+                        str = str.Replace("\r\n", "@").Replace("\n", "@");
                         sava += str;
                         if (i != lisnum - 1) sava += ",";
                         else sw.Write(sava);
@@ -731,7 +733,8 @@ namespace JaldaFen
                         for (int j = 0; j < num2; j++)
                         {
 
-                            string str = Data_S[i][j].Data_S.Replace("\r\n", "@");
+                            //改行が \n だけ (Mono の TextBox) でも @ にする
+                            string str = Data_S[i][j].Data_S.Replace("\r\n", "@").Replace("\n", "@");
                             sw.Write(str);
                         }
                     }

@@ -163,7 +163,8 @@ namespace BribeTra
 
         public void ButtonFunc_End(System.Object obj, System.EventArgs args)
         {
-            Dispose();
+            //Mono では ShowDialog 中に Dispose すると呼び出し元が操作不能のまま残るので Close で閉じる
+            Close();
         }
     }
 }

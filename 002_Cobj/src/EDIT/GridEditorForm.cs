@@ -152,6 +152,8 @@ namespace BribeTra
             //ファイル > 新規
             public void FileFunc_New(object obj, EventArgs args)
             {
+                //表示中のグリッドを外してから作り直す（古いグリッドを新しいデータへ書き戻さない）
+                BaseForm.SetNoIndex();
                 G_Data.DataSet = new DdDataSet();
                 BaseForm.FList.SetDataFromGData();
                 BaseForm.DataLList.SelectItem(-1, -1);
@@ -164,6 +166,9 @@ namespace BribeTra
                 OFDialog.SelectedPath = BaseForm.BasePath;
                 if (OFDialog.ShowDialog() == DialogResult.OK)
                 {
+                    //表示中のグリッドを外し、読み込み済みのデータに足さず作り直してから読む
+                    BaseForm.SetNoIndex();
+                    G_Data.DataSet = new DdDataSet();
                     G_Data.DataSet.Load(OFDialog.SelectedPath);
                     BaseForm.SetDataFromGData();
                     BaseForm.SetFileNameToTitle();
@@ -176,6 +181,9 @@ namespace BribeTra
                 string load_path = LoadParam();
                 if (load_path != "")
                 {
+                    //表示中のグリッドを外し、読み込み済みのデータに足さず作り直してから読む
+                    BaseForm.SetNoIndex();
+                    G_Data.DataSet = new DdDataSet();
                     G_Data.DataSet.Load(load_path);
                     BaseForm.SetDataFromGData();
                     BaseForm.SetFileNameToTitle();
@@ -204,7 +212,6 @@ namespace BribeTra
                     SaveParam(OFDialog.SelectedPath);
                     BaseForm.SetFileNameToTitle();
                 }
-                GridEditorForm gd = new GridEditorForm();
                 OFDialog.Dispose();
             }
 
@@ -412,6 +419,8 @@ namespace BribeTra
                 if (FormatListBox.SelectedIndex == -1)
                     return;
 
+                //表示中のグリッドが消したフォーマットを指したまま書き戻さないよう外す
+                BaseForm.DataSGrid.SetNoIndex();
                 G_Data.DataSet.DeleteFormat(FormatListBox.SelectedIndex);
                 FormatListBox.Items.RemoveAt(FormatListBox.SelectedIndex);
                 BaseForm.DataLList.SetDataToForm(CurSelectedIndex);
@@ -536,6 +545,14 @@ namespace BribeTra
             {
                 if (DataLargeListBox.SelectedIndex == -1 || BaseForm.FList.GetCurSelectedItemNum() == -1)
                     return;
+
+                //選択中の大分類を消す（表示中のグリッドは書き戻さずに外す）
+                int fnum = BaseForm.FList.GetCurSelectedItemNum();
+                int lnum = DataLargeListBox.SelectedIndex;
+                BaseForm.DataSGrid.SetNoIndex();
+                G_Data.DataSet.DataFormat[fnum].Data_L.RemoveAt(lnum);
+                CurMouseDownItem = -1;
+                SetDataToForm(fnum);
             }
 
             public void SetNoIndex()

@@ -544,7 +544,8 @@ namespace JaldaFen
                 }
                 //データ
                 int k = 0;
-                do
+                //見出し行だけのCSV（空の大分類を出力したもの）でも読めるよう、先に終わりを確かめる
+                while (!sr.IsEnd())
                 {
                     splits = sr.ReadString(1).Split(',');
 
@@ -558,7 +559,7 @@ namespace JaldaFen
                         else Data_L[data_l_num].Data_S[i][k].Data_S = InitPartParam[i];
                     }
                     k++;
-                } while (!sr.IsEnd());
+                }
             }
 
 

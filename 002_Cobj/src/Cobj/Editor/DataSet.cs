@@ -452,7 +452,8 @@ namespace JaldaFen
                     sw.Write(((int)SubFormatPartType[i]).ToString());
                     sw.Write(InitPartParam[i]);
                     sw.Write(ColumnWidth[i]);
-                    string editstring = Comment[i].Replace("\r\n", "@");
+                    //改行が \n だけ (Mono の TextBox) でも @ にする
+                    string editstring = Comment[i].Replace("\r\n", "@").Replace("\n", "@");
                     sw.Write(editstring);
 
                 }
@@ -512,7 +513,8 @@ namespace JaldaFen
                     for (int i = 0; i < lisnum; i++)
                     {
                         string str = Data_L[data_l_num].Data_S[i][j].Data_S;
-                        str = str.Replace("\r\n", "@");
+                        //改行が \n だけ (Mono の TextBox) でも @ にする
+                        str = str.Replace("\r\n", "@").Replace("\n", "@");
                         sava += str;
                         if (i != lisnum - 1) sava += ",";
                         else sw.Write(sava);
@@ -542,7 +544,8 @@ namespace JaldaFen
                 }
                 //データ
                 int k = 0;
-                do
+                //見出し行だけのCSV（空の大分類を出力したもの）でも読めるよう、先に終わりを確かめる
+                while (!sr.IsEnd())
                 {
                     splits = sr.ReadString(1).Split(',');
 
@@ -556,7 +559,7 @@ namespace JaldaFen
                         else Data_L[data_l_num].Data_S[i][k].Data_S = InitPartParam[i];
                     }
                     k++;
-                } while (!sr.IsEnd());
+                }
             }
 
 
@@ -731,7 +734,8 @@ namespace JaldaFen
                         for (int j = 0; j < num2; j++)
                         {
 
-                            string str = Data_S[i][j].Data_S.Replace("\r\n", "@");
+                            //改行が \n だけ (Mono の TextBox) でも @ にする
+                            string str = Data_S[i][j].Data_S.Replace("\r\n", "@").Replace("\n", "@");
                             sw.Write(str);
                         }
                     }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using JaldaFen;
 using JaldaFen_SECOND;
+using GALRENEX;
 using Xunit;
 
 namespace GALRENEX.Tests
@@ -94,6 +95,7 @@ namespace GALRENEX.Tests
             Directory.CreateDirectory(dir);
             DdDataSet org = new DdDataSet();
             org.Load("data/cbd");
+            org.SetData_S((int)FORMAT.SEIRYOKU, 0, (int)DSEIRYOKU.SETUMEI, 0, "一行目\n二行目");   // エディタ (Mono) の改行
             org.SaveAS(dir);
             DdDataSet back = new DdDataSet();
             back.Load(dir);
@@ -105,9 +107,28 @@ namespace GALRENEX.Tests
                 for (int l = 0; l < org.GetNumData_L(f); l++)
                     for (int p = 0; p < org.GetNumFormatParts(f); p++)
                         for (int s = 0; s < org.GetData_S_Num(f, l, p); s++)
-                            Assert.Equal(org.GetData_S(f, l, p, s), back.GetData_S(f, l, p, s));
+                            Assert.Equal(org.GetData_S(f, l, p, s).Replace("\n", "\r\n"), back.GetData_S(f, l, p, s));
             }
             Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void CsvExportImportsBackIncludingAnEmptyPage()
+        {
+            GameHost.Start();
+            string csv = Path.Combine(Path.GetTempPath(), "galrenex_page.csv");
+            DdDataSet ds = new DdDataSet();
+            ds.Load("data/cbd");
+            int unit = (int)FORMAT.UNIT, item = (int)FORMAT.ITEM;
+            ds.ExportCVS(csv, unit, 0);
+            ds.SetData_S(unit, 0, (int)DUNIT.ATTACK, 0, "99");
+            ds.UpdateCSV(csv, unit, 0);
+            Assert.Equal(CL17D.GetString(FORMAT.UNIT, 0, DUNIT.ATTACK, 0), ds.GetData_S(unit, 0, (int)DUNIT.ATTACK, 0));
+            Assert.Equal(CL17D.GetDataNum(FORMAT.UNIT, 0), ds.GetData_S_Num(unit, 0, 0));
+            ds.ExportCVS(csv, item, 0);   // 行のない大分類は見出しだけ
+            ds.UpdateCSV(csv, item, 0);
+            Assert.Equal(0, ds.GetData_S_Num(item, 0, 0));
+            File.Delete(csv);
         }
     }
 }

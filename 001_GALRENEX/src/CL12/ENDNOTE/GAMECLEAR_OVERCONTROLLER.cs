@@ -202,6 +202,7 @@ namespace GALRENEX
                         else
                         {
                             isgameover = true;
+                            isgameclear = false;
                             isIsTimeover = true;
                         }
                     }
@@ -228,6 +229,7 @@ namespace GALRENEX
                         else
                         {
                             isgameover = true;
+                            isgameclear = false;
                             isIsTimeover = true;
                         }
                     }

@@ -28,11 +28,5 @@ namespace GALRENEX.Tests
         {
             return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
-
-        public static void Shot(string name)
-        {
-            System.IO.Directory.CreateDirectory("/tmp/jobC");
-            System.Diagnostics.Process.Start("import", "-window root /tmp/jobC/" + name + ".png").WaitForExit();
-        }
     }
 }

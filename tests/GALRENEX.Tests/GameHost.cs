@@ -47,6 +47,7 @@ namespace GALRENEX.Tests
         // ゲームスレッドでフレームの合間に実行する
         public static void Do(Action action)
         {
+            if (Thread.CurrentThread == GameThread) { action(); return; }   // ゲームスレッドの中から呼ばれたとき
             Exception err = null;
             System.Threading.Tasks.Task wait = System.Threading.Tasks.Task.Run(() => BlockOnUIThread(() => { try { action(); } catch (Exception e) { err = e; } }));
             if (!wait.Wait(30000)) throw new TimeoutException("ゲームスレッドが応答しない", GameError);

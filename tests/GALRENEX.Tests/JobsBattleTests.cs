@@ -27,7 +27,6 @@ namespace GALRENEX.Tests
             // 自軍の部隊（拠点1）と独立勢力の部隊（拠点9）が互いに向かって進み、途中で出会う
             GameHost.Do(() => { GAMEGLOBAL.GameSpeed = 20; Heishi(0, 1).SetMoveData(9); Heishi(41, 0).SetMoveData(1); });
             GameHost.WaitUntil(() => Mode(Slg.BattleStrategy, "CurStatus") == "MAIN", 1200, "策略選択画面");
-            GameHost.Shot("tactic");
             GameHost.Click(434, 227);   // 先頭の策略（流言）
             Assert.Equal(0, GameHost.Get(() => Slg.BattleStrategy.StrResult.My_StrategyNum));
             // 結果画面は 4 回のクリックで進む（計略名・成否・本文・閉じる）
@@ -61,7 +60,6 @@ namespace GALRENEX.Tests
             Assert.True(GameHost.Get(() => en.UnitList[0, 0].CurHP) < hp);
             GameHost.Click(216, 537);   // 敵が攻撃してくる
             GameHost.WaitUntil(() => Mode(Slg.BattleCtrl, "B_Mode") == "NOTSELECT", 900, "敵の攻撃の終わり");
-            GameHost.Shot("battle");
             Retreat();
             Assert.Equal(HeishiData.HeishiStatus.PREPARATION, GameHost.Get(() => my.Status));   // 負けた側は拠点に戻って出陣待機
             Assert.Equal(2, GameHost.Get(() => GAMEGLOBAL.SDataList[41].SpecialPoint));         // 勝った側に技巧 +2
@@ -78,7 +76,6 @@ namespace GALRENEX.Tests
                 Assert.True(Slg.BattleStrategy.CanClick() && Slg.BattleCtrl.CanInput());   // プレイヤーの画面は出ない
                 return a.Status == HeishiData.HeishiStatus.PREPARATION || d.Status == HeishiData.HeishiStatus.PREPARATION;
             }, 600, "出会って決着");
-            GameHost.Shot("aibattle");
             HeishiData loser = GameHost.Get(() => a.Status == HeishiData.HeishiStatus.PREPARATION ? a : d);
             HeishiData winner = loser == a ? d : a;
             Assert.Equal(-1, GameHost.Get(() => loser.Tar_PoNum));
@@ -101,7 +98,6 @@ namespace GALRENEX.Tests
             Assert.Equal(new[] { 12 }, GameHost.Get(() => think.AttackTargetPo.ToArray()));
             Assert.Equal(new[] { 12, 12 }, GameHost.Get(() => GAMEGLOBAL.SDataList[1].HeishiList.Where(h => h.Base_PoNum == 4 || h.Base_PoNum == 5).Select(h => h.Tar_PoNum).ToArray()));
             GameHost.WaitUntil(() => GAMEGLOBAL.MapPo[12].CurSeiryoku == 1, 1800, "拠点12 の制圧");
-            GameHost.Shot("enemyturn");
         }
 
         static HeishiData Troop(int seiryoku, int ponum, int unit, int hp)

@@ -698,7 +698,7 @@ namespace GALRENEX
             {
                 case 0:
                     MoveY += GV.P_Timer.GetDeltaTime() * 500.0f;
-                    if(MoveY<=0.0f)
+                    if(MoveY>=0.0f)
                     {
                         MoveY = 0.0f;
                         MoveMode = -1;

@@ -28,6 +28,7 @@ namespace GALRENEX
 			{
 				MessageForDraw = "";
 				TextAlpha = 255;
+				Type = -1;
 				TimerForClearCondition = 0;
 			}
 

@@ -657,6 +657,7 @@ public class SLG_System : JaldaFen.Task {
                 case 18:
                 case 19:
                 case 20:
+                case 25:
                     break;
                 case 7:
                 default:
@@ -941,6 +942,7 @@ public class SLG_System : JaldaFen.Task {
     public void GoOut(CUR_MODE next_mode) {
         CL17G.SLG_Task_Ref.GameClearOverCtrl.Init();
         this.LwrInfoWindowCtrl.Init();
+        this.HeishiCtrl.UnitDirectionMode = false;
         this.FuncNumber = 0;
     }
 

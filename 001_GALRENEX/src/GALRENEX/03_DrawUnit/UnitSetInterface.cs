@@ -248,6 +248,7 @@ namespace GALRENEX
                                 Interface_ref.SetHeishiData.UnitList[X_Order, Y_Order].UnitSet(GAMEGLOBAL.PlayerSeiryoku, Interface_ref.DraggedUnit_Ref);
                                 Interface_ref.SetHeishiData.UnitList[X_Order, Y_Order].MaxHP = UnitDataRef.MaxHP;
                                 Interface_ref.SetHeishiData.UnitList[X_Order, Y_Order].CurHP = UnitDataRef.CurHP;
+                                UnitDataRef = Interface_ref.SetHeishiData.UnitList[X_Order, Y_Order];    //パネルも部隊のユニットを指す
 
                                 GAMEGLOBAL.SDataList[GAMEGLOBAL.PlayerSeiryoku].Shikin -= UnitDataRef.Cost_Base;
                                 UnitDataRef.HP_ForSet = UnitDataRef.HP_Base;
@@ -701,7 +702,7 @@ namespace GALRENEX
                         UnitSetPanel item = NormalUnitPanels[i];
                         if (!item.IsAreadySet)
                         {
-                            item.UnitDataRef.HP_ForSet += item.UnitDataRef.CalcUpHP_Plus(i);
+                            item.UnitDataRef.HP_ForSet += item.UnitDataRef.CalcUpHP_Plus(GAMEGLOBAL.PlayerSeiryoku);
                         }
                     }
 
@@ -737,7 +738,7 @@ namespace GALRENEX
                         DraggedPanel_Ref = null;
                         DraggedUnit_Ref = null;
                         
-                        panel.UnitDataRef.HP_ForSet += panel.UnitDataRef.CalcUpHP_Plus(i) * 2.5f;
+                        panel.UnitDataRef.HP_ForSet += panel.UnitDataRef.CalcUpHP_Plus(GAMEGLOBAL.PlayerSeiryoku) * 2.5f;
                         GAMEGLOBAL.SDataList[GAMEGLOBAL.PlayerSeiryoku].Bussi -= dragpanel.BussiCost_Support;
                     }
                     else

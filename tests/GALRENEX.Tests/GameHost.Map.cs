@@ -11,8 +11,13 @@ namespace GALRENEX.Tests
         {
             Start();
             WaitUntil(() => !CL17G.ModeCtr_Ref.IsModeChange(), 1200, "前のモード切り替え");
-            Do(() => CL17G.ModeCtr_Ref.MoveToNextMode(CUR_MODE.SELECT_SEIRYOKU, CL17G.ModeCtr_Ref.CurMode, false));
-            WaitUntil(() => CL17G.Interface_Ref.FuncNumber == 2, 60, "難易度画面");
+            Do(() =>
+            {
+                CL17G.Interface_Ref.GoOut();    //どの画面からでも、インターフェースは待機から勢力選択へ入る
+                CL17G.ModeCtr_Ref.MoveToNextMode(CUR_MODE.SELECT_SEIRYOKU, CL17G.ModeCtr_Ref.CurMode, false);
+            });
+            WaitUntil(() => CL17G.ModeCtr_Ref.CurMode == CUR_MODE.SELECT_SEIRYOKU && !CL17G.ModeCtr_Ref.IsModeChange()
+                && CL17G.Interface_Ref.FuncNumber == 2 && CL17G.Interface_Ref.NextMode == CUR_MODE.NONE, 600, "難易度画面");
             // 難易度は既定のまま、勢力選択画面の開始ボタンと同じく勢力を決めて SLG へ
             Do(() =>
             {
@@ -20,7 +25,7 @@ namespace GALRENEX.Tests
                 GAMEGLOBAL.PlayerSeiryoku = seiryoku;
                 CL17G.ModeCtr_Ref.MoveToNextMode(CUR_MODE.SLG, CUR_MODE.SELECT_SEIRYOKU, false);
             });
-            WaitUntil(() => CL17G.Interface_Ref.FuncNumber == 1 && CL17G.SLG_Task_Ref.FuncNumber == 2 && !CL17G.ModeCtr_Ref.IsModeChange(), 60, "SLG");
+            WaitUntil(() => CL17G.Interface_Ref.FuncNumber == 1 && CL17G.SLG_Task_Ref.FuncNumber == 2 && !CL17G.ModeCtr_Ref.IsModeChange(), 600, "SLG");
             Frames(5);
             //前のテストが開いたままにした右の一覧・部隊編成は右クリックで閉じる
             System.Func<bool> closed = () => CL17G.Interface_Ref.RightMode == MainInterface.INTERFACE_MODE_RIGHT.OPTION && CL17G.SLG_Task_Ref.UnitSetItfc.IsCanSelect();

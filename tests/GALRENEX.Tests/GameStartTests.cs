@@ -16,14 +16,6 @@ namespace GALRENEX.Tests
             GameHost.WaitUntil(() => CL17G.ModeCtr_Ref.CurMode == next && !CL17G.ModeCtr_Ref.IsModeChange(), 600, next.ToString());
         }
 
-        // 新しいゲームで勢力 seiryoku を選び、マップへ
-        static void ToMap(int seiryoku)
-        {
-            ModeTo(CUR_MODE.SELECT_SEIRYOKU);
-            GameHost.Do(() => GAMEGLOBAL.PlayerSeiryoku = seiryoku);
-            ModeTo(CUR_MODE.SLG);
-        }
-
         [Fact]
         public void ShippedDataLoadsAndIsConsistent()
         {
@@ -68,7 +60,7 @@ namespace GALRENEX.Tests
         public void SaveAndLoadRestoreTheGameExactly()
         {
             GameHost.Start();
-            ToMap(1);
+            GameHost.NewMapGame(1);
             GameHost.Do(() => GAMEGLOBAL.MapPo[3].ActionNum = 3);   // 技術研究中: 軍事技術に上乗せがつく
             GameHost.Frames(30);
             int slot = CL17C.NUM_SAVEDATA - 1;
@@ -105,7 +97,7 @@ namespace GALRENEX.Tests
         public void ModeChangeIsIgnoredWhilePendingAndFadesWhite()
         {
             GameHost.Start();
-            ToMap(0);
+            GameHost.NewMapGame(0);
             GameHost.Do(() =>
             {
                 CL17G.ModeCtr_Ref.MoveToNextMode(CUR_MODE.OPTION, CUR_MODE.SLG, true);

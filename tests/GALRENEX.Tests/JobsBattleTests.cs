@@ -23,7 +23,7 @@ namespace GALRENEX.Tests
         [Fact]
         public void TacticChosenByClickDecidesTheBattleStart()
         {
-            GameHost.NewBattleGame(0);
+            GameHost.NewMapGame(0);
             // 自軍の部隊（拠点1）と独立勢力の部隊（拠点9）が互いに向かって進み、途中で出会う
             GameHost.Do(() => { GAMEGLOBAL.GameSpeed = 20; Heishi(0, 1).SetMoveData(9); Heishi(41, 0).SetMoveData(1); });
             GameHost.WaitUntil(() => Mode(Slg.BattleStrategy, "CurStatus") == "MAIN", 1200, "策略選択画面");
@@ -47,7 +47,7 @@ namespace GALRENEX.Tests
         [Fact]
         public void TacticalBattleAttackThenRetreatShowsResultAndReturns()
         {
-            GameHost.NewBattleGame(0);
+            GameHost.NewMapGame(0);
             HeishiData my = Heishi(0, 1), en = Heishi(41, 0);
             GameHost.Do(() => Slg.BattleCtrl.SetStart(my, en, 1, 0, -1, -1, 5));   // 策略結果の後と同じ開始（策略なし）
             GameHost.WaitUntil(() => Mode(Slg.BattleCtrl, "CurMode") == "BATTLE", 300, "戦闘画面");
@@ -68,7 +68,7 @@ namespace GALRENEX.Tests
         [Fact]
         public void AiOnlyBattleIsSettledWithoutAWindow()
         {
-            GameHost.NewBattleGame(0);
+            GameHost.NewMapGame(0);
             HeishiData a = Heishi(1, 1), d = Heishi(41, 3);
             GameHost.Do(() => { GAMEGLOBAL.GameSpeed = 20; a.SetMoveData(12); d.SetMoveData(4); });
             GameHost.WaitUntil(() =>
@@ -85,7 +85,7 @@ namespace GALRENEX.Tests
         [Fact]
         public void EnemyTurnSortiesToTheWeakestNeighbourAndTakesIt()
         {
-            GameHost.NewBattleGame(0);
+            GameHost.NewMapGame(0);
             // 勢力1 に物資を与え、隣の独立拠点12 の守備隊を弱らせる
             GameHost.Do(() =>
             {
@@ -143,7 +143,7 @@ namespace GALRENEX.Tests
         [Fact]
         public void TacticSuccessBlockingAndEnemyChoice()
         {
-            GameHost.NewBattleGame(0);
+            GameHost.NewMapGame(0);
             GameHost.Do(() =>
             {
                 BattleStrategy bs = Slg.BattleStrategy;
@@ -179,7 +179,7 @@ namespace GALRENEX.Tests
         [Fact]
         public void ClearConditionsDecideClearOverAndTimeOver()
         {
-            GameHost.NewBattleGame(0);
+            GameHost.NewMapGame(0);
             // 拠点 15: 独立勢力は数えない。戻り値 1:クリア 0:ゲームオーバー 2:時間切れ -1:続行
             int Check(CLEAR_CONDITION c, int turn, int mine, int theirs)
             {
@@ -206,7 +206,7 @@ namespace GALRENEX.Tests
             Assert.Equal(1, Check(CLEAR_CONDITION.TURN25, 26, 5, 1));
             Assert.Equal(2, Check(CLEAR_CONDITION.TURN25, 26, 1, 5));
             Assert.Equal(2, Check(CLEAR_CONDITION.TURN50, 51, 1, 5));
-            GameHost.NewBattleGame(0);
+            GameHost.NewMapGame(0);
         }
     }
 }

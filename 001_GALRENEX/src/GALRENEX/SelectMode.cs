@@ -255,6 +255,7 @@ namespace GALRENEX
                         CL17G.AlertWindowCtrlTask_Ref.Result = -1;
                         CL17G.ModeCtr_Ref.MoveToNextMode(CUR_MODE.TITLE, CUR_MODE.OPTION, true);
                     }
+                    else if (!CL17G.AlertWindowCtrlTask_Ref.IsEnableWindow()) ClickMode = MODE.NO;   //答えて窓が閉じたら、セーブ・ロードの確認に戻す
                     break;
                 case MODE.END:
                     if (CL17G.AlertWindowCtrlTask_Ref.Result == 0)

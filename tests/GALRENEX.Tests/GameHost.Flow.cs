@@ -34,6 +34,23 @@ namespace GALRENEX.Tests
         // どの状態からでも、新しいゲームを始めて seiryoku の拠点を選び、SLG のマップが動くところまで進める
         public static void NewGame(int seiryoku)
         {
+            ToFactionSelect();
+            SelectPointOf(seiryoku);
+            WaitUntil(() => GAMEGLOBAL.CurSelectedPoint != -1, 60, "拠点の選択");
+            Frames(60);
+            Click(750, 27);     // 開始
+            WaitUntil(() => CL17G.ModeCtr_Ref.CurMode == CUR_MODE.SLG && !CL17G.ModeCtr_Ref.IsModeChange() && CL17G.SLG_Task_Ref.FuncNumber == 2, 1200, "SLG のマップ");
+            // 前のゲームで行動一覧を開いたまま終わっていれば、右クリックで閉じる（右パネルは新しいゲームでも戻らない）
+            if (!Get(() => CL17G.Interface_Ref.IsCanClick()))
+            {
+                Click(640, 400, 3);
+                WaitUntil(() => CL17G.Interface_Ref.IsCanClick(), 300, "行動一覧を閉じる");
+            }
+        }
+
+        // タイトルから「はじめから」、オープニングを最後まで見てクリックし、難易度・クリア条件ウインドウが操作できるまで
+        public static void ToLevelWindow()
+        {
             ToTitle();
             ClickTitleItem(0);
             // オープニング：全行が出たらクリックで進む
@@ -43,16 +60,16 @@ namespace GALRENEX.Tests
                 Frames(30);
                 Click(640, 400);
             }
-            // 難易度・クリア条件ウインドウ：そのまま OK
             WaitUntil(() => CL17G.Interface_Ref.FuncNumber == 2 && CL17G.Interface_Ref.GameLevelCtrl.IsCanSelect() == false, 600, "難易度ウインドウ");
             Frames(90);
+        }
+
+        // 難易度・クリア条件はそのままで OK を押し、勢力選択の地図まで
+        public static void ToFactionSelect()
+        {
+            ToLevelWindow();
             Click(877, 552);
             WaitUntil(() => CL17G.Interface_Ref.FuncNumber == 3 && CL17G.SLG_Task_Ref.CurMode == SLG_System.MODE.SELECT_SEIRYOKU, 600, "勢力選択");
-            SelectPointOf(seiryoku);
-            WaitUntil(() => GAMEGLOBAL.CurSelectedPoint != -1, 60, "拠点の選択");
-            Frames(60);
-            Click(750, 27);     // 開始
-            WaitUntil(() => CL17G.ModeCtr_Ref.CurMode == CUR_MODE.SLG && !CL17G.ModeCtr_Ref.IsModeChange() && CL17G.SLG_Task_Ref.FuncNumber == 2, 1200, "SLG のマップ");
         }
 
         // 勢力選択の地図で seiryoku の拠点を画面の中ほどに出してクリックする

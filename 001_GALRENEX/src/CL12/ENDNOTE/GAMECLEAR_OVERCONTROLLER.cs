@@ -292,7 +292,6 @@ namespace GALRENEX
                     
             }
 
-            if (isIsTimeover) isgameclear = false;   //ターン経過時に最大勢力でなければ時間切れ（クリアの初期値 true のままにしない）
 
             if (isgameclear)
             {

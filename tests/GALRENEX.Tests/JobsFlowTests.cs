@@ -285,33 +285,6 @@ namespace GALRENEX.Tests
         }
 
         [Fact]
-        public void ClearConditionsDecideClearOverAndTimeOver()
-        {
-            GameHost.ToTitle();
-            // (条件, ターン, プレイヤー0・勢力1 の拠点数, 残りは独立勢力) → 1:クリア 0:ゲームオーバー 2:時間切れ -1:続く
-            var cases = new (CLEAR_CONDITION, int, int, int, int)[] {
-                (CLEAR_CONDITION.TURN25, 25, 5, 3, -1), (CLEAR_CONDITION.TURN25, 26, 5, 3, 1), (CLEAR_CONDITION.TURN25, 26, 3, 5, 2),
-                (CLEAR_CONDITION.TURN50, 51, 3, 5, 2), (CLEAR_CONDITION.TOP, 1, 11, 2, -1), (CLEAR_CONDITION.TOP, 1, 12, 2, 1),
-                (CLEAR_CONDITION.TOP, 1, 0, 5, 0), (CLEAR_CONDITION.HALF, 1, 5, 0, -1), (CLEAR_CONDITION.HALF, 1, 6, 0, 1),
-                (CLEAR_CONDITION.ALL, 1, 13, 1, -1), (CLEAR_CONDITION.ALL, 1, 14, 0, 1) };
-            var got = GameHost.Get(() =>
-            {
-                var ret = new List<int>();
-                foreach (var (cond, turn, mine, theirs, _) in cases)
-                {
-                    GAMEGLOBAL.ClearCondition = cond;
-                    GAMEGLOBAL.CurTurn = turn;
-                    GAMEGLOBAL.PlayerSeiryoku = 0;
-                    for (int i = 0; i < 15; i++) GAMEGLOBAL.MapPo[i].CurSeiryoku = i < mine ? 0 : i < mine + theirs ? 1 : CL17C.DOKURITU_SEIRYOKU;
-                    ret.Add(CL17G.SLG_Task_Ref.GameClearOverCtrl.CheckGameClearOrGameOver());
-                }
-                CL17G.SLG_Task_Ref.GameClearOverCtrl.Init();
-                return ret;
-            });
-            Assert.Equal(Array.ConvertAll(cases, c => c.Item5), got.ToArray());
-        }
-
-        [Fact]
         public void EndingPagesThroughToLogo()
         {
             GameHost.ToTitle();

@@ -77,8 +77,7 @@ namespace GALRENEX.Tests
         // 下の情報欄に出ている文
         public static string InfoMessage()
         {
-            return Get(() => ((LWR_SLGInfoWindow.LWR_MessagePart)typeof(LWR_SLGInfoWindow).GetField("MesPart", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(CL17G.SLG_Task_Ref.LwrInfoWindowCtrl)).MessageForDraw);
+            return Get(() => ((LWR_SLGInfoWindow.LWR_MessagePart)Priv(CL17G.SLG_Task_Ref.LwrInfoWindowCtrl, "MesPart")).MessageForDraw);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace GALRENEX.Tests
         static AlertWindow Alert { get { return CL17G.AlertWindowCtrlTask_Ref; } }
         static CUR_MODE Mode() { return GameHost.Get(() => CL17G.ModeCtr_Ref.CurMode); }
         static bool Idle() { return !CL17G.ModeCtr_Ref.IsModeChange(); }
-        static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+        static T Field<T>(object o, string name) { return (T)GameHost.Priv(o, name); }
 
         // 確認ウインドウ（開き終わるのを待って押す）
         static void Answer(bool yes)
@@ -168,7 +168,7 @@ namespace GALRENEX.Tests
             Answer(true);
             Assert.NotEqual(before, File.GetLastWriteTimeUtc("data/save/1.dat"));
             var d = GameHost.Get(() => CL17G.SaveLoadCtrl.SaveDataList[1]);
-            Assert.Equal((false, 7, 0), (d.IsInit, d.Phase, d.SeiryokuNum));
+            Assert.Equal((false, 7, GameHost.Get(() => GAMEGLOBAL.PlayerSeiryoku)), (d.IsInit, d.Phase, d.SeiryokuNum));
             GameHost.Do(() => CL17G.SaveLoadCtrl.LoadControlData());    // control.dat に書かれたもの
             Assert.Equal((false, 7), (d.IsInit, d.Phase));
         }

@@ -81,7 +81,7 @@ namespace GALRENEX.Tests
         {
             NewMapGame(0);
             //上の帯は y=0 に止まっている
-            Assert.Equal(0f, Get(() => (float)typeof(MainInterface).GetField("MoveY", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(CL17G.Interface_Ref)));
+            Assert.Equal(0f, Get(() => (float)GameHost.Priv(CL17G.Interface_Ref, "MoveY")));
             ClickAt(PointPos(4));
             ClickItem(15);
             Assert.Equal(1, Get(() => CL17G.Interface_Ref.CurItemListPage));

@@ -69,6 +69,7 @@ namespace GALRENEX.Tests
             byte[] saved = null;
             GameHost.Do(() =>
             {
+                CL17G.SaveLoadCtrl.LoadControlData();   // メニューを開いたときと同じく、先に枠の一覧を読む
                 GAMEGLOBAL.CurTurn = 7;
                 GAMEGLOBAL.ChangeYuukoudo(1, 2, -30);
                 GAMEGLOBAL.MapPo[9].CurSeiryoku = 1;

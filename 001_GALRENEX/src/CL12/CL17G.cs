@@ -1,5 +1,4 @@
 // ゲーム全体の設定（画面・フォント）と、タスク・コントローラーの生成と参照（CL17G）
-using System;
 using JaldaFen;
 using JaldaFen_SECOND;
 
@@ -42,6 +41,7 @@ namespace GALRENEX
             IfTexBase = new DsInterfaceBase(9);
             SoundCtrl = new SoundController();
             MusicCtrl = new MusicController();
+            MakousyouCtrl.Init();
         }
 
         //データ・CL17C・GAMEGLOBAL の初期化の後。あとのプライオリティほど上に描かれる
@@ -73,12 +73,29 @@ namespace GALRENEX
             Interface_Ref.End();
             SoundCtrl.End();
             MusicCtrl.End();
+            MakousyouCtrl.End();
         }
 
-        //魔工匠の小さい絵：どこからも呼ばれない SelectMode.DrawMakousyouStatus だけが使う。絵の配置が分からないので未実装
+        //魔工匠の小さい絵（t5_makousyou_small）：どこからも呼ばれない SelectMode.DrawMakousyouStatus だけが使う
         public static class MakousyouCtrl
         {
-            public static void DrawSmall(int num, int x, int y, int alpha) { throw new NotImplementedException(); }
+            static DsMultiTex SmallTex;
+
+            //配置は推測：1024 の絵を 128×128 の升 8×8 に分け、升の左上 112×120 を描く（パネルの +4,+3 から +120 の文字の左まで）
+            public static void Init()
+            {
+                SmallTex = new DsMultiTex(5, 64, 112, 120);
+                for (int i = 0; i < 64; i++)
+                    SmallTex.SetTexUV(i, (i % 8) * 128, (i / 8) * 128);
+            }
+
+            public static void DrawSmall(int num, int x, int y, int alpha)
+            {
+                SmallTex.ChangeUseVertexNum(num);
+                SmallTex.Draw(x, y, alpha);
+            }
+
+            public static void End() { DsFunc.End(SmallTex); }
         }
     }
 }

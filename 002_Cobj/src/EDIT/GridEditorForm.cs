@@ -549,9 +549,8 @@ namespace BribeTra
                 //選択中の大分類を消す（表示中のグリッドは書き戻さずに外す）
                 int fnum = BaseForm.FList.GetCurSelectedItemNum();
                 int lnum = DataLargeListBox.SelectedIndex;
-                BaseForm.DataSGrid.SetNoIndex();
+                SetNoIndex();
                 G_Data.DataSet.DataFormat[fnum].Data_L.RemoveAt(lnum);
-                CurMouseDownItem = -1;
                 SetDataToForm(fnum);
             }
 

@@ -31,23 +31,6 @@ namespace GALRENEX.Tests
         // タイトルのボタン（0:はじめから 1:つづきから 2:終了）の中心
         public static void ClickTitleItem(int i) { Click(1175, 52 + 50 * i); }
 
-        // どの状態からでも、新しいゲームを始めて seiryoku の拠点を選び、SLG のマップが動くところまで進める
-        public static void NewGame(int seiryoku)
-        {
-            ToFactionSelect();
-            SelectPointOf(seiryoku);
-            WaitUntil(() => GAMEGLOBAL.CurSelectedPoint != -1, 60, "拠点の選択");
-            Frames(60);
-            Click(750, 27);     // 開始
-            WaitUntil(() => CL17G.ModeCtr_Ref.CurMode == CUR_MODE.SLG && !CL17G.ModeCtr_Ref.IsModeChange() && CL17G.SLG_Task_Ref.FuncNumber == 2, 1200, "SLG のマップ");
-            // 前のゲームで行動一覧を開いたまま終わっていれば、右クリックで閉じる（右パネルは新しいゲームでも戻らない）
-            if (!Get(() => CL17G.Interface_Ref.IsCanClick()))
-            {
-                Click(640, 400, 3);
-                WaitUntil(() => CL17G.Interface_Ref.IsCanClick(), 300, "行動一覧を閉じる");
-            }
-        }
-
         // タイトルから「はじめから」、オープニングを最後まで見てクリックし、難易度・クリア条件ウインドウが操作できるまで
         public static void ToLevelWindow()
         {

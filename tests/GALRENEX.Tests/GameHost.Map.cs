@@ -1,5 +1,4 @@
 // テスト用: 新しいゲームを始めて SLG の地図に入る（モード制御と勢力選択画面の開始と同じ手順）、地図の上の位置
-using System.Reflection;
 using JaldaFen;
 
 namespace GALRENEX.Tests

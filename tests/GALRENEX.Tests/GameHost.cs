@@ -82,6 +82,12 @@ namespace GALRENEX.Tests
             }
         }
 
+        // 非公開フィールドの値（ゲームスレッドで呼ぶ）
+        public static object Priv(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
         // 条件が成り立つまでフレームを進める
         public static void WaitUntil(Func<bool> cond, int maxframes = 1200, string what = "")
         {

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using JaldaFen;
 using Xunit;
 
@@ -44,7 +43,7 @@ namespace GALRENEX.Tests
             GameHost.WaitUntil(Idle, 1200, "モード切替の終わり");
             if (!GameHost.Get(() => CL17G.ModeCtr_Ref.CurMode == CUR_MODE.SLG && CL17G.SLG_Task_Ref.FuncNumber == 2 && !Alert.IsEnableWindow()
                 && CL17G.SLG_Task_Ref.GameClearOverCtrl.IsCanSelect() && CL17G.Interface_Ref.IsCanClick()))
-                GameHost.NewGame(0);
+                GameHost.NewMapGame(0);
         }
 
         static void OpenOption()
@@ -249,7 +248,7 @@ namespace GALRENEX.Tests
         [Fact]
         public void GameClearShowsWindowThenEnding()
         {
-            GameHost.NewGame(0);
+            GameHost.NewMapGame(0);
             GameHost.Do(() =>
             {
                 for (int i = 0; i < GAMEGLOBAL.MapPo.Count; i++) if (i != 3 && i != 5 && i != 9) GAMEGLOBAL.MapPo[i].CurSeiryoku = 0;
@@ -263,7 +262,7 @@ namespace GALRENEX.Tests
         public void GameOverAndTimeOverReturnToTitle()
         {
             // 最後の拠点を奪われる
-            GameHost.NewGame(0);
+            GameHost.NewMapGame(0);
             GameHost.Do(() =>
             {
                 for (int i = 0; i < GAMEGLOBAL.MapPo.Count; i++) GAMEGLOBAL.MapPo[i].CurSeiryoku = i == 9 ? 0 : 1;
@@ -272,7 +271,7 @@ namespace GALRENEX.Tests
             Assert.Equal(-1, EndWindowThenClick());
             Assert.Equal((CUR_MODE.TITLE, 2), GameHost.Get(() => (CL17G.ModeCtr_Ref.CurMode, Op.FuncNumber)));
             // 25ターンを過ぎて最大勢力でない
-            GameHost.NewGame(0);
+            GameHost.NewMapGame(0);
             GameHost.Do(() =>
             {
                 GAMEGLOBAL.ClearCondition = CLEAR_CONDITION.TURN25;

@@ -1,5 +1,4 @@
 // SLG の地図の上の操作: スクロール、拠点・部隊の選択と行動一覧、進軍、行動、部隊編成、速度、表示の切り替え、収入
-using System.Reflection;
 using JaldaFen;
 using Xunit;
 using static GALRENEX.Tests.GameHost;

@@ -96,6 +96,7 @@ namespace GALRENEX.Tests
             DdDataSet org = new DdDataSet();
             org.Load("data/cbd");
             org.SetData_S((int)FORMAT.SEIRYOKU, 0, (int)DSEIRYOKU.SETUMEI, 0, "一行目\n二行目");   // エディタ (Mono) の改行
+            org.ADdData_L((int)FORMAT.ITEM);   // 既定の名前 "No Name" (空白入り)
             org.SaveAS(dir);
             DdDataSet back = new DdDataSet();
             back.Load(dir);
@@ -105,9 +106,12 @@ namespace GALRENEX.Tests
                 Assert.Equal(org.GetFormatName(f), back.GetFormatName(f));
                 Assert.Equal(org.GetNumData_L(f), back.GetNumData_L(f));
                 for (int l = 0; l < org.GetNumData_L(f); l++)
+                {
+                    Assert.Equal(org.GetData_L_Name(f, l), back.GetData_L_Name(f, l));
                     for (int p = 0; p < org.GetNumFormatParts(f); p++)
                         for (int s = 0; s < org.GetData_S_Num(f, l, p); s++)
                             Assert.Equal(org.GetData_S(f, l, p, s).Replace("\n", "\r\n"), back.GetData_S(f, l, p, s));
+                }
             }
             Directory.Delete(dir, true);
         }

@@ -752,7 +752,7 @@ namespace JaldaFen
                 {
                     MsgBox.Show("大分類の開始合図がありません:"+datasplit[0]);
                 }
-                Name = datasplit[1];
+                Name = string.Join(" ", datasplit, 1, datasplit.Length - 1); //空白の入った名前（既定の No Name など）も全部
                 int num = sr.ReadInt(1);
                 for(int i = 0; i < num; i++)
                 {

@@ -128,6 +128,11 @@ namespace GALRENEX.Tests
             ds.SetData_S(unit, 0, (int)DUNIT.ATTACK, 0, "99");
             ds.UpdateCSV(csv, unit, 0);
             Assert.Equal(CL17D.GetString(FORMAT.UNIT, 0, DUNIT.ATTACK, 0), ds.GetData_S(unit, 0, (int)DUNIT.ATTACK, 0));
+            ds.SetData_S(unit, 0, (int)DUNIT.NAME, 1, "剣,\"盾\"");   // カンマと引用符の入った文字列
+            ds.ExportCVS(csv, unit, 0);
+            ds.UpdateCSV(csv, unit, 0);
+            Assert.Equal("剣,\"盾\"", ds.GetData_S(unit, 0, (int)DUNIT.NAME, 1));
+            Assert.Equal(CL17D.GetString(FORMAT.UNIT, 0, DUNIT.NO, 1), ds.GetData_S(unit, 0, (int)DUNIT.NO, 1));
             Assert.Equal(CL17D.GetDataNum(FORMAT.UNIT, 0), ds.GetData_S_Num(unit, 0, 0));
             ds.ExportCVS(csv, item, 0);   // 行のない大分類は見出しだけ
             ds.UpdateCSV(csv, item, 0);

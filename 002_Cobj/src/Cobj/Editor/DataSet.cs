@@ -500,7 +500,7 @@ namespace JaldaFen
 
                 for(int i = 0; i < FormatPartName.Count; i++)
                 {
-                    sava += FormatPartName[i];
+                    sava += CSVField(FormatPartName[i]);
                     if (i != FormatPartName.Count-1) sava +=",";
                     else sw.Write(sava);
                 }
@@ -515,7 +515,7 @@ namespace JaldaFen
                         string str = Data_L[data_l_num].Data_S[i][j].Data_S;
                         //改行が \n だけ (Mono の TextBox) でも @ にする
                         str = str.Replace("\r\n", "@").Replace("\n", "@");
-                        sava += str;
+                        sava += CSVField(str);
                         if (i != lisnum - 1) sava += ",";
                         else sw.Write(sava);
                     }
@@ -526,7 +526,7 @@ namespace JaldaFen
             {
                 string[] splits = null;
                 string dat = "";
-                splits = sr.ReadString(1).Split(',');
+                splits = SplitCSV(sr.ReadString(1));
                 if (splits.Length != Data_L[data_l_num].Data_S.Count)
                 {
                     MsgBox.Show("横の行数が合いません");
@@ -547,9 +547,9 @@ namespace JaldaFen
                 //見出し行だけのCSV（空の大分類を出力したもの）でも読めるよう、先に終わりを確かめる
                 while (!sr.IsEnd())
                 {
-                    splits = sr.ReadString(1).Split(',');
+                    splits = SplitCSV(sr.ReadString(1));
 
-                    for (int i = 0; i < splits.Length; i++)
+                    for (int i = 0; i < splits.Length && i < Data_L[data_l_num].Data_S.Count; i++)
                     {
                         if (splits[i] != "")
                         {
@@ -562,6 +562,22 @@ namespace JaldaFen
                 }
             }
 
+
+            //カンマや " の入った値は " で囲み、中の " は "" にする
+            static string CSVField(string str)
+            {
+                if (str.IndexOf(',') < 0 && str.IndexOf('"') < 0) return str;
+                return "\"" + str.Replace("\"", "\"\"") + "\"";
+            }
+            //" で囲まれた値の中のカンマでは区切らない
+            static string[] SplitCSV(string line)
+            {
+                string[] splits = System.Text.RegularExpressions.Regex.Split(line, ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
+                for (int i = 0; i < splits.Length; i++)
+                    if (splits[i].Length >= 2 && splits[i].StartsWith("\"") && splits[i].EndsWith("\""))
+                        splits[i] = splits[i].Substring(1, splits[i].Length - 2).Replace("\"\"", "\"");
+                return splits;
+            }
 
             public void Add(string name, FORMAT format, SUBFORMAT sub_format, string initparam, int column_width, string comment)
             {

@@ -195,8 +195,8 @@ namespace JaldaFen
                             tainoaru = false;
                         }
                         skinweight++;
+                        isSkinned = true;
                     }  
-                    isSkinned = true;
                 }
             }
             public void WriteMeshData(bool isskinned)
@@ -459,6 +459,7 @@ namespace JaldaFen
             while (true)
             {
                 GetNextLineCharSet(" ");
+                if (CharSet == null) { MsgBox.Show(tagname + "がありません"); return; }
                 if (CharSet[0] == tagname)
                     return;
             }

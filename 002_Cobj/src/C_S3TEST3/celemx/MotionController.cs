@@ -67,7 +67,7 @@ namespace JaldaFen
                     switch(Type)
                     {
                         case KEYTYPE.ROTATION:
-                            Quaternion temp = anim.Key.rotaKey[framenum_b] * (1 - frametime) + anim.Key.rotaKey[framenum_a] * frametime;
+                            Quaternion temp = Quaternion.Slerp(anim.Key.rotaKey[framenum_b], anim.Key.rotaKey[framenum_a], frametime);
                             Data = Matrix.CreateFromQuaternion(temp);
                             break;
                         case KEYTYPE.SCALE:

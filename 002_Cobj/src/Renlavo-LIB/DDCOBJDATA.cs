@@ -56,7 +56,7 @@ namespace JaldaFen
             PosiVec = new Vector3(0, 0, 0);
             RoteVec = new Vector3(0, 0, 0);
             MController = new MotionController(obj.AnimSet);
-            BoneMatrix = new Matrix[12];
+            BoneMatrix = new Matrix[Math.Max(12, obj.AnimSet[0].AnimData.Length)]; //ボーン番号はアニメーション数まで
             for(int i=0;i<BoneMatrix.Length;i++)BoneMatrix[i] = Matrix.Identity;
             InitInstance(obj,null,true);
         }
@@ -868,6 +868,7 @@ namespace JaldaFen
         {
             vertexBuffer.Dispose();
             if (vertexBufferForShadow != null) vertexBufferForShadow.Dispose();
+            if (indexBuffer != null) indexBuffer.Dispose();
             Dispose();
         }
         public void Dispose()

@@ -110,7 +110,7 @@ namespace JaldaFen
             }
 
             //返却
-            if (effectcount == 0) return;
+            if (effectcount == 0) { objfile.Close(); objfile.Dispose(); return; }
             objfile.Close();
             objfile.Dispose();
         }

@@ -161,24 +161,27 @@ namespace JaldaFen
             // load and create matrix from key
 
             System.IO.FileInfo fi = new FileInfo(path);
-            StreamReader sr = fi.OpenText();
-            string ss = "";
-            string[] c;
-            int keynum = 0;
-
-            for (int a = 0; a < 12; a++)
+            //読み込みに失敗しても閉じる
+            using (StreamReader sr = fi.OpenText())
             {
-                keynum = int.Parse(sr.ReadLine());
-                for (int b = 0; b < keynum; b++)
+                string ss = "";
+                string[] c;
+                int keynum = 0;
+
+                for (int a = 0; a < 12; a++)
                 {
-                    ss = sr.ReadLine();
-                    c = ss.Split(' ');
-                    Key[a].ADdKeyData(int.Parse(c[0]), (float.Parse(c[1])));
+                    keynum = int.Parse(sr.ReadLine());
+                    for (int b = 0; b < keynum; b++)
+                    {
+                        ss = sr.ReadLine();
+                        c = ss.Split(' ');
+                        Key[a].ADdKeyData(int.Parse(c[0]), (float.Parse(c[1])));
+                    }
                 }
+                sr.ReadLine();
+                sr.Close();
+                sr.Dispose();
             }
-            sr.ReadLine();
-            sr.Close();
-            sr.Dispose();
             SetMatrixFromKey();
         }
         /// <summary>

@@ -192,6 +192,10 @@ namespace BribeTra
             //ファイル > セーブ
             public void FileFunc_Save(object obj, EventArgs args)
             {
+                //グリッドと文章欄で書き換えた値をデータへ戻してから保存する
+                BaseForm.TEForm.SetDataToGlobal(true);
+                BaseForm.DataSGrid.GridView.EndEdit();
+                BaseForm.DataSGrid.SetDataToGlobal();
                 if (G_Data.DataSet.DataPath != "")
                 {
                     G_Data.DataSet.SaveAS(G_Data.DataSet.DataPath);
@@ -203,6 +207,9 @@ namespace BribeTra
             //ファイル > 名前を付けて保存
             public void FileFunc_SaveAS(object obj, EventArgs args)
             {
+                BaseForm.TEForm.SetDataToGlobal(true);
+                BaseForm.DataSGrid.GridView.EndEdit();
+                BaseForm.DataSGrid.SetDataToGlobal();
                 FolderBrowserDialog OFDialog = new FolderBrowserDialog();
                 OFDialog.Description = "セーブ";
                 OFDialog.SelectedPath = BaseForm.BasePath;
@@ -235,6 +242,7 @@ namespace BribeTra
                     BaseForm.DataSGrid.GridView.EndEdit();
                     DataEditForm DEForm = new DataEditForm(fnum, lnum, col, BaseForm);
                     DEForm.ShowDialog();
+                    DEForm.Dispose();
                 }
             }
             //編集 > データＬコピー
@@ -264,8 +272,13 @@ namespace BribeTra
 
                 if (sdialog.ShowDialog() == DialogResult.OK)
                 {
+                    //グリッドと文章欄で書き換えた値も出力する
+                    BaseForm.TEForm.SetDataToGlobal(true);
+                    BaseForm.DataSGrid.GridView.EndEdit();
+                    BaseForm.DataSGrid.SetDataToGlobal();
                     G_Data.DataSet.ExportCVS(sdialog.FileName, BaseForm.FList.FormatListBox.SelectedIndex, BaseForm.DataLList.CurMouseDownItem);
                 }
+                sdialog.Dispose();
             }
 
             public void EditFunc_ImportCSVFile(object obj, EventArgs args)
@@ -287,6 +300,7 @@ namespace BribeTra
                         );
                     BaseForm.DataSGrid.SetDataToForm(BaseForm.FList.FormatListBox.SelectedIndex, BaseForm.DataLList.CurMouseDownItem, false);
                 }
+                ofdialog.Dispose();
             }
 
             //フォーマット > フォーマット編集
@@ -298,6 +312,7 @@ namespace BribeTra
                 BaseForm.SetNoIndex();
                 EditFormatForm EFForm = new EditFormatForm(num);
                 EFForm.ShowDialog();
+                EFForm.Dispose();
             }
             public void SaveParam(string save_path)
             {
@@ -400,6 +415,7 @@ namespace BribeTra
 
                 FormatNameForm fnform = new FormatNameForm();
                 fnform.ShowDialog();
+                fnform.Dispose();
 
                 if (fnform.Name != "")
                 {
@@ -488,6 +504,7 @@ namespace BribeTra
 
                 DataLNameForm dlnform = new DataLNameForm();
                 dlnform.ShowDialog();
+                dlnform.Dispose();
 
                 if (dlnform.Name != "")
                 {
@@ -500,6 +517,8 @@ namespace BribeTra
             //リストボックスクリック
             public void Func_MouseDown(object obj, EventArgs args)
             {
+                //表示中の大分類の編集をデータへ戻してからグリッドを外す
+                BaseForm.DataSGrid.SetDataToGlobal();
                 BaseForm.DataSGrid.SetNoIndex();
                 int fnum = BaseForm.FList.GetCurSelectedItemNum();
                 CurMouseDownItem = DataLargeListBox.SelectedIndex;
@@ -525,6 +544,7 @@ namespace BribeTra
                     DataLargeListBox.SelectedIndex = snum;
                     BaseForm.TEForm.SetNoIndex(false, false, false);
                     BaseForm.DataSGrid.CurData_L_Num = snum;
+                    CurMouseDownItem = snum; //CSV の出力・読み込みも動かした先を指す
                     BaseForm.CDraw.SetNoIndex();
                     G_Data.ok = true;
                     SelectItem(fnum, DataLargeListBox.SelectedIndex);
@@ -564,6 +584,7 @@ namespace BribeTra
             public void SetDataToForm(int fnum)
             {
                 DataLargeListBox.Items.Clear();
+                CurMouseDownItem = -1; //一覧を作り直したので押した項目はない
                 if (fnum == -1)
                     return;
 

@@ -64,10 +64,13 @@ namespace BribeTra
             switch (hoge as string)
             {
                 case "加算":
-                    int plus = int.Parse(RateBox.Text);
+                    int plus;
+                    if (!int.TryParse(RateBox.Text, out plus)) { MsgBox.Show("加算する整数を入れてください"); break; }
                     for (int i = 0; i < max; i++)
                     {
-                        keisan = int.Parse(G_Data.DataSet.GetData_S(TargetFnum, TargetLnum, TargetFPartnum, i)) + plus;
+                        //数でないセルはそのまま
+                        if (!int.TryParse(G_Data.DataSet.GetData_S(TargetFnum, TargetLnum, TargetFPartnum, i), out keisan)) continue;
+                        keisan += plus;
                         G_Data.DataSet.SetData_S(TargetFnum, TargetLnum, TargetFPartnum, i, keisan.ToString());
                     }
 
@@ -75,10 +78,12 @@ namespace BribeTra
                     break;
 
                 case "乗算":
-                    float kake = float.Parse(RateBox.Text);
+                    float kake, moto;
+                    if (!float.TryParse(RateBox.Text, out kake)) { MsgBox.Show("掛ける数を入れてください"); break; }
                     for (int i = 0; i < max; i++)
                     {
-                        keisan = (int)(float.Parse(G_Data.DataSet.GetData_S(TargetFnum, TargetLnum, TargetFPartnum, i)) * kake);
+                        if (!float.TryParse(G_Data.DataSet.GetData_S(TargetFnum, TargetLnum, TargetFPartnum, i), out moto)) continue;
+                        keisan = (int)(moto * kake);
                         G_Data.DataSet.SetData_S(TargetFnum, TargetLnum, TargetFPartnum, i, keisan.ToString());
                     }
 

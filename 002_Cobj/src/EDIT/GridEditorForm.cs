@@ -309,6 +309,9 @@ namespace BribeTra
                 int num = BaseForm.FList.GetCurSelectedItemNum();
                 if (num == -1)
                     return;
+                //グリッドを外す前に編集をデータへ戻す
+                BaseForm.DataSGrid.GridView.EndEdit();
+                BaseForm.DataSGrid.SetDataToGlobal();
                 BaseForm.SetNoIndex();
                 EditFormatForm EFForm = new EditFormatForm(num);
                 EFForm.ShowDialog();

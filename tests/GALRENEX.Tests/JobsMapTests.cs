@@ -115,6 +115,11 @@ namespace GALRENEX.Tests
             ClickItem(6);          //破壊工作
             Assert.Equal(gt - cost[18] - cost[21], Get(() => Player.GaikouTyouryakuPoint));
             Assert.True(Get(() => GAMEGLOBAL.MapPo[4].Taikyuu) < 100);
+            Do(() => GAMEGLOBAL.MapPo[4].Taikyuu = 40);
+            ClickAt(PointPos(4));
+            ClickItem(15);
+            ClickItem(6);          //耐久50未満の拠点には効かず、上がりもしない
+            Assert.Equal(40, Get(() => GAMEGLOBAL.MapPo[4].Taikyuu));
         }
 
         [Fact]
@@ -225,6 +230,26 @@ namespace GALRENEX.Tests
             ClickItem(10);         //援軍要請：技巧ポイント2も払い、未実装とは言わない
             Assert.Equal((0, gt - cost25), Get(() => (Player.SpecialPoint, Player.GaikouTyouryakuPoint)));
             Assert.DoesNotContain("実装されていない", ConsoleLog.ToString().Substring(log));
+        }
+
+        // 敵部隊への行動は、その部隊の隣の自拠点の部隊がそばにいるときだけ（よそへ向かう自部隊がそばにいても選べない）
+        [Fact]
+        public void EnemyUnitActionNeedsUnitOfNeighbourPoint()
+        {
+            NewMapGame(0);
+            Do(() =>
+            {
+                GAMEGLOBAL.GameSpeed = -1;
+                Unit(41, 0).SetMoveData(1); Unit(41, 0).MoveRate = 0.1f;     //拠点9から拠点1へ出たところ（拠点1の部隊は遠い）
+                GAMEGLOBAL.MapPo[11].CurSeiryoku = 0;                        //拠点11から拠点9へ向かう自部隊がそのそばにいる
+                Unit(0, 2).Base_PoNum = Unit(0, 2).SyozokuPoNum = 11; Unit(0, 2).SetMoveData(9); Unit(0, 2).MoveRate = 0.8f;
+            });
+            int gt = Get(() => Player.GaikouTyouryakuPoint);
+            ClickAt(UnitPos(41, 0));
+            ClickItem(15);
+            ClickItem(3);          //戦意低下
+            Assert.Equal((gt, 100, RIGHT.ITEMSELECT), Get(() => (Player.GaikouTyouryakuPoint, Unit(41, 0).Seni, CL17G.Interface_Ref.RightMode)));
+            ClickAt(Empty, 3);
         }
 
         // 進軍: 自拠点へは手前で止まり、敵拠点では手前で攻城に入る。道の上で出会った部隊同士は戦い、負けた方が所属拠点へ戻る

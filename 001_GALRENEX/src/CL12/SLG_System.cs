@@ -190,7 +190,7 @@ public class SLG_System : JaldaFen.Task {
         //動いている部隊の時計計算
         for (int i = 0; i < GAMEGLOBAL.SDataList.Count; i++) {
             for (int j = 0; j < GAMEGLOBAL.SDataList[i].HeishiList.Count; j++) {
-                GAMEGLOBAL.SDataList[i].HeishiList[j].MainFunc_CalcWaitTimer(GAMEGLOBAL.DeltaTime);
+                if (GAMEGLOBAL.SDataList[i].HeishiList[j] != null) GAMEGLOBAL.SDataList[i].HeishiList[j].MainFunc_CalcWaitTimer(GAMEGLOBAL.DeltaTime);
             }
         }
         for (int i = 0; i < GAMEGLOBAL.SDataList.Count; i++) {
@@ -349,7 +349,7 @@ public class SLG_System : JaldaFen.Task {
             //兵士の行動
             for (int i = 0; i < GAMEGLOBAL.SDataList.Count; i++) {
                 for (int j = 0; j < GAMEGLOBAL.SDataList[i].HeishiList.Count; j++) {
-                    GAMEGLOBAL.SDataList[i].HeishiList[j].TimerFunc();
+                    if (GAMEGLOBAL.SDataList[i].HeishiList[j] != null) GAMEGLOBAL.SDataList[i].HeishiList[j].TimerFunc();
                 }
             }
         }
@@ -358,7 +358,7 @@ public class SLG_System : JaldaFen.Task {
             GAMEGLOBAL.CurTimerForHPHeal -= 2;
             for (int i = 0; i < GAMEGLOBAL.SDataList.Count; i++) {
                 for (int j = 0; j < GAMEGLOBAL.SDataList[i].HeishiList.Count; j++) {
-                    GAMEGLOBAL.SDataList[i].HeishiList[j].TimerFunc_HPHeal(i);
+                    if (GAMEGLOBAL.SDataList[i].HeishiList[j] != null) GAMEGLOBAL.SDataList[i].HeishiList[j].TimerFunc_HPHeal(i);
                 }
             }
         }
@@ -435,7 +435,7 @@ public class SLG_System : JaldaFen.Task {
                     }
                     int sabun = GAMEGLOBAL.MapPo[GAMEGLOBAL.PrevSelectedPoint].Taikyuu - damage1;
                     if (sabun < 50) {
-                        damage1 -= (50 - sabun);
+                        damage1 -= Math.Min(damage1, 50 - sabun);
                     }
                     GAMEGLOBAL.MapPo[GAMEGLOBAL.PrevSelectedPoint].Taikyuu -= damage1;
 
@@ -1034,10 +1034,17 @@ public class SLG_System : JaldaFen.Task {
                     return false;
                 }
                 for (int i = 0; i < GAMEGLOBAL.SDataList[mysnum].HeishiList.Count;i++) {
-                    for (int j = 0; j < targetpoint.Count; j++) {
+                    if (GAMEGLOBAL.SDataList[mysnum].HeishiList[i] == null) {
+                        continue;
+                    }
+                    int j;
+                    for (j = 0; j < targetpoint.Count; j++) {
                         if (GAMEGLOBAL.SDataList[mysnum].HeishiList[i].Base_PoNum == targetpoint[j] || GAMEGLOBAL.SDataList[mysnum].HeishiList[i].Tar_PoNum == targetpoint[j]) {
                             break;
                         }
+                    }
+                    if (j == targetpoint.Count) {
+                        continue;
                     }
 
                     HeishiData targetunit = GAMEGLOBAL.SDataList[mysnum].HeishiList[i];
@@ -1081,10 +1088,17 @@ public class SLG_System : JaldaFen.Task {
         }
 
         for (int i = 0; i < GAMEGLOBAL.SDataList[mysnum].HeishiList.Count; i++) {
-            for (int j = 0; j < targetpoint.Count; j++) {
+            if (GAMEGLOBAL.SDataList[mysnum].HeishiList[i] == null) {
+                continue;
+            }
+            int j;
+            for (j = 0; j < targetpoint.Count; j++) {
                 if (GAMEGLOBAL.SDataList[mysnum].HeishiList[i].Base_PoNum == targetpoint[j] || GAMEGLOBAL.SDataList[mysnum].HeishiList[i].Tar_PoNum == targetpoint[j]) {
                     break;
                 }
+            }
+            if (j == targetpoint.Count) {
+                continue;
             }
 
             HeishiData targetunit = GAMEGLOBAL.SDataList[mysnum].HeishiList[i];

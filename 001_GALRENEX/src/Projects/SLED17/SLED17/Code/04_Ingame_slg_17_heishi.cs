@@ -153,6 +153,7 @@ namespace GALRENEX
                                 for (int p = 0; p < GAMEGLOBAL.SDataList[s].HeishiList.Count; ++p)
                                 {
                                     HeishiData heishi1 = GAMEGLOBAL.SDataList[s].HeishiList[p];
+                                    if (heishi1 == null) continue;
 
                                     if (heishi.Tar_PoNum == heishi1.Base_PoNum && heishi1.MoveRate == 0)
                                     {
@@ -202,6 +203,7 @@ namespace GALRENEX
                                     for (int p = 0; p < GAMEGLOBAL.SDataList[target_seiryoku].HeishiList.Count; ++p)
                                     {
                                         HeishiData target_heishi = GAMEGLOBAL.SDataList[target_seiryoku].HeishiList[p];
+                                        if (target_heishi == null) continue;
 
                                         //近くを移動する兵士がいる場合はその兵士と戦闘する
                                         if (JaldaFen.LormeVio.GetDistance(GetXPosi(heishi), GetYPosi(heishi), GetXPosi(target_heishi), GetYPosi(target_heishi)) < 25)

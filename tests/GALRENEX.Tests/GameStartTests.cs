@@ -74,6 +74,7 @@ namespace GALRENEX.Tests
                 GAMEGLOBAL.ChangeYuukoudo(1, 2, -30);
                 GAMEGLOBAL.MapPo[9].CurSeiryoku = 1;
                 gunji = GAMEGLOBAL.SDataList[1].GunjiGijyutu_Base;
+                GAMEGLOBAL.SDataList[2].DeleteHeishi(0);    //先頭の部隊を消す（空きが残る）
                 CL17G.SaveLoadCtrl.Save(slot);
                 saved = File.ReadAllBytes(file);
 
@@ -83,6 +84,7 @@ namespace GALRENEX.Tests
                 GAMEGLOBAL.SDataList[1].HeishiList.Clear();
                 CL17G.SaveLoadCtrl.Load(slot);
                 Assert.Equal(7, GAMEGLOBAL.CurTurn);
+                Assert.Equal(2, GAMEGLOBAL.SDataList[2].HeishiList.Count);
                 Assert.Equal(20, GAMEGLOBAL.Yuukoudo[2, 1]);
                 Assert.Equal(1, GAMEGLOBAL.MapPo[9].CurSeiryoku);
                 CL17G.SaveLoadCtrl.Save(slot);

@@ -311,10 +311,10 @@ namespace GALRENEX
                     UnitList_Set[i][j].Save(sw, isinit);
                 }
             }
-            sw.Write(HeishiList.Count);
+            sw.Write(HeishiList.Count(h => h != null));   //DeleteHeishi が残した空きは書かない
             for (int i = 0; i < HeishiList.Count; i++)
             {
-                HeishiList[i].Save(sw, isinit);
+                if (HeishiList[i] != null) HeishiList[i].Save(sw, isinit);
             }
             sw.Write(ActionList.Count);
             for (int i = 0; i < ActionList.Count; i++)
@@ -481,7 +481,7 @@ namespace GALRENEX
             UnitList_Base.Clear();
             for (int i = 0; i < HeishiList.Count; i++)
             {
-                HeishiList[i].End();
+                if (HeishiList[i] != null) HeishiList[i].End();
             }
             HeishiList.Clear();
             Dispose();
@@ -665,7 +665,7 @@ namespace GALRENEX
         public float CalcUpHP_Plus(int snum)
         {
             float mul = 1 + (GAMEGLOBAL.SDataList[snum].GunjiGijyutu + GAMEGLOBAL.SDataList[snum].MajyutuGijyutu) / 200f;
-            return (HP_Base * (int)(1 + ((Level_ForSet - 1) * 0.1f))) * mul;
+            return (HP_Base * (1 + ((Level_ForSet - 1) * 0.1f))) * mul;
         }
         public void Save(JaldaFen.DdSW sw, bool isinit)
         {

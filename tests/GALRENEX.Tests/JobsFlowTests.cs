@@ -172,6 +172,35 @@ namespace GALRENEX.Tests
             Assert.Equal((false, 7), (d.IsInit, d.Phase));
         }
 
+        // 「最新」の印は使っている枠の中で日時がいちばん新しい一つにつく（年・月…の順に、ほかのすべての枠と比べる）
+        [Fact]
+        public void LatestMarkGoesToNewestUsedSlot()
+        {
+            GameHost.Start();
+            GameHost.Do(() =>
+            {
+                var l = CL17G.SaveLoadCtrl.SaveDataList;
+                // 枠 i に (年, 月) のセーブがあるとして（年 0 は空き枠）、印のついた枠
+                Func<(int, int)[], string> latest = saves =>
+                {
+                    string ret = "";
+                    for (int i = 0; i < l.Length; i++)
+                    {
+                        (l[i].Year, l[i].Month) = i < saves.Length ? saves[i] : (0, 0);
+                        l[i].IsInit = l[i].Year == 0;
+                        l[i].Date = l[i].Hour = l[i].Minute = l[i].Second = 1;
+                    }
+                    CL17G.SaveLoadCtrl.CheckLatestData();
+                    for (int i = 0; i < l.Length; i++) if (l[i].IsLatest) ret += i;
+                    return ret;
+                };
+                Assert.Equal("2", latest(new[] { (0, 0), (0, 0), (2020, 5) }));          //一つだけ
+                Assert.Equal("1", latest(new[] { (2020, 12), (2021, 1) }));              //年が新しければ月は問わない
+                Assert.Equal("2", latest(new[] { (2021, 1), (2020, 1), (2022, 1) }));    //後ろの枠が最新
+                CL17G.SaveLoadCtrl.LoadControlData();     //枠の一覧を読み直す
+            });
+        }
+
         // セーブ（枠 n、ターン turn）を用意してターンを変えておく。空き枠（テストがセーブしない後ろの枠）を返す
         static int PrepareSave(int n, int turn)
         {

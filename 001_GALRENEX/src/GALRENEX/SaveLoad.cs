@@ -102,13 +102,14 @@ namespace GALRENEX
         {
             DdSW sw = new DdSW("data/save/control.dat");
 
+            DateTime now = DateTime.Now;
             SaveDataList[datanum].IsInit = false;
-            SaveDataList[datanum].Year = DateTime.Now.Year;
-            SaveDataList[datanum].Month = DateTime.Now.Month;
-            SaveDataList[datanum].Date = DateTime.Now.Day;
-            SaveDataList[datanum].Hour = DateTime.Now.Hour;
-            SaveDataList[datanum].Minute = DateTime.Now.Minute;
-            SaveDataList[datanum].Second = DateTime.Now.Second;
+            SaveDataList[datanum].Year = now.Year;
+            SaveDataList[datanum].Month = now.Month;
+            SaveDataList[datanum].Date = now.Day;
+            SaveDataList[datanum].Hour = now.Hour;
+            SaveDataList[datanum].Minute = now.Minute;
+            SaveDataList[datanum].Second = now.Second;
             SaveDataList[datanum].SeiryokuNum = GAMEGLOBAL.PlayerSeiryoku;
             SaveDataList[datanum].Phase = GAMEGLOBAL.CurTurn;
             SaveDataList[datanum].Osendo = GAMEGLOBAL.Osendo;
@@ -167,46 +168,51 @@ namespace GALRENEX
                         IsDataLatest = false;
                         break;
                     }
+                    if (temp.Year > check_data.Year) continue;
                     if (temp.Month < check_data.Month)
                     {
                         IsDataLatest = false;
                         break;
                     }
+                    if (temp.Month > check_data.Month) continue;
                     if (temp.Date < check_data.Date)
                     {
                         IsDataLatest = false;
                         break;
                     }
+                    if (temp.Date > check_data.Date) continue;
                     if (temp.Hour < check_data.Hour)
                     {
                         IsDataLatest = false;
                         break;
                     }
+                    if (temp.Hour > check_data.Hour) continue;
                     if (temp.Minute < check_data.Minute)
                     {
                         IsDataLatest = false;
                         break;
                     }
+                    if (temp.Minute > check_data.Minute) continue;
                     if (temp.Second < check_data.Second)
                     {
                         IsDataLatest = false;
                         break;
                     }
-                    if (IsDataLatest)
+                }
+                if (IsDataLatest)
+                {
+                    for (int k = 0; k < CL17C.NUM_SAVEDATA; ++k)
                     {
-                        for (int k = 0; k < CL17C.NUM_SAVEDATA; ++k)
+                        if (k == i)
                         {
-                            if (k == i)
-                            {
-                                SaveDataList[k].IsLatest = true;
-                            }
-                            else
-                            {
-                                SaveDataList[k].IsLatest = false;
-                            }
+                            SaveDataList[k].IsLatest = true;
                         }
-                        return;
+                        else
+                        {
+                            SaveDataList[k].IsLatest = false;
+                        }
                     }
+                    return;
                 }
             }
             for (int i = 0; i < CL17C.NUM_SAVEDATA; ++i)

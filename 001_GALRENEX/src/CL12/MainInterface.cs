@@ -294,9 +294,9 @@ namespace GALRENEX
                 }
             }
 
-            public void OnlyDraw(int x,int y,int datanum,int alpha)
+            public void OnlyDraw(int x,int y,int datanum,int alpha,int snum)
             {
-                ActionItemData action_data = GAMEGLOBAL.SDataList[GAMEGLOBAL.PlayerSeiryoku].ActionList[datanum];
+                ActionItemData action_data = GAMEGLOBAL.SDataList[snum].ActionList[datanum];
 
                 MInterface_Ref.ItemButton_OnlyDraw.Draw(x, y, alpha);
                 MInterface_Ref.ItemLevelSuuji.Draw(x + 151, y + 6, action_data.Level_Base, alpha, 0);
@@ -1169,16 +1169,16 @@ namespace GALRENEX
                 int item_x = x + 20 + (i % 4) * 186;
                 int item_y = y + 230 + (i / 4) * 43;
 
-                if(GAMEGLOBAL.SDataList[GAMEGLOBAL.PlayerSeiryoku].ActionList.Count <= act_num)
+                if(seiryoku_data.ActionList.Count <= act_num)
                 {
                     break;
                 }
 
                 //アクションを使いますよー
-                ActionItemData act_data = GAMEGLOBAL.SDataList[GAMEGLOBAL.PlayerSeiryoku].ActionList[act_num];
+                ActionItemData act_data = seiryoku_data.ActionList[act_num];
                 if (act_data.CL17D_Num != 5 && act_data.CL17D_Num != 6)
                 {
-                    this.IListItemButton[0].OnlyDraw(item_x,item_y, act_num, (int)AlphaForSeiryokuSelect);
+                    this.IListItemButton[0].OnlyDraw(item_x,item_y, act_num, (int)AlphaForSeiryokuSelect, snum);
                 }
                 else
                 {

@@ -43,8 +43,8 @@ namespace GALRENEX
 				point_suuji_tex.SetTexUV(num3, 832 + 16 * num3, 64, 16, 32);
 			}
 			PointStatusSuuji = new JaldaFen_SECOND.DsSuuji(point_suuji_tex, 15);
-			MapStatusSuuji_Slash = new JaldaFen.Tex2D(0, 1, 0, 0, 1, 32);
-			MapStatusSuuji_Slash.SetTexUV(0, 976, 64, 16, 32);
+			MapStatusSuuji_Slash = new JaldaFen.Tex2D(0, 1, 0, 0, 16, 32);
+			MapStatusSuuji_Slash.SetTexUV(0, 992, 64, 16, 32);
 
 			MapPointBackShadow = new List<JaldaFen_SECOND.DsMultiTex>();
 
@@ -569,7 +569,7 @@ namespace GALRENEX
 		{
 			int num = x + 1;
 			int num2 = y + 1;
-			return curpo.X >= num + 1 && num + 84 >= curpo.X && curpo.Y >= num2 && num2 + 84 >= curpo.Y;
+			return curpo.X >= num && num + 84 >= curpo.X && curpo.Y >= num2 && num2 + 84 >= curpo.Y;
 		}
 
 		public void DrawNoUnit(int x, int y, int waku, int hyouji_status, int alpha, bool isneed_cursolhantei)

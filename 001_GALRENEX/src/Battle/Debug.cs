@@ -315,7 +315,7 @@ namespace GALRENEX
         //相関されるデータに矛盾がないかを調べる
         public void CheckRinsetuSet()
         {
-            String text = "OKです。";
+            String text = "";
             for (int i = 0; i < GAMEGLOBAL.MapPo.Count; i++)
             {
                 if (GAMEGLOBAL.MapPo[i].AreaNo != -1)
@@ -326,7 +326,7 @@ namespace GALRENEX
                         if (j == 0 && ponum == -1)
                         {
                             //通常はありえない
-                            text = "隣接0が-1です。:i=" + i.ToString() + "\n";
+                            text = text + "隣接0が-1です。:i=" + i.ToString() + "\n";
                         }
                         //最低でも最初の基点に設定した数値は入ってる前提
                         else if (ponum != -1)
@@ -363,7 +363,7 @@ namespace GALRENEX
                 }
 
             }
-            MsgBox.Show(text);
+            MsgBox.Show(text == "" ? "OKです。" : text);
         }
         //その連箸関係を見せるアニメ(つまり地味に見えて重い処理なので、デバッグ時以外は外す)
         public void DrawRinsetuAnimation()

@@ -76,7 +76,7 @@ namespace GALRENEX
 					{
 						Status = 1;
 					}
-					Alpha = 255;
+					Alpha = Math.Min(255, (int)FirstTimer);
 					break;
 
 				case 2://終了中
@@ -291,6 +291,8 @@ namespace GALRENEX
 			DsFunc.End(this.WindowTex);
 			LormeVio.End(this.LevelButtonList);
 			LormeVio.End(this.ClerConditionButtonList);
+			LormeVio.End(this.OKButton);
+			LormeVio.End(this.MessageText);
 
 			Dispose();
 		}

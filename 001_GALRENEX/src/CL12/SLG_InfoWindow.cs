@@ -288,7 +288,7 @@ namespace GALRENEX
 
 						if (po.ActionNum != -1)
 						{
-							mes2 = mes2 + ", 実行中のアクション:" + CL17D.GetString(FORMAT.ACTION, 0, (object)DSEIRYOKU.NAME, po.ActionNum);
+							mes2 = mes2 + ", 実行中のアクション:" + CL17D.GetString(FORMAT.ACTION, 0, (object)DACTION.NAME, po.ActionNum);
 						}
 
 						MesPart.SetMessage(mes2, 2);

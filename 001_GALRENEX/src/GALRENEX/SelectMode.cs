@@ -400,6 +400,7 @@ namespace GALRENEX
 
             LormeVio.End(TextDraw);
             SaveLoadCtrl.End();
+            MakousyouCtrl.End();
             base.End();
         }
 

@@ -82,7 +82,7 @@ namespace GALRENEX
                     }
                     else
                     {
-                        needadd = maxact - playeractsize;
+                        needadd = maxact - playeractsize + (GAMEGLOBAL.PlayerSeiryoku > maxowner ? 1 : 0);   //同数なら番号の小さい勢力が最多になる
                     }
 
                     break;
@@ -94,7 +94,7 @@ namespace GALRENEX
                     }
                     else
                     {
-                        needadd = maxact - playeractsize;
+                        needadd = maxact - playeractsize + (GAMEGLOBAL.PlayerSeiryoku > maxowner ? 1 : 0);   //同数なら番号の小さい勢力が最多になる
                     }
 
                     break;

@@ -58,6 +58,15 @@ namespace GALRENEX.Tests
             GameHost.Click(698, 262);   // 敵の前列の部隊を攻撃
             GameHost.WaitUntil(() => Mode(Slg.BattleCtrl, "B_Mode") == "NOTSELECT", 600, "攻撃の終わり");
             Assert.True(GameHost.Get(() => en.UnitList[0, 0].CurHP) < hp);
+            // 攻撃と回復の効果は一回につき一つずつ動く
+            Assert.Equal(2, GameHost.Get(() =>
+            {
+                var fx = (System.Collections.IList)GameHost.Priv(Slg.AttackDrawCtrl, "ParamSet");
+                int n = fx.Count;
+                Slg.AttackDrawCtrl.StartEffect(675, 239, 0);
+                Slg.AttackDrawCtrl.StartEffectCure(675, 243);
+                return fx.Count - n;
+            }));
             GameHost.Click(216, 537);   // 敵が攻撃してくる
             GameHost.WaitUntil(() => Mode(Slg.BattleCtrl, "B_Mode") == "NOTSELECT", 900, "敵の攻撃の終わり");
             Retreat();

@@ -69,10 +69,10 @@ namespace GALRENEX {
 		}
 		
 		public void StartEffect(int x, int y, int unittype) {
-			ParamSet.Add(new AttackEffectParam(unittype,x,y,base_ctrl:this ));
+			new AttackEffectParam(unittype,x,y,base_ctrl:this );	//コンストラクタが一覧に加える
 		}
 		public void StartEffectCure(int x, int y) {
-			ParamSet.Add(new AttackEffectParam(iscure:true, x, y, base_ctrl:this));
+			new AttackEffectParam(iscure:true, x, y, base_ctrl:this);
 		}
 		public bool IsAnimationEnd() {
 			if (ParamSet.Count == 0) {

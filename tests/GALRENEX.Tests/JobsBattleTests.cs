@@ -29,6 +29,8 @@ namespace GALRENEX.Tests
             GameHost.WaitUntil(() => Mode(Slg.BattleStrategy, "CurStatus") == "MAIN", 1200, "策略選択画面");
             GameHost.Click(434, 227);   // 先頭の策略（流言）
             Assert.Equal(0, GameHost.Get(() => Slg.BattleStrategy.StrResult.My_StrategyNum));
+            GameHost.Click(434, 297);   // 消えていく途中の選択画面は押しても選び直さない
+            Assert.Equal(0, GameHost.Get(() => Slg.BattleStrategy.StrResult.My_StrategyNum));
             // 結果画面は 4 回のクリックで進む（計略名・成否・本文・閉じる）
             for (int i = 0; i < 4; i++)
             {
@@ -182,7 +184,19 @@ namespace GALRENEX.Tests
                     Assert.Contains(bs.CalcEnemyThink(strong, weak), new[] { 2, 6, 7, 8, 14, 15, 16 });
                     Assert.Contains(bs.CalcEnemyThink(weak, strong), new[] { 1, 4, 10, 11, 12, 15, 16, 17 });
                 }
+                // 選択肢: 流言・籠城の後に候補が重ならずに並び、前の戦闘より少なければ残りの枠は空
+                SeiryokuData p = GAMEGLOBAL.SDataList[0];
+                HeishiData my = p.HeishiList[1], en = GAMEGLOBAL.SDataList[41].HeishiList[0];
+                p.SpecialPoint = p.GaikouTyouryakuPoint = 99;
+                bs.Start(my, en, 1, 0);
+                p.SpecialPoint = p.GaikouTyouryakuPoint = 0;
+                bs.Start(my, en, 1, 0);
+                typeof(BattleStrategy).GetField("CurStatus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(bs, BattleStrategy.STATUS.WAIT);   // 画面は出さない
+                var can = bs.GetCanSenjyutuNum(my, en, true);
+                Assert.Equal(new[] { 0, 5 }.Concat(can).Concat(Enumerable.Repeat(-1, 6 - can.Count)),
+                    ((System.Collections.Generic.List<BattleStrategy.BattleStrategyItem>)GameHost.Priv(bs, "ItemList")).Select(x => x.StrategyNum));
             });
+            GameHost.WaitUntil(() => !Slg.Map.IsMapAutoMove, 300, "地図の移動");
         }
 
         [Fact]

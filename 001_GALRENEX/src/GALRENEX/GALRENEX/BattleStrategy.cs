@@ -470,7 +470,7 @@ namespace GALRENEX
                         Alpha = 0;
                         CurStatus = STATUS.BATTLERESULT_FADEIN;
                     }
-                    Draw(213, 85, Alpha, true);
+                    Draw(213, 85, Alpha, false);
                     break;
                 case STATUS.BATTLERESULT_FADEIN:
                     Alpha += GV.P_Timer.GetDeltaTime() * 800f;
@@ -786,11 +786,12 @@ namespace GALRENEX
             List<int> can_senjyutu_list = GetCanSenjyutuNum(MyHeishi, EneHeishi, true);
             if (can_senjyutu_list.Count + i < 8)
             {
-                for (int j = i; j < can_senjyutu_list.Count; j++)
+                for (int j = 0; j < can_senjyutu_list.Count; j++)
                 {
                     ItemList[i].SetData(can_senjyutu_list[j], 0, 0);
                     i++;
                 }
+                can_senjyutu_list.Clear();   //並べ終えたので下の抽選には回さない
             }
 
             //被りが多い場合ランダム
@@ -805,6 +806,11 @@ namespace GALRENEX
             {
                 ItemList[i].SetData(can_senjyutu_list[j], 0, 0);
                 i++;
+            }
+            //残りの枠は空にする（前の戦闘の策略を残さない）
+            for (; i < ItemList.Count; i++)
+            {
+                ItemList[i].StrategyNum = -1;
             }
         }
 

@@ -97,18 +97,36 @@ namespace GALRENEX.Tests
         public void EnemyTurnSortiesToTheWeakestNeighbourAndTakesIt()
         {
             GameHost.NewMapGame(0);
-            // 勢力1 に物資を与え、隣の独立拠点12 の守備隊を弱らせる
+            int level = GameHost.Get(() => GAMEGLOBAL.GameLevel);
+            // 勢力1 に物資を与え、隣の独立拠点12 の守備隊を兵力1 にする。勢力1 の隣の拠点9 はプレイヤーが落とす
             GameHost.Do(() =>
             {
                 GAMEGLOBAL.GameSpeed = 20;
+                GAMEGLOBAL.GameLevel = (int)E_GAME_LEVEL.TAIHEN;   // プレイヤーの拠点は 0.7 倍に見る
                 GAMEGLOBAL.SDataList[1].Bussi = 9999;
-                foreach (UnitData u in Heishi(41, 3).UnitList) if (u != null) u.CurHP = 1;
+                Heishi(41, 3).UnitList = Troop(41, 12, 0, 1).UnitList;
+                Heishi(0, 1).SetMoveData(9);
+                Heishi(0, 1).ArriveOrReturn(false, 1);
+                GAMEGLOBAL.SDataList[1].HeishiList.Add(Troop(1, 3, 0, 50));   // 拠点3 に二つ目の部隊
             });
+            GameHost.Frames(1);
+            Assert.Equal(GameHost.Get(() => Heishi(1, 0).GetHP() + 50), GameHost.Get(() => CL17G.EnemyCtrl.EnemyPointList[3].PowerWithSurroud));
             var think = CL17G.EnemyCtrl.EnemyDataList[1];
             GameHost.WaitUntil(() => think.AttackTargetPo.Count > 0, 1200, "攻撃目標");
             Assert.Equal(new[] { 12 }, GameHost.Get(() => think.AttackTargetPo.ToArray()));
             Assert.Equal(new[] { 12, 12 }, GameHost.Get(() => GAMEGLOBAL.SDataList[1].HeishiList.Where(h => h.Base_PoNum == 4 || h.Base_PoNum == 5).Select(h => h.Tar_PoNum).ToArray()));
             GameHost.WaitUntil(() => GAMEGLOBAL.MapPo[12].CurSeiryoku == 1, 1800, "拠点12 の制圧");
+            GameHost.Do(() =>
+            {
+                GAMEGLOBAL.GameLevel = level;
+                // 部隊の訓練は、行動一覧の並びが違っても行動の番号で見分ける
+                SeiryokuData s2 = GAMEGLOBAL.SDataList[2];
+                s2.HeishiList[0].Seni = 50;
+                s2.ActionList.Reverse();
+                CL17G.EnemyCtrl.EnemyDataList[2].SetUnitAction(2, 0, s2.ActionList.FindIndex(a => a.CL17D_Num == (int)GALRENEX_Event.EVENT.M_TRAINING));
+                s2.ActionList.Reverse();
+                Assert.Equal(HeishiData.HeishiStatus.KUNREN, s2.HeishiList[0].Status);
+            });
         }
 
         static HeishiData Troop(int seiryoku, int ponum, int unit, int hp)

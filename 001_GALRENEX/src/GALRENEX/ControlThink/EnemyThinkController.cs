@@ -672,7 +672,7 @@ namespace GALRENEX
                         float ratio = 0;
                         if (etoj.CurSeiryoku != CL17D_Num)
                         {
-                            if (etoj.PowerWithSurroud != 1)
+                            if (etoj.PowerWithSurroud != 0)
                             {
                                 ratio = (float)eto.PowerWithSurroud / (float)etoj.PowerWithSurroud;
                             }
@@ -680,7 +680,7 @@ namespace GALRENEX
                             {
                                 ratio = eto.PowerWithSurroud;
                             }
-                            if (etoj.CurDeffence == GAMEGLOBAL.PlayerSeiryoku)
+                            if (etoj.CurSeiryoku == GAMEGLOBAL.PlayerSeiryoku)
                             {
                                 switch (GAMEGLOBAL.GameLevel)
                                 {
@@ -917,7 +917,7 @@ namespace GALRENEX
                     GAMEGLOBAL.SDataList[snum].GunjiNaiseiPoint -= GAMEGLOBAL.SDataList[snum].ActionList[actionlist_num].CurCost;
                 }
                 GAMEGLOBAL.SDataList[snum].SpecialPoint -= GAMEGLOBAL.SDataList[snum].ActionList[actionlist_num].NeedSpecialPointCost;
-                if (actionlist_num == (int)EVENT.M_TRAINING)
+                if (GAMEGLOBAL.SDataList[snum].ActionList[actionlist_num].CL17D_Num == (int)EVENT.M_TRAINING)
                 {
                     if (GAMEGLOBAL.SDataList[snum].HeishiList[heishi_num].Seni != 100)
                     {
@@ -1063,17 +1063,17 @@ namespace GALRENEX
                             {
                                 IsOnUnit = true;
                                 Power += hd.GetHP();
-                                PowerInFuture += Power;
-                                PowerWithSurroud += Power;
+                                PowerInFuture += hd.GetHP();
+                                PowerWithSurroud += hd.GetHP();
                             }
                             else
                             {
-                                PowerWithSurroud += Power;
+                                PowerWithSurroud += hd.GetHP();
                             }
                         }
                         else if(hd.Tar_PoNum == CL17dnum)
                         {
-                            PowerInFuture += Power;
+                            PowerInFuture += hd.GetHP();
                             PowerWithSurroud += hd.GetHP();
                         }
                     }

@@ -139,6 +139,12 @@ namespace GALRENEX.Tests
             Drag(998, 290, 524, 263);      //解散を [0,0] へ
             Assert.Null(unit.UnitList[0, 0]);
             Drag(1090, 290, 788, 290);     //武装強化を控えの2体目へ
+            Drag(998, 416, 640, 650);      //臨時召集を枠の外に落とすと、あとで買えない控えをクリックしても使われない
+            int shikin2 = Get(() => Player.Shikin);
+            Do(() => Player.Shikin = 0);
+            Click(880, 290);
+            Assert.Equal((hp2, 455f - 35), Get(() => (stock[2].HP_ForSet, Player.Bussi)));
+            Do(() => Player.Shikin = shikin2);
             Drag(998, 416, 880, 290);      //臨時召集を控えの3体目へ：残りの控え全部
             Assert.Equal(hp1 + plus1 * 3.5f, stock[1].HP_ForSet, 3);
             Assert.Equal(hp2 + plus2, stock[2].HP_ForSet, 3);

@@ -181,6 +181,7 @@ namespace GALRENEX
                 {
                     //ドラッグ解除
                     IsDrag = false;
+                    Interface_ref.DraggedPanel_Ref = null;    //離したパネルを次のクリックで使わない
                     Interface_ref.IsDrag_RinjiTouhei = -1;
                     Interface_ref.IsDrag_BusouKyouka = -1;
                 }
@@ -563,26 +564,26 @@ namespace GALRENEX
             }
 
             //ドラッグ中のパネルの変更
-            CheckRinjiZouhei(DraggedPanel_Ref, mouse);
-            CheckBusouKyouka(DraggedPanel_Ref, mouse);
+            CheckRinjiZouhei(caninput ? DraggedPanel_Ref : null, mouse);
+            CheckBusouKyouka(caninput ? DraggedPanel_Ref : null, mouse);
 
 
             //DRAW OPTION PANEL
             foreach(UnitSetPanel panel in OptionPanels)
             {
-                panel.DrawAndGetClick((int)Alpha, mouse, isselectable);
+                panel.DrawAndGetClick((int)Alpha, mouse, isselectable && caninput);
             }
             //DRAW NORMAL UNIT PANEL
             for (int i = 0; i < NormalUnitPanels.Length;i++ )
             {
-                NormalUnitPanels[i].Draw_NormalUnit(isselectable, mouse, i, (int)(Alpha));
+                NormalUnitPanels[i].Draw_NormalUnit(isselectable && caninput, mouse, i, (int)(Alpha));
             }
             //DRAW CHANGEABLE MATRIX
             for(int sy=0;sy<5;sy++)
             {
                 for (int sx = 0; sx < 3; sx++)
                 {
-                    HeishiUnitPanel[sy, sx].Draw_SetForData(!isselectable, mouse, (int)Alpha);
+                    HeishiUnitPanel[sy, sx].Draw_SetForData(!isselectable && caninput, mouse, (int)Alpha);
                 }
             }
 

@@ -200,6 +200,16 @@ namespace GALRENEX.Tests
             Do(() => GAMEGLOBAL.CurTime = 99.9f);
             WaitUntil(() => GAMEGLOBAL.CurTurn == 2, 120, "次のターン");
             Assert.Equal((shikin, bussi, gn), Get(() => (Player.Shikin, Player.Bussi, Player.GunjiNaiseiPoint)));
+            //交易の拠点は、友好度が 60 を超える隣の勢力ごとに内政軍事・外交調略 +4（拠点9 を自拠点にして隣の勢力1 と）
+            Assert.Equal((4, 4), Get(() =>
+            {
+                int n = Player.CalcGunjiNaiseiUp(), g = Player.CalcGaikouTyouryakuUp(), y = GAMEGLOBAL.Yuukoudo[0, 1];
+                MapPoint po = GAMEGLOBAL.MapPo[9];
+                po.CurSeiryoku = 0; po.ActionNum = 26; GAMEGLOBAL.Yuukoudo[0, 1] = 70;
+                var up = (Player.CalcGunjiNaiseiUp() - n, Player.CalcGaikouTyouryakuUp() - g);
+                po.CurSeiryoku = 41; po.ActionNum = -1; GAMEGLOBAL.Yuukoudo[0, 1] = y;
+                return up;
+            }));
         }
 
         // 行動の支払いと拒否: ポイント不足・対象違い・技巧ポイント不足の項目は押しても何も起きず、足りれば一回分払って費用が戻る

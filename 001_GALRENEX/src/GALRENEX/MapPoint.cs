@@ -253,7 +253,7 @@ namespace GALRENEX {
 									break;
 								case 26://交易
 									if (GAMEGLOBAL.Yuukoudo[CurSeiryoku, seiryoku] > 60) {
-										shuunyuu *= 4;
+										shuunyuu += 4;
 									}
 									break;
 

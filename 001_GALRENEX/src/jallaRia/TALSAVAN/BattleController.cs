@@ -1590,11 +1590,12 @@ namespace GALRENEX
                         {
                             if (diffence_panellist[i][j].UnitRef.CurHP != 0)
                             {
+                                float damage_hosei_ij = damage_hosei0;    //列ごとの補正（前の対象の分を持ち越さない）
                                 if (i == 0)
-                                { damage_hosei0 += 0.1f; }
+                                { damage_hosei_ij += 0.1f; }
                                 else
-                                { damage_hosei0 -= 0.1f; }
-                                result_matrix[i, j] = CalcEnemyDamage(attack_seiryoku, diffence_seiryoku, attack_unit, diffence_panellist, i, j, attack_senryaku, diffence_senryaku, damage_hosei0); 
+                                { damage_hosei_ij -= 0.1f; }
+                                result_matrix[i, j] = CalcEnemyDamage(attack_seiryoku, diffence_seiryoku, attack_unit, diffence_panellist, i, j, attack_senryaku, diffence_senryaku, damage_hosei_ij); 
                             }
 
                         }

@@ -282,7 +282,7 @@ namespace GALRENEX
             Tex2D suujitex1 = new Tex2D(6, 10, 0, 0, 32, 32);
             for (int i = 0; i < 10; i++)
             { suujitex1.SetTexUV(i, 320+32*i, 736, 32, 32); }
-            SeniSuujiTex = new DsSuuji(suujitex, 16);
+            SeniSuujiTex = new DsSuuji(suujitex1, 16);
 
             Tex2D suujitex2 = new Tex2D(6, 10, 0, 0, 32, 32);
             for (int i = 0; i < 10; i++)
@@ -361,6 +361,7 @@ namespace GALRENEX
                         Alpha = 255;
                         CurMode = MODE.BATTLE;
                     }
+                    DrawMain((int)Alpha);
                     break;
                 case MODE.BATTLE:
                     Check((int)Alpha);
@@ -2489,6 +2490,7 @@ namespace GALRENEX
             MySenryaku = my_senryaku;
             EnemySenryaku = enemy_senryaku;
             CurMode = MODE.FADEIN;
+            Alpha = 0;
             B_Mode = BATTLE_MODE.NOTSELECT;
             CursolUnitNum.X = -1;
             CursolUnitNum.Y = -1;
@@ -2988,7 +2990,7 @@ namespace GALRENEX
                     if (item.Timer < 0.3f)
                     {
                         draw_gain_y = item.Y + (int)((0.3f - item.Timer) * 50.0f);
-                        alpha = (int)(255.0f * item.Timer / 0.5f);
+                        alpha = (int)(255.0f * item.Timer / 0.3f);
                     }
                     else if (item.Timer > 1.3f)
                     {

@@ -178,7 +178,7 @@ public class HeishiData : IDisposable {
                             damage = mprate4;
                             damage = SetDamage( damage, myheishi_listnum );
                         }else{
-                            damage = enemy_heishi.GetHP();
+                            damage = this.GetHP();
                             damage = SetDamage( damage, myheishi_listnum );
                         }
                         CL17G.SLG_Task_Ref.LwrInfoWindowCtrl.StartDrawing("遠隔魔法により敵部隊に"+damage.ToString()+"のダメージを与えました。");
@@ -190,7 +190,7 @@ public class HeishiData : IDisposable {
                             damage = mprate4;
                             damage = SetDamage( damage, myheishi_listnum );
                         }else{
-                            damage = enemy_heishi.GetHP();
+                            damage = this.GetHP();
                             damage = SetDamage( damage, myheishi_listnum );
                         }
                         CL17G.SLG_Task_Ref.LwrInfoWindowCtrl.StartDrawing("援軍からの攻撃により敵部隊に"+damage.ToString()+"のダメージを与えました。");

@@ -29,6 +29,8 @@ namespace GALRENEX.Tests
             GameHost.WaitUntil(() => Mode(Slg.BattleStrategy, "CurStatus") == "MAIN", 1200, "策略選択画面");
             GameHost.Click(434, 227);   // 先頭の策略（流言）
             Assert.Equal(0, GameHost.Get(() => Slg.BattleStrategy.StrResult.My_StrategyNum));
+            GameHost.Click(434, 297);   // 消えていく途中の選択画面は押しても選び直さない
+            Assert.Equal(0, GameHost.Get(() => Slg.BattleStrategy.StrResult.My_StrategyNum));
             // 結果画面は 4 回のクリックで進む（計略名・成否・本文・閉じる）
             for (int i = 0; i < 4; i++)
             {
@@ -58,6 +60,15 @@ namespace GALRENEX.Tests
             GameHost.Click(698, 262);   // 敵の前列の部隊を攻撃
             GameHost.WaitUntil(() => Mode(Slg.BattleCtrl, "B_Mode") == "NOTSELECT", 600, "攻撃の終わり");
             Assert.True(GameHost.Get(() => en.UnitList[0, 0].CurHP) < hp);
+            // 攻撃と回復の効果は一回につき一つずつ動く
+            Assert.Equal(2, GameHost.Get(() =>
+            {
+                var fx = (System.Collections.IList)GameHost.Priv(Slg.AttackDrawCtrl, "ParamSet");
+                int n = fx.Count;
+                Slg.AttackDrawCtrl.StartEffect(675, 239, 0);
+                Slg.AttackDrawCtrl.StartEffectCure(675, 243);
+                return fx.Count - n;
+            }));
             GameHost.Click(216, 537);   // 敵が攻撃してくる
             GameHost.WaitUntil(() => Mode(Slg.BattleCtrl, "B_Mode") == "NOTSELECT", 900, "敵の攻撃の終わり");
             Retreat();
@@ -86,18 +97,36 @@ namespace GALRENEX.Tests
         public void EnemyTurnSortiesToTheWeakestNeighbourAndTakesIt()
         {
             GameHost.NewMapGame(0);
-            // 勢力1 に物資を与え、隣の独立拠点12 の守備隊を弱らせる
+            int level = GameHost.Get(() => GAMEGLOBAL.GameLevel);
+            // 勢力1 に物資を与え、隣の独立拠点12 の守備隊を兵力1 にする。勢力1 の隣の拠点9 はプレイヤーが落とす
             GameHost.Do(() =>
             {
                 GAMEGLOBAL.GameSpeed = 20;
+                GAMEGLOBAL.GameLevel = (int)E_GAME_LEVEL.TAIHEN;   // プレイヤーの拠点は 0.7 倍に見る
                 GAMEGLOBAL.SDataList[1].Bussi = 9999;
-                foreach (UnitData u in Heishi(41, 3).UnitList) if (u != null) u.CurHP = 1;
+                Heishi(41, 3).UnitList = Troop(41, 12, 0, 1).UnitList;
+                Heishi(0, 1).SetMoveData(9);
+                Heishi(0, 1).ArriveOrReturn(false, 1);
+                GAMEGLOBAL.SDataList[1].HeishiList.Add(Troop(1, 3, 0, 50));   // 拠点3 に二つ目の部隊
             });
+            GameHost.Frames(1);
+            Assert.Equal(GameHost.Get(() => Heishi(1, 0).GetHP() + 50), GameHost.Get(() => CL17G.EnemyCtrl.EnemyPointList[3].PowerWithSurroud));
             var think = CL17G.EnemyCtrl.EnemyDataList[1];
             GameHost.WaitUntil(() => think.AttackTargetPo.Count > 0, 1200, "攻撃目標");
             Assert.Equal(new[] { 12 }, GameHost.Get(() => think.AttackTargetPo.ToArray()));
             Assert.Equal(new[] { 12, 12 }, GameHost.Get(() => GAMEGLOBAL.SDataList[1].HeishiList.Where(h => h.Base_PoNum == 4 || h.Base_PoNum == 5).Select(h => h.Tar_PoNum).ToArray()));
             GameHost.WaitUntil(() => GAMEGLOBAL.MapPo[12].CurSeiryoku == 1, 1800, "拠点12 の制圧");
+            GameHost.Do(() =>
+            {
+                GAMEGLOBAL.GameLevel = level;
+                // 部隊の訓練は、行動一覧の並びが違っても行動の番号で見分ける
+                SeiryokuData s2 = GAMEGLOBAL.SDataList[2];
+                s2.HeishiList[0].Seni = 50;
+                s2.ActionList.Reverse();
+                CL17G.EnemyCtrl.EnemyDataList[2].SetUnitAction(2, 0, s2.ActionList.FindIndex(a => a.CL17D_Num == (int)GALRENEX_Event.EVENT.M_TRAINING));
+                s2.ActionList.Reverse();
+                Assert.Equal(HeishiData.HeishiStatus.KUNREN, s2.HeishiList[0].Status);
+            });
         }
 
         static HeishiData Troop(int seiryoku, int ponum, int unit, int hp)
@@ -173,7 +202,19 @@ namespace GALRENEX.Tests
                     Assert.Contains(bs.CalcEnemyThink(strong, weak), new[] { 2, 6, 7, 8, 14, 15, 16 });
                     Assert.Contains(bs.CalcEnemyThink(weak, strong), new[] { 1, 4, 10, 11, 12, 15, 16, 17 });
                 }
+                // 選択肢: 流言・籠城の後に候補が重ならずに並び、前の戦闘より少なければ残りの枠は空
+                SeiryokuData p = GAMEGLOBAL.SDataList[0];
+                HeishiData my = p.HeishiList[1], en = GAMEGLOBAL.SDataList[41].HeishiList[0];
+                p.SpecialPoint = p.GaikouTyouryakuPoint = 99;
+                bs.Start(my, en, 1, 0);
+                p.SpecialPoint = p.GaikouTyouryakuPoint = 0;
+                bs.Start(my, en, 1, 0);
+                typeof(BattleStrategy).GetField("CurStatus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(bs, BattleStrategy.STATUS.WAIT);   // 画面は出さない
+                var can = bs.GetCanSenjyutuNum(my, en, true);
+                Assert.Equal(new[] { 0, 5 }.Concat(can).Concat(Enumerable.Repeat(-1, 6 - can.Count)),
+                    ((System.Collections.Generic.List<BattleStrategy.BattleStrategyItem>)GameHost.Priv(bs, "ItemList")).Select(x => x.StrategyNum));
             });
+            GameHost.WaitUntil(() => !Slg.Map.IsMapAutoMove, 300, "地図の移動");
         }
 
         [Fact]

@@ -99,6 +99,7 @@ namespace JaldaFen
             DrawCallList_3D = new List<DrawCall>();
             DrawCallList_2D_TexRender = new List<DrawCall>();
             CameraParam = new Microsoft.Xna.Framework.Vector3[2];
+            CameraParam[0] = new Microsoft.Xna.Framework.Vector3(0.0f, 10.0f, 8.0f);//カメラの初期位置（毎フレーム戻さない）
             MatView = Microsoft.Xna.Framework.Matrix.CreateLookAt(CameraParam[0], CameraParam[1], new Microsoft.Xna.Framework.Vector3(0.0f, 1.0f, 0.0f));
             MatProj = Microsoft.Xna.Framework.Matrix.CreatePerspectiveFieldOfView(Microsoft.Xna.Framework.MathHelper.ToRadians(45), GraphicManager.GraphicsDevice.Viewport.AspectRatio, 0.01f, 10000.0f);
             LightVec = new Microsoft.Xna.Framework.Vector4(1.0f, -1.0f, -1.0f, 1.0f);
@@ -149,7 +150,6 @@ namespace JaldaFen
             Microsoft.Xna.Framework.Graphics.BlendState tempblend_compsite = Microsoft.Xna.Framework.Graphics.BlendState.NonPremultiplied;
 
             //カメラ関連
-            SetCameraParam(new Microsoft.Xna.Framework.Vector3(0.0f, 10.0f, 8.0f), Microsoft.Xna.Framework.Vector3.Zero);
             Microsoft.Xna.Framework.Matrix tempViewProjMatrix = MatView * MatProj;
 
             //タスクシステムループ処理
@@ -172,6 +172,7 @@ namespace JaldaFen
                 SpriteBatch.Begin(Microsoft.Xna.Framework.Graphics.SpriteSortMode.Deferred, tempblend_compsite);
                 for (int i = 0; i < DrawCallList_2D_TexRender.Count; i++) DrawCallList_2D_TexRender[i].Draw();
                 SpriteBatch.End();
+                GraphicManager.GraphicsDevice.SetRenderTarget(null);//画面への描画に戻す
             }
 
             //画面の描画設定を行なう
@@ -238,9 +239,9 @@ namespace JaldaFen
         public void ReloadTexture()
         {
             //テクスチャ解放を行なう
-            for (int i = 0; i < SystemTexture.Length; i++)
+            for (int i = 0; SystemTexture != null && i < SystemTexture.Length; i++)
             {
-                SystemTexture[i].ReloadTexture();
+                if (SystemTexture[i] != null) SystemTexture[i].ReloadTexture();
             }
         }
 
@@ -318,7 +319,7 @@ namespace JaldaFen
             float temp = tempvec.Length();
 
             //（カメラの座標）．転換行列----（注視点）
-            Microsoft.Xna.Framework.Vector3 temp2 = Microsoft.Xna.Framework.Vector3.TransformNormal(tempvec, Microsoft.Xna.Framework.Matrix.CreateRotationY((y)));
+            Microsoft.Xna.Framework.Vector3 temp2 = Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Normalize(tempvec), Microsoft.Xna.Framework.Matrix.CreateRotationY((y)));
 
             //距離ベクトルを取得する
             temp2.X *= temp;

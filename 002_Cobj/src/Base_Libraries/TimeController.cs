@@ -102,7 +102,7 @@ namespace JaldaFen
             DeltaTime /= (double)calccount;
 
             //FPSを割り出す
-            FPS = (int)(0.6 / DeltaTime);
+            FPS = (int)(1.0 / DeltaTime);
             Sw.Reset();
             Sw.Start();
         }

@@ -156,15 +156,15 @@ namespace JaldaFen_SECOND
                         if (this.LastTileShift_Y > this.RoundSize) ;
                         else extend_shift_y = this.TileHeight - this.LastTileShift_Y; // 足りない分の代用として用いる
                     }
-                    this.Tex[cur].SetTexUV(i + j * 3, offset_tu, offset_tv, this.TileWidth, this.TileHeight);
+                    this.Tex[cur].SetTexUV(i + j * 3, offset_tu, offset_tv, i == 2 ? this.LastTileShift_X : this.TileWidth, j == 2 ? this.LastTileShift_Y : this.TileHeight);
                 }
             }
 
             // 端拡張に使うものをここで足りない分を補い、配置していく
             this.Tex[cur].SetTexUV((int)TILE_POSI.P0_1E, tu, tv + this.TileHeight + extend_shift_y, this.TileWidth, this.TileHeight); // 左端の下
             this.Tex[cur].SetTexUV((int)TILE_POSI.P1_0E, tu + this.TileWidth + extend_shift_x, tv, this.TileWidth, this.TileHeight); // 上端の右
-            this.Tex[cur].SetTexUV((int)TILE_POSI.P1_2E, tu + this.TileWidth + extend_shift_x, tv + this.TileHeight * 3 - this.LastTileShift_Y, this.TileWidth, this.TileHeight); // 下端の右
-            this.Tex[cur].SetTexUV((int)TILE_POSI.P2_1E, tu + this.TileWidth * 3 - this.LastTileShift_X, tv + this.TileHeight + extend_shift_y, this.TileWidth, this.TileHeight); // 右端の下
+            this.Tex[cur].SetTexUV((int)TILE_POSI.P1_2E, tu + this.TileWidth + extend_shift_x, tv + this.TileHeight * 3 - this.LastTileShift_Y, this.TileWidth, this.LastTileShift_Y); // 下端の右
+            this.Tex[cur].SetTexUV((int)TILE_POSI.P2_1E, tu + this.TileWidth * 3 - this.LastTileShift_X, tv + this.TileHeight + extend_shift_y, this.LastTileShift_X, this.TileHeight); // 右端の下
 
             // 配置設定完了！
         }
@@ -236,7 +236,8 @@ namespace JaldaFen_SECOND
                         else if (i_y == this.NumTile_Y - 1) this.Tex[this.CurVertNum].ChangeUseVertexNum((int)TILE_POSI.P2_1);
                         else this.Tex[this.CurVertNum].ChangeUseVertexNum((int)TILE_POSI.P1_1);
                     }
-                    // 描画設定変更後描画
+                    // 描画設定変更後描画（最終Tileは切り取った幅・高さのまま）
+                    this.Tex[this.CurVertNum].ChangeSize(i_x == this.NumTile_X - 1 ? this.LastTileShift_X : this.TileWidth, i_y == this.NumTile_Y - 1 ? this.LastTileShift_Y : this.TileHeight);
                     this.Tex[this.CurVertNum].Draw(x + i_x * this.TileWidth, y + i_y * this.TileHeight, this.Alpha);
                 }
             }
@@ -292,7 +293,7 @@ namespace JaldaFen_SECOND
         // 描画
         private int X = 0;
         private int Y = 0;
-        private int Alpha = 0;
+        private int Alpha = 255;
 
         // 描画品質調整
         private bool IsColorChangeForButton = false;   // 色に変化があった
@@ -378,7 +379,7 @@ namespace JaldaFen_SECOND
                     {
                         switch (GV.P_Input.GetButtonData(BUTTONDATA.MOUSELEFT))
                         {
-                            case BUTTONSTATUS.LEFT: this.PrevStatus = DdButton.ButtonStatus.CLICK; break;
+                            case BUTTONSTATUS.LEFT: this.PrevStatus = DdButton.ButtonStatus.CLICK; if (this.ClickSound != null) this.ClickSound.Play(); break;
                             case BUTTONSTATUS.ON: this.PrevStatus = DdButton.ButtonStatus.DOWN; break;
                             default: this.PrevStatus = DdButton.ButtonStatus.ON; break;
                         }

@@ -286,7 +286,7 @@ namespace JaldaFen_SECOND
 						a = (int)(a * f);
 					}
 				}//フェードアウト//
-				else if (this.Fadeout_Start_Frame != this.EndFrame)
+				if (this.Fadeout_Start_Frame != this.EndFrame)
 				{
 					if(aa_2 > this.Fadeout_Start_Frame)
 					{
@@ -333,7 +333,7 @@ namespace JaldaFen_SECOND
 						a = (int)(a * f);
 					}
 				}//フェードアウト//
-				else if (this.Fadeout_Start_Frame != this.EndFrame)
+				if (this.Fadeout_Start_Frame != this.EndFrame)
 				{
 					if (aa_2 > this.Fadeout_Start_Frame)
 					{
@@ -504,6 +504,7 @@ namespace JaldaFen_SECOND
 		public DsScript()
         {
 			this.TexData = new List<Tex2D>();
+			this.TexDataName = new List<string>();
 			this.Values = new List<object>();
 			this.ValueName = new List<string>();
 		}
@@ -525,7 +526,7 @@ namespace JaldaFen_SECOND
 				if(hairetu_sep[0] == "Tex2D")
                 {
 					if (hairetu_sep[2] != "=") MsgBox.Show("コードエラーです：" + hairetu_sep[2]);
-					this.ValueName.Add(hairetu_sep[1]);
+					this.TexDataName.Add(hairetu_sep[1]);
 
 					int data = 0;
 					if(int.TryParse(hairetu_sep[3],out data))
@@ -563,9 +564,9 @@ namespace JaldaFen_SECOND
 				for (int i = 0; i < this.TexData.Count; i++) LormeVio.End(this.TexData[i]);
 				this.TexData.Clear();
             }
-			this.TexData = null;
+			this.TexDataName.Clear();
 			if ( this.Values != null) this.Values.Clear();
-			this.Values = null;
+			this.ValueName.Clear();
         }
 
 		public void End()

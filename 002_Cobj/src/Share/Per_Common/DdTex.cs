@@ -42,6 +42,7 @@ namespace JaldaFen
             E_Vert = new Vector2[numvert];
 
             OrderList = new List<DrawOrder>();
+            TexPartsList = new List<TexPart>();
         }
 
         public void SetVertex(int vertnum, int u_start, int v_start)
@@ -394,8 +395,8 @@ namespace JaldaFen
         public void Draw()
         {
             //描画オーバー座標皆無の場合は、そもそもここで終了させる。
-            if (!(Params.DrawArea.X < GV.G_Main.Window_Width && Params.DrawArea.Y < GV.G_Main.Window_Height &&
-                   Params.DrawArea.X + Params.DrawArea.Width > 0 && Params.DrawArea.Y + Params.DrawArea.Height > 0)
+            if (!(Params.DrawStartPosi.X < GV.G_Main.Window_Width && Params.DrawStartPosi.Y < GV.G_Main.Window_Height &&
+                   Params.DrawStartPosi.X + Params.DrawArea.Width > 0 && Params.DrawStartPosi.Y + Params.DrawArea.Height > 0)
                                  )
             {
                 return;
@@ -704,8 +705,8 @@ namespace JaldaFen
             Params.Rote360 = angle;
             Params.RoteRadius = (float)(angle * Math.PI / 180.0f);
 
-            Params.RoteCenter.X = (Params.DrawArea.X + Params.DrawArea.Width) / 2;
-            Params.RoteCenter.Y = (Params.DrawArea.Y + Params.DrawArea.Height) / 2;
+            Params.RoteCenter.X = Params.DrawArea.Width / 2;//領域の中央（ローカル座標）
+            Params.RoteCenter.Y = Params.DrawArea.Height / 2;
         }
 
         /// <summary>
@@ -717,8 +718,8 @@ namespace JaldaFen
             Params.Rote360 += dangle;
             Params.RoteRadius = (float)(Params.Rote360 * Math.PI / 180.0f);
 
-            Params.RoteCenter.X = (Params.DrawArea.X + Params.DrawArea.Width) / 2;
-            Params.RoteCenter.Y = (Params.DrawArea.Y + Params.DrawArea.Height) / 2;
+            Params.RoteCenter.X = Params.DrawArea.Width / 2;//領域の中央（ローカル座標）
+            Params.RoteCenter.Y = Params.DrawArea.Height / 2;
         }
 
         /// <summary>
@@ -837,8 +838,8 @@ namespace JaldaFen
         public void Draw()
         {
             //描画オーバー座標皆無の場合は、そもそもここで終了させる。
-            if (!(Params.DrawArea.X < GV.G_Main.Window_Width && Params.DrawArea.Y < GV.G_Main.Window_Height &&
-                   Params.DrawArea.X + Params.DrawArea.Width > 0 && Params.DrawArea.Y + Params.DrawArea.Height > 0)
+            if (!(Params.DrawStartPosi.X < GV.G_Main.Window_Width && Params.DrawStartPosi.Y < GV.G_Main.Window_Height &&
+                   Params.DrawStartPosi.X + Params.DrawArea.Width > 0 && Params.DrawStartPosi.Y + Params.DrawArea.Height > 0)
                                  )
             {
                 return;

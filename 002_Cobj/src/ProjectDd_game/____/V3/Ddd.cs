@@ -57,7 +57,7 @@ public class TaskManager
 
 		while(top_task != null )
 		{
-			if( top_task.Prio > prio )
+			if( top_task.Prio > prio || top_task == TailTask )
 			{
 				task.PrevTask = top_task.PrevTask;
 				task.NextTask = top_task;
@@ -350,6 +350,7 @@ public abstract class DdClass
 		if( GageList == null) GageList = new List<DdGage>();
 
 		DdGage	dd = new DdGage( g_texnum ,numvert,  posi_x , posi_y , gage_width , gage_height , maxnum );
+		GageList.Add( dd );
 
 		return dd;
 	}
@@ -479,7 +480,7 @@ public class DdGage : IDisposable
 				GageTex.Draw(Alpha);
 
 				pi_po += (1024/paiasu);
-				paiasu *= 2;
+				if( paiasu > 1 ) paiasu *= 2;//1024ずつは残りが1024未満になるまで続ける
 			}
 		}
 	}

@@ -169,6 +169,9 @@ namespace JaldaFen
                     if (NumRepaet == 0 || (CurrentRepeatFrameNum == NumRepaet && NumRepaet != 0))
                     {
                         IsStop = true;
+                        //最後のフレームの終わり＝最初のフレームの値で止める
+                        CurrentFrameNum = 0;
+                        CurrentTime = 0.0f;
                     }
                     else if (NumRepaet != -1)
                     {
@@ -408,6 +411,7 @@ namespace JaldaFen
                 catch
                 {
                     MsgBox.Show("Contentからのテキストデータがありません：" + ex_path[0]);
+                    throw;
                 }
             }
 

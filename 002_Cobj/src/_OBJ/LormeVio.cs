@@ -57,6 +57,9 @@ namespace JaldaFen
 
         public float GetData(float time)
         {
+            //----キーがない場合はエラー----
+            if (Key_Time.Count == 0) return -1;
+
             //----キーの数が一つの場合、その値を返す----
             if (Key_Time.Count == 1) return Key_Value[0];
 

@@ -569,7 +569,6 @@ namespace JaldaFen
                     point = new Framework.Vector3();
                     point = GetCrossPointMouseAndObject(vec[0], vec[1], vec[2]);
                   
-                    point = new Framework.Vector3();
 
                     
                     return true;

@@ -60,6 +60,7 @@ namespace JaldaFen_SECOND
                     {
                         case BUTTONSTATUS.LEFT:        //クリック
                             PrevStatus = DdButton.ButtonStatus.CLICK;
+                            if (ClickSound != null) ClickSound.Play();
                             break;
                         case BUTTONSTATUS.ON:          //押してるとき
                             PrevStatus = DdButton.ButtonStatus.DOWN;

@@ -251,7 +251,7 @@ namespace JaldaFen
                 }
                 for (int j = 0; j < list.Length; j++)
                 {
-                    if (i == j)
+                    if (i == j || list[j] == exceptnum)
                         continue;
 
                     if (list[i] < list[j])
@@ -415,7 +415,7 @@ namespace JaldaFen
             if (tex != null)
             {
                 for (int i = 0; i < tex.Count; i++)
-                    tex[i].End();
+                    if (tex[i] != null) tex[i].End();
                 tex = null;
             }
         }
@@ -511,7 +511,7 @@ namespace JaldaFen
                 {
                     for (int i = 0; i < buttonlist.GetLength(1); i++)
                     {
-                        buttonlist[j, i].End();
+                        if (buttonlist[j, i] != null) buttonlist[j, i].End();
                         buttonlist[j, i] = null;
                     }
                 }

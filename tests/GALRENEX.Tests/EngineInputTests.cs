@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using JaldaFen;
+using Microsoft.Xna.Framework;
 using JaldaFen_SECOND;
 using GALRENEX;
 using Xunit;
@@ -85,6 +86,80 @@ namespace GALRENEX.Tests
                 Assert.Equal(new[] { 470f, 480f, 490f }, calls.ConvertAll(c => c.Params.DrawStartPosi.X).ToArray());
                 GV.G_Main.DrawCallList_2D.RemoveRange(before, 3);
             });
+        }
+
+        // draw() が積んだ描画命令（積んだものは一覧から外す）。ゲームスレッドで呼ぶ
+        static List<DdMain.DrawCall> Queued(Action draw)
+        {
+            int before = GV.G_Main.DrawCallList_2D.Count;
+            draw();
+            var calls = GV.G_Main.DrawCallList_2D.GetRange(before, GV.G_Main.DrawCallList_2D.Count - before);
+            GV.G_Main.DrawCallList_2D.RemoveRange(before, calls.Count);
+            return calls;
+        }
+
+        [Fact]
+        public void SpritesCullByDrawPositionAndStayInTheirArea()
+        {
+            GameHost.Start();
+            GameHost.Do(() =>
+            {
+                // 位置だけ動かした絵: 画面の外は積まず、画面の中は積む
+                Assert.Empty(Queued(() => new Tex2D(9, 1, 0, 0, 64, 64).Draw(2000, 300)));
+                Assert.Single(Queued(() => new Tex2D(9, 1, 1400, 0, 64, 64).Draw(100, 100)));
+                // 升の倍数でない 100×80 のタイル: 描く範囲も切り出す範囲 (192×192) も外へ出ない
+                foreach (var c in Queued(() => new DsTileTex(9, 100, 80, 0, 0, 64, 64, 7).Draw(0, 0)))
+                {
+                    Assert.InRange(c.Params.DrawStartPosi.X + c.Params.DrawArea.Width * c.Params.DrawSize.X, 64f, 100f);
+                    Assert.InRange(c.Params.DrawStartPosi.Y + c.Params.DrawArea.Height * c.Params.DrawSize.Y, 64f, 80f);
+                    var cut = ((Tex2D)GameHost.Priv(c, "Base_Tex2D")).BaseTexCutArea[c.Params.UseVertNum];
+                    Assert.True(cut.Right <= 192 && cut.Bottom <= 192, cut.ToString());
+                }
+                // タイルのボタンは不透明で描く
+                Assert.All(Queued(() => new DsTileButton(9, 128, 128, 64, 64, 7, null, 0, 0, 192, 0).GetButtonStatusAndDraw()),
+                    c => Assert.Equal(255, c.Params.Alpha));
+                // 幅 2048 のゲージは 1024 ずつ描く
+                var gage = Queued(() => new DdGage(9, 1, 0, 0, 2048, 13, 100).Draw(0, 300, 100f));
+                Assert.Equal(new[] { 0f, 1024f }, gage.ConvertAll(c => c.Params.DrawStartPosi.X).ToArray());
+                // フェードイン (20) のあるエフェクトもフェードアウト (30→41) する
+                var logo = new DsEffectGra("data/effect/logo");
+                logo.DrawObj[0].Fadeout_Start_Frame = 30;
+                Assert.Equal(42, Queued(() => logo.Draw(0, 0, 40))[0].Params.Alpha);         // 255 * 2/12
+                Assert.Equal(33, Queued(() => logo.Draw(0, 0, 40, 200f))[0].Params.Alpha);   // 200 * 2/12
+                logo.End();
+            });
+        }
+
+        [Fact]
+        public void FrameKeepsCameraAndDrawsToScreenAfterTextureRender()
+        {
+            GameHost.Start();
+            GameHost.Do(() => GV.G_Main.SetCameraParamPlus(CAMERADATA.POSITION, 1, 0, 0));
+            GameHost.Frames(2);
+            GameHost.Do(() =>
+            {
+                Assert.Equal(new Vector3(1, 10, 8), GV.G_Main.GetCameraParam(CAMERADATA.POSITION));
+                GV.G_Main.SetCameraParam(Vector3.Zero, new Vector3(0, 0, 5));
+                GV.G_Main.SetCameraAngleParam(MathHelper.PiOver2);
+                Assert.Equal(5f, GV.G_Main.GetCameraParam(CAMERADATA.TARGET).Length(), 3);
+                GV.G_Main.SetCameraParam(new Vector3(0, 10, 8), Vector3.Zero);
+                // 空の枠がある絵の一覧も読み直せる
+                TexData[] texs = GV.G_Main.SystemTexture;
+                GV.G_Main.SystemTexture = new TexData[1];
+                GV.G_Main.ReloadTexture();
+                GV.G_Main.SystemTexture = texs;
+            });
+            DdRenderTex rt = GameHost.Get(() =>
+            {
+                var r = new DdRenderTex(64, 64);
+                r.StartRenderToTexture();
+                new Tex2D(9, 1, 0, 0, 16, 16).Draw(0, 0);
+                r.EndRenderToTexture();
+                return r;
+            });
+            GameHost.Frames(1);
+            Assert.Empty(GameHost.Get(() => GV.G_Main.GraphicsDevice.GetRenderTargets()));
+            GameHost.Do(() => rt.End());
         }
 
         [Fact]

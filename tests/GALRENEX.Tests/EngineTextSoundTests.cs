@@ -57,5 +57,35 @@ namespace GALRENEX.Tests
                 s.End();
             });
         }
+
+        [Fact]
+        public void TimerAnimationScriptAndPartListKeepWorking()
+        {
+            GameHost.Start();
+            GameHost.Do(() =>
+            {
+                // FPS は 1 秒あたりのフレーム数
+                var timer = new DdTimeController(null);
+                System.Threading.Thread.Sleep(20);
+                timer.CalcTime();
+                Assert.Equal((int)(1.0 / timer.GetDeltaTime(false)), (int)timer.GetFPS());
+                // 回数を決めた繰り返しは 2 周して最初の値で止まる
+                var f = new DdFloat();
+                f.SetData(new[] { 0.0001f, 0.0001f }, new[] { 3f, 10f });
+                f.SetRepeatNum(1);
+                for (int i = 0; i < 6; i++) f.Calc();
+                Assert.Equal(3f, f.GetValue());
+                // Reset の後も読み込める
+                var script = new JaldaFen_SECOND.DsScript();
+                script.Load("int a = 1\nDRAW---");
+                script.Reset();
+                script.Load("int b = 2\nDRAW---");
+                Assert.Equal(new[] { "b" }, (System.Collections.Generic.List<string>)GameHost.Priv(script, "ValueName"));
+                // 一覧の部品を作れる
+                var list = new Tex2DList(9, 1, 16, 16);
+                new Tex2DList.TexPart(list);
+                Assert.Single(list.TexPartsList);
+            });
+        }
     }
 }

@@ -192,12 +192,9 @@ namespace BribeTra
             //ファイル > セーブ
             public void FileFunc_Save(object obj, EventArgs args)
             {
-                //グリッドと文章欄で書き換えた値をデータへ戻してから保存する
-                BaseForm.TEForm.SetDataToGlobal(true);
-                BaseForm.DataSGrid.GridView.EndEdit();
-                BaseForm.DataSGrid.SetDataToGlobal();
                 if (G_Data.DataSet.DataPath != "")
                 {
+                    SetEditToData();
                     G_Data.DataSet.SaveAS(G_Data.DataSet.DataPath);
                     SaveParam(G_Data.DataSet.DataPath);
                 }
@@ -207,9 +204,7 @@ namespace BribeTra
             //ファイル > 名前を付けて保存
             public void FileFunc_SaveAS(object obj, EventArgs args)
             {
-                BaseForm.TEForm.SetDataToGlobal(true);
-                BaseForm.DataSGrid.GridView.EndEdit();
-                BaseForm.DataSGrid.SetDataToGlobal();
+                SetEditToData();
                 FolderBrowserDialog OFDialog = new FolderBrowserDialog();
                 OFDialog.Description = "セーブ";
                 OFDialog.SelectedPath = BaseForm.BasePath;
@@ -220,6 +215,13 @@ namespace BribeTra
                     BaseForm.SetFileNameToTitle();
                 }
                 OFDialog.Dispose();
+            }
+
+            //グリッドと文章欄で書き換えた値をデータへ戻す（保存・CSV 出力の前）
+            void SetEditToData()
+            {
+                BaseForm.TEForm.SetDataToGlobal(true);
+                BaseForm.DataSGrid.SetDataToGlobal();
             }
 
             //ファイル > 終了
@@ -272,10 +274,7 @@ namespace BribeTra
 
                 if (sdialog.ShowDialog() == DialogResult.OK)
                 {
-                    //グリッドと文章欄で書き換えた値も出力する
-                    BaseForm.TEForm.SetDataToGlobal(true);
-                    BaseForm.DataSGrid.GridView.EndEdit();
-                    BaseForm.DataSGrid.SetDataToGlobal();
+                    SetEditToData();
                     G_Data.DataSet.ExportCVS(sdialog.FileName, BaseForm.FList.FormatListBox.SelectedIndex, BaseForm.DataLList.CurMouseDownItem);
                 }
                 sdialog.Dispose();
@@ -310,7 +309,6 @@ namespace BribeTra
                 if (num == -1)
                     return;
                 //グリッドを外す前に編集をデータへ戻す
-                BaseForm.DataSGrid.GridView.EndEdit();
                 BaseForm.DataSGrid.SetDataToGlobal();
                 BaseForm.SetNoIndex();
                 EditFormatForm EFForm = new EditFormatForm(num);
@@ -785,6 +783,7 @@ namespace BribeTra
             {
                 if (CurFormatNum <= -1 || CurData_L_Num <= -1)
                     return;
+                GridView.EndEdit(); //入力中のセルも確定させる
 
                 int fnum_p = G_Data.DataSet.GetFormatPartNum(CurFormatNum);
                 int snum = CheckGridDataSNum();

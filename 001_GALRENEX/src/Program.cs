@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using JaldaFen;
-using CL12D = GALRENEX.CL17D;
 
 namespace GALRENEX
 {
@@ -149,7 +148,7 @@ namespace GALRENEX
                     MsgBox.Show("設定されていないContent読み込み設定です");
                     break;
             }
-            CL12D.Init(MapFilPath, GV.G_Main.IsDebug());
+            CL17D.Init(MapFilPath, GV.G_Main.IsDebug());
 
             CL17C.Init();  //(1)       -※ Main functionのInitは☆の説明にかいてあるように、XNAのLoadの後にしかよばれない.
                            //                ここでは描画するタイミングがおそすぎる	

@@ -101,9 +101,9 @@ namespace GALRENEX
 
         public override void End()
         {
-            LormeVio.End(BackTex);
-            LormeVio.End(WindowButton);
-            LormeVio.End(TextDraw);
+            DdUtility.End(BackTex);
+            DdUtility.End(WindowButton);
+            DdUtility.End(TextDraw);
             base.End();
         }
 

@@ -254,13 +254,13 @@ namespace GALRENEX
             UnitDrawCtrl_Link = unitdraw_ctrl;
             AttackEffectCtrl_Link = attackeffect_ctrl;
             //背景テクスチャ
-            BackTex = new DsMultiTex(6, 3, DS_MUTLITEZX_TYPE.XYXY, 64, 512, 64, 128);
+            BackTex = new DsMultiTex(6, 3, DS_MULTITEX_TYPE.XYXY, 64, 512, 64, 128);
             BackTex.SetTexUV(0, 00,  0);
             BackTex.SetTexUV(1, 15,  0);
             BackTex.SetTexUV(2, 115, 0);
 
 
-            SeiryokuNameTex = new DsMultiTex(1, 48, DS_MUTLITEZX_TYPE.XXXX, 128 , 32, 64 , 32);
+            SeiryokuNameTex = new DsMultiTex(1, 48, DS_MULTITEX_TYPE.XXXX, 128 , 32, 64 , 32);
             for(int i=0;i<32;i++)
             { SeiryokuNameTex.SetTexUV(i, 0,32 * i); }
             for (int i=32;i<47;i++)
@@ -268,9 +268,9 @@ namespace GALRENEX
             SeiryokuNameTex.SetTexUV(47 , 192,672);
 
 
-            TurnBackTex = new DsMultiTex(6, 1, DS_MUTLITEZX_TYPE.XYXY,256, 32, 256, 8);
+            TurnBackTex = new DsMultiTex(6, 1, DS_MULTITEX_TYPE.XYXY,256, 32, 256, 8);
             TurnBackTex.SetTexUV(0, 542, 672);
-            TurnMessageTex = new DsMultiTex(6, 3, DS_MUTLITEZX_TYPE.XXXX, 128, 32, 32, 32);
+            TurnMessageTex = new DsMultiTex(6, 3, DS_MULTITEX_TYPE.XXXX, 128, 32, 32, 32);
             TurnMessageTex.SetTexUV(0, 800, 672);
             TurnMessageTex.SetTexUV(1, 800, 704);
             TurnMessageTex.SetTexUV(2, 640 ,736);
@@ -292,11 +292,11 @@ namespace GALRENEX
             
             //自軍と敵軍情報
             WakuTex = new DsMultiTex[3];
-            WakuTex[0] = new DsMultiTex(6, 1, DS_MUTLITEZX_TYPE.YYYY,true, 512, 256, 256, 128);
+            WakuTex[0] = new DsMultiTex(6, 1, DS_MULTITEX_TYPE.YYYY,true, 512, 256, 256, 128);
             WakuTex[0].SetTexUV(0, 160, 0);
-            WakuTex[1] = new DsMultiTex(6, 1, DS_MUTLITEZX_TYPE.YYYY, true, 256, 128, 256, 64);
+            WakuTex[1] = new DsMultiTex(6, 1, DS_MULTITEX_TYPE.YYYY, true, 256, 128, 256, 64);
             WakuTex[1].SetTexUV(0, 160, 384);
-            WakuTex[2] = new DsMultiTex(6, 1, DS_MUTLITEZX_TYPE.XXXX, 256, 16, 128, 16);
+            WakuTex[2] = new DsMultiTex(6, 1, DS_MULTITEX_TYPE.XXXX, 256, 16, 128, 16);
             WakuTex[2].SetTexUV(0, 160, 704);
 
             TurnEndButton = new DdButton(6, 0, 0, 256, 64, 234, 46, null);
@@ -1062,7 +1062,7 @@ namespace GALRENEX
                         //混乱は毎ターンチェックされる
                         if (curunitlist[i][j].UnitRef.Status == UNIT_STATUS.KONRAN)
                         {
-                            if (LormeVio.GetRandomTrue(40) == true)
+                            if (DdUtility.GetRandomTrue(40) == true)
                             {
                                 if (IsFirstTurn == true)
                                 { continue; }
@@ -1098,15 +1098,15 @@ namespace GALRENEX
                                     taisei = 1;
                                     break;
                                 case 3:
-                                    if (LormeVio.GetRandomTrue(33) == true)
+                                    if (DdUtility.GetRandomTrue(33) == true)
                                     { curunitlist[i][j].UnitRef.Status = UNIT_STATUS.ISSEN; }
                                     break;
                                 case 4:
-                                    if (LormeVio.GetRandomTrue(33) == true)
+                                    if (DdUtility.GetRandomTrue(33) == true)
                                     { curunitlist[i][j].UnitRef.Status = UNIT_STATUS.MAKOU; }
                                     break;
                                 case 6:
-                                    if (LormeVio.GetRandomTrue(40) == true)
+                                    if (DdUtility.GetRandomTrue(40) == true)
                                     { curunitlist[i][j].UnitRef.Status = UNIT_STATUS.TEPPEKI; }
                                     break;
                                 case 7:
@@ -1131,7 +1131,7 @@ namespace GALRENEX
                                     taisei = 0;
                                     break;
                                 case 14:
-                                    if (LormeVio.GetRandomTrue(90) == true)
+                                    if (DdUtility.GetRandomTrue(90) == true)
                                     { curunitlist[i][j].UnitRef.Status = UNIT_STATUS.SYAGEKI; }
                                     break;
                                 default:
@@ -1147,13 +1147,13 @@ namespace GALRENEX
                                     case 0:
                                         if (curunitlist[i][j].UnitRef.CL17D_Num == 14)
                                         { continue; }
-                                        if (LormeVio.GetRandomTrue(50) == true)
+                                        if (DdUtility.GetRandomTrue(50) == true)
                                         { curunitlist[i][j].UnitRef.Status = UNIT_STATUS.SYAGEKI; }
                                         else
                                         { curunitlist[i][j].UnitRef.Status = UNIT_STATUS.NORMAL; }
                                         break;
                                     case 1:
-                                        if (LormeVio.GetRandomTrue(50) == true)
+                                        if (DdUtility.GetRandomTrue(50) == true)
                                         { curunitlist[i][j].UnitRef.Status = UNIT_STATUS.KEKKAI; }
                                         else
                                         { curunitlist[i][j].UnitRef.Status = UNIT_STATUS.NORMAL; }
@@ -1653,7 +1653,7 @@ namespace GALRENEX
                         {
                             if (attack_panellist[0][i].IsAreadyAction == true)
                             {
-                                if (LormeVio.GetRandomTrue(22) == true)
+                                if (DdUtility.GetRandomTrue(22) == true)
                                 {
                                     B_Result.CanRecover[i] = true;
                                 }
@@ -1769,13 +1769,13 @@ namespace GALRENEX
                 }
 
                 //状態異常攻撃
-                if (attack_unit.CL17D_Num == 7 && LormeVio.GetRandomTrue(25))
+                if (attack_unit.CL17D_Num == 7 && DdUtility.GetRandomTrue(25))
                 {
                     B_Result.IsChangeDiffenceUnitStatus[diffence_x][diffence_y] = true;
                     B_Result.DiffenceUnitStatus[diffence_x][diffence_y] = UNIT_STATUS.KONRAN;
 
                 }
-                if (attack_unit.CL17D_Num == 8 && LormeVio.GetRandomTrue(30))
+                if (attack_unit.CL17D_Num == 8 && DdUtility.GetRandomTrue(30))
                 {
                     B_Result.IsChangeDiffenceUnitStatus[diffence_x][diffence_y] = true;
                     B_Result.DiffenceUnitStatus[diffence_x][diffence_y] = UNIT_STATUS.GOUKA;
@@ -2547,7 +2547,7 @@ namespace GALRENEX
                 {
                     for (int j = 0; j < CL17C.BUTAI_TATE; j++)
                     {
-                        if (CheckCanSelect(EnemyUnitList[i][j], false, false, -1, -1) == true && LormeVio.GetRandomTrue(75) == true)
+                        if (CheckCanSelect(EnemyUnitList[i][j], false, false, -1, -1) == true && DdUtility.GetRandomTrue(75) == true)
                         { EnemyUnitList[i][j].UnitRef.Status = UNIT_STATUS.KONRAN; }
                     }
                 }
@@ -2558,7 +2558,7 @@ namespace GALRENEX
                 {
                     for (int j = 0; j < CL17C.BUTAI_TATE; j++)
                     {
-                        if (CheckCanSelect(MyUnitList[i][j], false, false, -1, -1) == true && LormeVio.GetRandomTrue(75) == true)
+                        if (CheckCanSelect(MyUnitList[i][j], false, false, -1, -1) == true && DdUtility.GetRandomTrue(75) == true)
                         { MyUnitList[i][j].UnitRef.Status = UNIT_STATUS.KONRAN; }
                     }
                 }
@@ -2567,13 +2567,13 @@ namespace GALRENEX
             //戦略による士気低下
             if (my_senryaku == 12)
             {
-                EnemyHeishi_Ref.Seni -= 10 + LormeVio.GetRandomNum(0, 11);
+                EnemyHeishi_Ref.Seni -= 10 + DdUtility.GetRandomNum(0, 11);
                 if (EnemyHeishi_Ref.Seni <= 0)
                 { EnemyHeishi_Ref.Seni = 0; }
             }
             if (enemy_senryaku == 12)
             {
-                MyHeishi_Ref.Seni -= 10 + LormeVio.GetRandomNum(0, 11);
+                MyHeishi_Ref.Seni -= 10 + DdUtility.GetRandomNum(0, 11);
                 if (MyHeishi_Ref.Seni <= 0)
                 { MyHeishi_Ref.Seni = 0; }
             }
@@ -2818,8 +2818,8 @@ namespace GALRENEX
             JaldaFen_SECOND.DsFunc.End(SeniSuujiTex);
             JaldaFen_SECOND.DsFunc.End(GijyutuMajyutuSuujiTex);
             JaldaFen_SECOND.DsFunc.End(WakuTex);
-            LormeVio.End(TurnEndButton);
-            LormeVio.End(TetaiButton);
+            DdUtility.End(TurnEndButton);
+            DdUtility.End(TetaiButton);
             DamageSuujiCtrl.End();
             BlinkWakuCtrl.End();
             BResultWindow.End();
@@ -2878,7 +2878,7 @@ namespace GALRENEX
             public BlinkWaku()
             {
                 ItemList = new List<BlinkItem>();
-                WakuTex = new DsMultiTex(0, 2, DS_MUTLITEZX_TYPE.YYYY, true, 64, 32, 64, 32);
+                WakuTex = new DsMultiTex(0, 2, DS_MULTITEX_TYPE.YYYY, true, 64, 32, 64, 32);
                 WakuTex.SetTexUV(0, 576, 640);
                 WakuTex.SetTexUV(1, 672, 640);
 

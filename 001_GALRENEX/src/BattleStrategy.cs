@@ -42,7 +42,7 @@ namespace GALRENEX
                 ListNum = itemnum;
                 Stragy_Ref = strategy_ref;
                 BackButton = new DsMultiButton(8,
-                    DS_MUTLITEZX_TYPE.TWO_SLIDE_HORIZONTAL,
+                    DS_MULTITEX_TYPE.TWO_SLIDE_HORIZONTAL,
                     256, 64, 128, 64, 382, 55, null, 1024, 1152, 1024, 1216);
             }
 
@@ -130,7 +130,7 @@ namespace GALRENEX
                 GaikouTyouryakuCost = CL17D.GetInt(FORMAT.SENJYUTU, 0, DSENJYUTU.COST_TYOURYAKU, stragety_num);
 
                 Rate = CL17D.GetInt(FORMAT.SENJYUTU, 0, DSENJYUTU.RATE, stragety_num);
-                int rand_hosei = LormeVio.GetRandomNum(-20, 21);//rand -20 ~ 20
+                int rand_hosei = DdUtility.GetRandomNum(-20, 21);//rand -20 ~ 20
                 Rate += rand_hosei;
                 if (Rate > 100)
                 {
@@ -139,7 +139,7 @@ namespace GALRENEX
                 int temp_rand;
                 if (stragety_num != 0)
                 {
-                    temp_rand = LormeVio.GetRandomNum(0, 100);
+                    temp_rand = DdUtility.GetRandomNum(0, 100);
                     //たまにコストが1上下する
                     if (temp_rand < 5)
                     {
@@ -166,7 +166,7 @@ namespace GALRENEX
                 }
                 else
                 {
-                    if (LormeVio.GetRandomTrue(5))//定説
+                    if (DdUtility.GetRandomTrue(5))//定説
                     {
                         SpecialCost = 3;
                     }
@@ -363,7 +363,7 @@ namespace GALRENEX
         {
             CurStatus = STATUS.WAIT;
             Alpha = 0;
-            BackTex = new DsMultiTex(8, 1, DS_MUTLITEZX_TYPE.TWO_SLIDE_VERTICAL, 1024, 512, 1024, 64);
+            BackTex = new DsMultiTex(8, 1, DS_MULTITEX_TYPE.TWO_SLIDE_VERTICAL, 1024, 512, 1024, 64);
             BackTex.SetTexUV(0, 0, 1152);
 
             //***********描画用文字***********
@@ -408,7 +408,7 @@ namespace GALRENEX
 
             //***********結果用***********
             StrResult = new StrategyResult(this);
-            BattleResultBackTex = new DsMultiTex(8, 1, DS_MUTLITEZX_TYPE.TWO_EXTEND_VERTICAL, true, 512, 64, 256, 64);
+            BattleResultBackTex = new DsMultiTex(8, 1, DS_MULTITEX_TYPE.TWO_EXTEND_VERTICAL, true, 512, 64, 256, 64);
             BattleResultBackTex.SetTexUV(0, 1024, 1408);
 
             BattleResultTex = new Tex2D(8, 3, 0, 0, 128, 64);
@@ -798,7 +798,7 @@ namespace GALRENEX
             while (can_senjyutu_list.Count > ItemList.Count - i)
             {
                 // 0 ～ count-1 の範囲で　要素が削除される
-                int delete_num = LormeVio.GetRandomNum(0, can_senjyutu_list.Count);
+                int delete_num = DdUtility.GetRandomNum(0, can_senjyutu_list.Count);
                 can_senjyutu_list.RemoveAt(delete_num);
             }
 
@@ -943,7 +943,7 @@ namespace GALRENEX
             //戦闘が圧倒的に優位
             if (myheishi.GetHP() > enemyheishi.GetHP() * 2)
             {
-                rand = LormeVio.GetRandomNum(0, 10);
+                rand = DdUtility.GetRandomNum(0, 10);
                 if (rand < 7)
                 {
                     returnnum = mostlytyouhatsu_num;
@@ -970,14 +970,14 @@ namespace GALRENEX
                     }
                     else
                     {
-                        returnnum = temp_data[LormeVio.GetRandomNum(0, temp_data.Count)];
+                        returnnum = temp_data[DdUtility.GetRandomNum(0, temp_data.Count)];
                     }
                 }
             }
             //戦闘が多少優位
             else if (myheishi.GetHP() > enemyheishi.GetHP() * 1.2f)
             {
-                rand = LormeVio.GetRandomNum(0, 10);
+                rand = DdUtility.GetRandomNum(0, 10);
                 if (rand < 7)
                 {
                     returnnum = mostlytyouhatsu_num;
@@ -1004,7 +1004,7 @@ namespace GALRENEX
                     }
                     else
                     {
-                        returnnum = temp_data[LormeVio.GetRandomNum(0, temp_data.Count)];
+                        returnnum = temp_data[DdUtility.GetRandomNum(0, temp_data.Count)];
                     }
                 }
             }
@@ -1026,7 +1026,7 @@ namespace GALRENEX
                     }
                     else
                     {
-                        returnnum = temp_data[LormeVio.GetRandomNum(0, temp_data.Count)];
+                        returnnum = temp_data[DdUtility.GetRandomNum(0, temp_data.Count)];
                     }
                 }
 
@@ -1049,7 +1049,7 @@ namespace GALRENEX
                     }
                     else
                     {
-                        returnnum = temp_data[LormeVio.GetRandomNum(0, temp_data.Count)];
+                        returnnum = temp_data[DdUtility.GetRandomNum(0, temp_data.Count)];
                     }
                 }
             }
@@ -1089,8 +1089,8 @@ namespace GALRENEX
             }
             else if (my_isteisetu == false && ene_isteisetu == false)
             {//どっちも計略なし
-                myresult = LormeVio.GetRandomTrue(myrate);
-                enemyresult = LormeVio.GetRandomTrue(enemyrate);
+                myresult = DdUtility.GetRandomTrue(myrate);
+                enemyresult = DdUtility.GetRandomTrue(enemyrate);
                 //混乱が被った場合
                 if (CL17D.GetInt(FORMAT.SENJYUTU, 0, DSENJYUTU.IPPOU, mysenjyutu) == 1 &&
                      CL17D.GetInt(FORMAT.SENJYUTU, 0, DSENJYUTU.IPPOU, enemysenjyutu) == 1)
@@ -1099,7 +1099,7 @@ namespace GALRENEX
                     {
                         if (enemyresult)
                         {
-                            if (LormeVio.GetRandomTrue(50))
+                            if (DdUtility.GetRandomTrue(50))
                             {
                                 myresult = false;
                             }
@@ -1132,13 +1132,13 @@ namespace GALRENEX
                 if (my_isteisetu)
                 {//自軍が流言有り
                     temp_resultstate = -1;
-                    enemyresult = LormeVio.GetRandomTrue(enemyrate);
+                    enemyresult = DdUtility.GetRandomTrue(enemyrate);
                     if (CL17D.GetInt(FORMAT.SENJYUTU, 0, DSENJYUTU.CAN_SOSHI, enemysenjyutu) == 1)
                     {
                         temp_resultstate = 0;
                         if (enemyresult)
                         {//策略が通る場合、阻止出来るか決める
-                            enemyresult = LormeVio.GetRandomTrue(40);
+                            enemyresult = DdUtility.GetRandomTrue(40);
                         }
 
                         if (enemyresult == false)
@@ -1167,13 +1167,13 @@ namespace GALRENEX
                 else
                 {//敵軍が流言有り
                     int temp_ene_resultstate = -1;
-                    myresult = LormeVio.GetRandomTrue(myrate);
+                    myresult = DdUtility.GetRandomTrue(myrate);
                     if (CL17D.GetInt(FORMAT.SENJYUTU, 0, DSENJYUTU.CAN_SOSHI, mysenjyutu) == 1)
                     {
                         temp_ene_resultstate = 0;
                         if (myresult)
                         {//策略が通る場合、阻止出来るか決める
-                            myresult = LormeVio.GetRandomTrue(40);
+                            myresult = DdUtility.GetRandomTrue(40);
                         }
 
                         if (myresult == false)
@@ -1253,12 +1253,12 @@ namespace GALRENEX
         public void End()
         {
             DsFunc.End(BackTex);
-            LormeVio.End(SenryakuNameTex);
-            LormeVio.End(CostTex);
-            LormeVio.End(RateTex);
+            DdUtility.End(SenryakuNameTex);
+            DdUtility.End(CostTex);
+            DdUtility.End(RateTex);
             DsFunc.End(Suuji);
             DsFunc.End(BattleResultBackTex);
-            LormeVio.End(BattleResultTex);
+            DdUtility.End(BattleResultTex);
 
             Dispose();
         }

@@ -28,7 +28,7 @@ namespace GALRENEX
         public BattleResultWindow()
         {
             //テクスチャ生成
-            BackTex = new DsMultiTex(6, 1, DS_MUTLITEZX_TYPE.VECTORALSINGLECOLOR, true, 256, 128, 64, 32);
+            BackTex = new DsMultiTex(6, 1, DS_MULTITEX_TYPE.VECTORALSINGLECOLOR, true, 256, 128, 64, 32);
             BackTex.SetTexUV(0, 0, 1024 - 256);
             ResultTex = new Tex2D(6, 3, 0, 0, 128, 64);
             for (int i = 0; i < 3; i++)
@@ -123,9 +123,9 @@ namespace GALRENEX
         //終了
         public void End()
         {
-            LormeVio.End(ResultTex);
+            DdUtility.End(ResultTex);
             DsFunc.End(BackTex);
-            LormeVio.End(Text);
+            DdUtility.End(Text);
             Dispose();
         }
 

@@ -395,7 +395,7 @@ namespace GALRENEX
         public override void End()
         {
             //テクスチャ
-            LormeVio.End(TextDraw);
+            DdUtility.End(TextDraw);
             //タスク
             base.Dispose();
         }

@@ -96,7 +96,7 @@ namespace GALRENEX
                         {
                             continue;
                         }
-                        if (JaldaFen.LormeVio.GetRandomTrue(25))
+                        if (JaldaFen.DdUtility.GetRandomTrue(25))
                         {
                             select_ponum = eto.CL17dnum;
                         }
@@ -229,7 +229,7 @@ namespace GALRENEX
                     var weight_list = new List<int>();
                     //工作
                     //流言、買収
-                    int select_ponum = MapPointList[JaldaFen.LormeVio.GetRandomNum(0, MapPointList.Count)];
+                    int select_ponum = MapPointList[JaldaFen.DdUtility.GetRandomNum(0, MapPointList.Count)];
 
                     //拠点制圧相手の選定
                     int select_list_num = -1;
@@ -332,7 +332,7 @@ namespace GALRENEX
 
                 for (int i = 0; i < 6; i++)
                 {
-                    var index = JaldaFen.LormeVio.GetRandomNum(0, unit_pos_can_list.Count);
+                    var index = JaldaFen.DdUtility.GetRandomNum(0, unit_pos_can_list.Count);
                     unit_pos[i].X = unit_pos_can_list[index].X;
                     unit_pos[i].Y = unit_pos_can_list[index].Y;
                     unit_pos_can_list.RemoveAt(index);
@@ -465,7 +465,7 @@ namespace GALRENEX
                 int heishi_num = -1;
                 if (heishi_list.Count != 0)
                 {
-                    heishi_num = heishi_list[JaldaFen.LormeVio.GetRandomNum(0, heishi_list.Count)];
+                    heishi_num = heishi_list[JaldaFen.DdUtility.GetRandomNum(0, heishi_list.Count)];
                     heishi = GAMEGLOBAL.SDataList[CL17D_Num].HeishiList[heishi_num];
                 }
                 else
@@ -537,8 +537,8 @@ namespace GALRENEX
                 {
                     for (int i = 0; i < 30; i++)
                     {
-                        var set_butai_yoko = JaldaFen.LormeVio.GetRandomNum(0, CL17C.BUTAI_YOKO);
-                        var set_butai_tate = JaldaFen.LormeVio.GetRandomNum(0, CL17C.BUTAI_TATE);
+                        var set_butai_yoko = JaldaFen.DdUtility.GetRandomNum(0, CL17C.BUTAI_YOKO);
+                        var set_butai_tate = JaldaFen.DdUtility.GetRandomNum(0, CL17C.BUTAI_TATE);
                         if (heishi.UnitList[set_butai_yoko, set_butai_tate] != null)
                         {
                             if (GAMEGLOBAL.GameLevel < 2)
@@ -549,7 +549,7 @@ namespace GALRENEX
                             {
                                 GAMEGLOBAL.SDataList[CL17D_Num].Bussi -= 28;
                             }
-                            int add_point = JaldaFen.LormeVio.GetRandomNum(5, 8);
+                            int add_point = JaldaFen.DdUtility.GetRandomNum(5, 8);
                             if (heishi.UnitList[set_butai_yoko, set_butai_tate].CL17D_Num < 3)
                             {
                                 add_point += 2;
@@ -600,7 +600,7 @@ namespace GALRENEX
                     case 1:
                         return list[0];
                     default:
-                        return list[JaldaFen.LormeVio.GetRandomNum(0, list.Count)];
+                        return list[JaldaFen.DdUtility.GetRandomNum(0, list.Count)];
                 }
             }
 
@@ -869,7 +869,7 @@ namespace GALRENEX
                         }
                         if (select_action == -1)
                         {
-                            select_action = list[JaldaFen.LormeVio.GetRandomNum(0, list.Count)];
+                            select_action = list[JaldaFen.DdUtility.GetRandomNum(0, list.Count)];
                         }
                         break;
                     case 2:
@@ -1107,7 +1107,7 @@ namespace GALRENEX
                 }
                 if (enemy_on_the_point)
                 {
-                    SetAttacedStatus(true, ponum_attacked_seniha[JaldaFen.LormeVio.GetRandomNum(0, ponum_attacked_seniha.Count)]);
+                    SetAttacedStatus(true, ponum_attacked_seniha[JaldaFen.DdUtility.GetRandomNum(0, ponum_attacked_seniha.Count)]);
                 }
                 else
                 {
@@ -1203,7 +1203,7 @@ namespace GALRENEX
                         IsAttacked = true;
                         CurDeffence = GAMEGLOBAL.MapPo[CL17dnum].Taikyuu;
                         PlannedAttackDiffencePoint = CurDeffence / 4;
-                        PlannedAttackDiffencePoint += JaldaFen.LormeVio.GetRandomNum(0, (int)(CurDeffence * 0.5f));
+                        PlannedAttackDiffencePoint += JaldaFen.DdUtility.GetRandomNum(0, (int)(CurDeffence * 0.5f));
                         EnemyPoint_AttackUnit = attacked_ponum;
                     }
                 }
@@ -1263,7 +1263,7 @@ namespace GALRENEX
                     }
                     if (list.Count != 0)
                     {
-                        int select = list[JaldaFen.LormeVio.GetRandomNum(0, list.Count)];
+                        int select = list[JaldaFen.DdUtility.GetRandomNum(0, list.Count)];
                         GAMEGLOBAL.SDataList[CurSeiryoku].GunjiNaiseiPoint -= GAMEGLOBAL.SDataList[CurSeiryoku].ActionList[select].CurCost;
                         GAMEGLOBAL.MapPo[CL17dnum].ActionNum = GAMEGLOBAL.SDataList[CurSeiryoku].ActionList[select].CL17D_Num;
                     }

@@ -250,7 +250,7 @@ namespace GALRENEX
                     {
                         for (int temp = 0; temp < 2; temp++)
                         {
-                            int num = JaldaFen.LormeVio.GetRandomNum(0, UnitList_Set.Count);
+                            int num = JaldaFen.DdUtility.GetRandomNum(0, UnitList_Set.Count);
                             UnitData unitdat = UnitList_Set[num][0];
                             HeishiList[HeishiList.Count - 1].UnitList[temp, u_count] = new UnitData(0, false);
                             HeishiList[HeishiList.Count - 1].UnitList[temp, u_count].UnitSet(CL17D_Num, unitdat);
@@ -274,7 +274,7 @@ namespace GALRENEX
                     {
                         for (int temp = 0; temp < 2; temp++)
                         {
-                            int num = JaldaFen.LormeVio.GetRandomNum(0, UnitList_Set.Count);
+                            int num = JaldaFen.DdUtility.GetRandomNum(0, UnitList_Set.Count);
                             UnitData unitdat = UnitList_Set[num][0];
                             HeishiList[HeishiList.Count - 1].UnitList[temp, u_count] = new UnitData(0, false);
                             HeishiList[HeishiList.Count - 1].UnitList[temp, u_count].UnitSet(CL17D_Num, unitdat);

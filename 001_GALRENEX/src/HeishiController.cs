@@ -37,25 +37,25 @@ namespace GALRENEX
 
             //味方キャラクター
             //キャラ１
-            HeishiTex[0, 0] = new DsMultiTex(0, 5, (DS_MUTLITEZX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[0, 0] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[0, 0].SetTexUV(b, 64 * b, 944);
             }
             //キャラ２
-            HeishiTex[0, 1] = new DsMultiTex(0, 5, (DS_MUTLITEZX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[0, 1] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[0, 1].SetTexUV(b, 64 * (b+5), 944);
             }
             //キャラ３
-            HeishiTex[0, 2] = new DsMultiTex(0, 5, (DS_MUTLITEZX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[0, 2] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[0, 2].SetTexUV(b, 64 * (b+10), 944);
             }
             //キャラ４
-            HeishiTex[0, 3] = new DsMultiTex(0, 5, (DS_MUTLITEZX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[0, 3] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
             HeishiTex[0, 3].SetTexUV(0, 960, 944);
             for (int b = 1; b < 5; ++b)
             {
@@ -63,25 +63,25 @@ namespace GALRENEX
             }
             //敵キャラクター
             //キャラ１
-            HeishiTex[1, 0] = new DsMultiTex(0, 5, (DS_MUTLITEZX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[1, 0] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[1, 0].SetTexUV(b, 256+64 * b, 864);
             }
             //キャラ２
-            HeishiTex[1, 1] = new DsMultiTex(0, 5, (DS_MUTLITEZX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[1, 1] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[1, 1].SetTexUV(b, 576 + 64 * b, 864);
             }
             //キャラ３
-            HeishiTex[1, 2] = new DsMultiTex(0, 5, (DS_MUTLITEZX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[1, 2] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[1, 2].SetTexUV(b, 320 + 64 * b, 768);
             }
             //キャラ４
-            HeishiTex[1, 3] = new DsMultiTex(0, 5, (DS_MUTLITEZX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[1, 3] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[1, 3].SetTexUV(b, 64*b, 768);
@@ -92,7 +92,7 @@ namespace GALRENEX
             ShadowTex.SetTexUV(0, 544, 736, 64, 32);
 
             //光のポリゴンを作る
-            LightTex = new DsMultiTex(11, 3, (DS_MUTLITEZX_TYPE)2, 128, 128, 128, 32);
+            LightTex = new DsMultiTex(11, 3, (DS_MULTITEX_TYPE)2, 128, 128, 128, 32);
             //通常選択
             for (int b = 0; b < 2; ++b)
             {
@@ -170,7 +170,7 @@ namespace GALRENEX
 
                                         if (heishi.MoveRate < heishi1.MoveRate)
                                         {
-                                            if (JaldaFen.LormeVio.GetDistance(GetXPosi(heishi), GetYPosi(heishi), GetXPosi(heishi1), GetYPosi(heishi1)) < 30)
+                                            if (JaldaFen.DdUtility.GetDistance(GetXPosi(heishi), GetYPosi(heishi), GetXPosi(heishi1), GetYPosi(heishi1)) < 30)
                                             {
                                                 heishi.MoveRate = bak1;
                                             }
@@ -179,14 +179,14 @@ namespace GALRENEX
                                     //進む場合と戻る場合で判定が違う
                                     else if (heishi.Tar_PoNum == heishi1.Base_PoNum && heishi.Base_PoNum == heishi1.Tar_PoNum)
                                     {
-                                        if (JaldaFen.LormeVio.GetDistance(GetXPosi(heishi), GetYPosi(heishi), GetXPosi(heishi1), GetYPosi(heishi1)) < 30)
+                                        if (JaldaFen.DdUtility.GetDistance(GetXPosi(heishi), GetYPosi(heishi), GetXPosi(heishi1), GetYPosi(heishi1)) < 30)
                                         {
                                             heishi.MoveRate = bak1;
                                         }
                                     }
                                     else if (heishi.Tar_PoNum == heishi1.Tar_PoNum)
                                     {
-                                        if (JaldaFen.LormeVio.GetDistance(GetXPosi(heishi), GetYPosi(heishi), GetXPosi(heishi1), GetYPosi(heishi1)) < 30)
+                                        if (JaldaFen.DdUtility.GetDistance(GetXPosi(heishi), GetYPosi(heishi), GetXPosi(heishi1), GetYPosi(heishi1)) < 30)
                                         {
                                             if (heishi.DistanceToTarget > heishi1.DistanceToTarget)
                                             {
@@ -206,7 +206,7 @@ namespace GALRENEX
                                         if (target_heishi == null) continue;
 
                                         //近くを移動する兵士がいる場合はその兵士と戦闘する
-                                        if (JaldaFen.LormeVio.GetDistance(GetXPosi(heishi), GetYPosi(heishi), GetXPosi(target_heishi), GetYPosi(target_heishi)) < 25)
+                                        if (JaldaFen.DdUtility.GetDistance(GetXPosi(heishi), GetYPosi(heishi), GetXPosi(target_heishi), GetYPosi(target_heishi)) < 25)
                                         {
                                             if (target_heishi.Status != HeishiData.HeishiStatus.PREPARATION && CL17G.SLG_Task_Ref.BattleStrategy.CanClick() && CL17G.SLG_Task_Ref.BattleCtrl.CanInput())//戦闘可能画面なら戦闘を行う
                                             {
@@ -367,7 +367,7 @@ namespace GALRENEX
                         int draw_x = GetXPosiOnDisplay(heishi);
                         int draw_y = GetYPosiOnDisplay(heishi);
                         //兵士の影の部分を半径４０ｐｘの範囲で取得する
-                        if (JaldaFen.LormeVio.GetDistance(draw_x + 20, draw_y + 37 , cur.X, cur.Y) < 40)
+                        if (JaldaFen.DdUtility.GetDistance(draw_x + 20, draw_y + 37 , cur.X, cur.Y) < 40)
                         {
                             GAMEGLOBAL.CurCursoledUnit = h;
                             GAMEGLOBAL.CurCursoledUnit_Seiryoku = s;
@@ -454,7 +454,7 @@ namespace GALRENEX
         public void End()
         {
             DsFunc.End(HeishiTex);
-            LormeVio.End(ShadowTex);
+            DdUtility.End(ShadowTex);
             DsFunc.End(LightTex);
             Dispose();
         }

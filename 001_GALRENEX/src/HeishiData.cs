@@ -111,12 +111,12 @@ public class HeishiData : IDisposable {
             for( int j=0; j<this.UnitList.GetLength(0); ++j ) {
                 for( int i=0; i<this.UnitList.GetLength(1); ++i ) {
                     if( this.UnitList[j,i]!=null && this.UnitList[j,i].CurHP!=0 ) {
-                        if( LormeVio.GetRandomTrue( 95 ) == false ) {
-                            if( !LormeVio.GetRandomTrue( def_ability ) ) {
+                        if( DdUtility.GetRandomTrue( 95 ) == false ) {
+                            if( !DdUtility.GetRandomTrue( def_ability ) ) {
                                 int temp = (int)( hp * 0.04f );
                                 if( temp<=2 ) { temp = 2; }
                                 if( temp>8 ) { temp = 8; }
-                                int damage_temp = LormeVio.GetRandomNum( 1, temp );
+                                int damage_temp = DdUtility.GetRandomNum( 1, temp );
                                 if( damage_temp>this.UnitList[j,i].CurHP ) { damage_temp=this.UnitList[j,i].CurHP; }
                                 damage+=damage_temp;
                                 this.UnitList[j,i].CurHP -= damage_temp;
@@ -136,7 +136,7 @@ public class HeishiData : IDisposable {
                         for( int j=0; j<this.UnitList.GetLength(0); ++j ) {
                             for( int i=0; i<this.UnitList.GetLength(1); ++i ) {
                                 if( this.UnitList[j,i]!=null && this.UnitList[j,i].CurHP!=0 ) {
-                                    if( LormeVio.GetRandomTrue( mprate ) ) {
+                                    if( DdUtility.GetRandomTrue( mprate ) ) {
                                         this.UnitList[j,i].Status = UNIT_STATUS.KONRAN;
                                         issuccess = true;
                                     }
@@ -150,7 +150,7 @@ public class HeishiData : IDisposable {
                         }
                         break;
                     case 18: //戦意低下
-                        int mprate2 = LormeVio.GetRandomNum( 2, (int)(GAMEGLOBAL.SDataList[this.Seiryoku].MajyutuGijyutu / 3.5f) );
+                        int mprate2 = DdUtility.GetRandomNum( 2, (int)(GAMEGLOBAL.SDataList[this.Seiryoku].MajyutuGijyutu / 3.5f) );
                         if( mprate2>16 ) { mprate2 = 16; }
                         if( tyouhoueffect ) mprate2 = (int)(mprate2*1.4f);
                         int seni_before = this.Seni;
@@ -166,13 +166,13 @@ public class HeishiData : IDisposable {
                         max_timer = mprate3/6;
                         this.Status = HeishiStatus.ASHIDOME;
                         this.UnitActionTimer = 0;
-                        this.UnitActionMaxTime = LormeVio.GetRandomNum( max_timer, mprate3 );
+                        this.UnitActionMaxTime = DdUtility.GetRandomNum( max_timer, mprate3 );
                         CL17G.SLG_Task_Ref.LwrInfoWindowCtrl.StartDrawing("敵部隊を足止めします");
                         break;
                     case 20: //遠隔魔法
                         int mprate4 = enemy_heishi.GetHP("魔術") / 5;
                         if( tyouhoueffect ) mprate4 = (int)(mprate4*1.5f);
-                        mprate4 = LormeVio.GetRandomNum( (int)(mprate4*0.5f), mprate4 );
+                        mprate4 = DdUtility.GetRandomNum( (int)(mprate4*0.5f), mprate4 );
 
                         if( this.GetHP()>mprate4 ) {
                             damage = mprate4;
@@ -185,7 +185,7 @@ public class HeishiData : IDisposable {
                         break;
                     case 25: //火薬攻撃
                         int mprate5 = CL17G.SLG_Task_Ref.CalcEngunDamage( snum_action, this );
-                        mprate4 = LormeVio.GetRandomNum( (int)(mprate5*0.5f), mprate5 );
+                        mprate4 = DdUtility.GetRandomNum( (int)(mprate5*0.5f), mprate5 );
                         if( this.GetHP()>mprate4 ) {
                             damage = mprate4;
                             damage = SetDamage( damage, myheishi_listnum );
@@ -226,11 +226,11 @@ public class HeishiData : IDisposable {
                         for( int j=0; j<this.UnitList.GetLength(0); ++j ) {
                             for( int i=0; i<this.UnitList.GetLength(1); ++i ) {
                                 if( this.UnitList[j,i]!=null && this.UnitList[j,i].CurHP!=0 ) {
-                                    if( LormeVio.GetRandomTrue( 95 ) == false ) {
+                                    if( DdUtility.GetRandomTrue( 95 ) == false ) {
                                         int temp = GAMEGLOBAL.SDataList[snum_action].GunjiGijyutu / 20;
                                         if( temp<=2 ) { temp = 2; }
                                         if( temp>15 ) { temp = 15; }
-                                        int damage_temp = LormeVio.GetRandomNum( 1, temp );
+                                        int damage_temp = DdUtility.GetRandomNum( 1, temp );
                                         if( damage_temp>this.UnitList[j,i].CurHP ) { damage_temp=this.UnitList[j,i].CurHP; }
                                         damage+=damage_temp;
                                         this.UnitList[j,i].CurHP -= damage_temp;
@@ -238,7 +238,7 @@ public class HeishiData : IDisposable {
                                 }
                             }
                         }
-                        if( LormeVio.GetRandomTrue( 20 ) ) {
+                        if( DdUtility.GetRandomTrue( 20 ) ) {
                             enemy_point.ActionNum = -1;
                         }
                         break;
@@ -246,9 +246,9 @@ public class HeishiData : IDisposable {
                         for( int j=0; j<this.UnitList.GetLength(0); ++j ) {
                             for( int i=0; i<this.UnitList.GetLength(1); ++i ) {
                                 if( this.UnitList[j,i]!=null && this.UnitList[j,i].CurHP!=0 ) {
-                                    if( LormeVio.GetRandomTrue( 85 ) == false ) {
+                                    if( DdUtility.GetRandomTrue( 85 ) == false ) {
                                         int temp = 20;
-                                        int damage_temp = LormeVio.GetRandomNum( 1, temp );
+                                        int damage_temp = DdUtility.GetRandomNum( 1, temp );
                                         if( damage_temp>this.UnitList[j,i].CurHP ) { damage_temp=this.UnitList[j,i].CurHP; }
                                         damage+=damage_temp;
                                         this.UnitList[j,i].CurHP -= damage_temp;
@@ -256,7 +256,7 @@ public class HeishiData : IDisposable {
                                 }
                             }
                         }
-                        if( LormeVio.GetRandomTrue( 50 ) ) {
+                        if( DdUtility.GetRandomTrue( 50 ) ) {
                             enemy_point.ActionNum = -1;
                         }
                         break;
@@ -404,7 +404,7 @@ public class HeishiData : IDisposable {
         int base_y = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.Y, this.Base_PoNum);
         int target_x = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.X, this.Tar_PoNum);
         int target_y = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.Y, this.Tar_PoNum);
-        this.Distance = LormeVio.GetDistance( base_x, base_y, target_x, target_y );
+        this.Distance = DdUtility.GetDistance( base_x, base_y, target_x, target_y );
         
         this.Status = HeishiStatus.NORMAL;
         this.UnitActionTimer = 0.0f;
@@ -477,7 +477,7 @@ public class HeishiData : IDisposable {
         }else if( this.Seni < 30 ) {
             this.Seni+=2;
         }else if( this.Seni < 70 ) {
-            if( LormeVio.GetRandomTrue(50) ) {
+            if( DdUtility.GetRandomTrue(50) ) {
                 this.Seni+=2;
             }else{
                 this.Seni+=1;
@@ -491,7 +491,7 @@ public class HeishiData : IDisposable {
             for( int i=0; i<this.UnitList.GetLength(1); ++i ) {
                 if( this.UnitList[j,i]!=null && this.UnitList[j,i].CurHP!=0) {
                     if( this.UnitList[j,i].Status == UNIT_STATUS.KONRAN ) {
-                        if( LormeVio.GetRandomTrue(50) ) {
+                        if( DdUtility.GetRandomTrue(50) ) {
                             this.UnitList[j,i].Status = UNIT_STATUS.NORMAL;
                         }
                     }
@@ -502,7 +502,7 @@ public class HeishiData : IDisposable {
     public void TimerFunc_HPHeal( int snum ) {
         if( this.IsONPoint() == false ) { return; }
         if( this.Seni < 80 ) {
-            if( LormeVio.GetRandomTrue(33) ) {
+            if( DdUtility.GetRandomTrue(33) ) {
                 this.Seni+=2;
             }else{
                 this.Seni+=1;
@@ -531,12 +531,12 @@ public class HeishiData : IDisposable {
                     if( this.Status == HeishiStatus.SAISYUUKETU ) {
                         heal_hp = 3;
                     }
-                    if( LormeVio.GetRandomTrue( healrate ) && GAMEGLOBAL.SDataList[snum].Shikin!=0 ) {
+                    if( DdUtility.GetRandomTrue( healrate ) && GAMEGLOBAL.SDataList[snum].Shikin!=0 ) {
                         this.UnitList[j,i].CurHP+=heal_hp;
                         if( this.UnitList[j,i].CurHP>this.UnitList[j,i].MaxHP ) {
                             this.UnitList[j,i].CurHP = this.UnitList[j,i].MaxHP;
                         }
-                        if( LormeVio.GetRandomTrue( 33 ) ) {
+                        if( DdUtility.GetRandomTrue( 33 ) ) {
                             GAMEGLOBAL.SDataList[snum].Shikin--;
                             if( this.Status == HeishiStatus.SAISYUUKETU ) {
                                 GAMEGLOBAL.SDataList[snum].Shikin-=4;

@@ -31,7 +31,7 @@ namespace GALRENEX
 			BackTex = new Tex2D(7, 1, 0, 0, 256, 128);
 			BackTex.SetTexUV(0,0,128,256,128);
 
-            YajirusiTex = new DsMultiTex(7, 1, DS_MUTLITEZX_TYPE.DOWN, 32, 32, 32, 16);
+            YajirusiTex = new DsMultiTex(7, 1, DS_MULTITEX_TYPE.DOWN, 32, 32, 32, 16);
             YajirusiTex.SetTexUV(0, 640, 32);
 
 			TextDraw = new DdOrgTextDraw(CL17G.FontData, 0, 0, new Color(59, 59, 59), 100);
@@ -102,9 +102,9 @@ namespace GALRENEX
 
         public void End()
         {
-			LormeVio.End(this.BackTex);
+			DdUtility.End(this.BackTex);
            DsFunc.End(this.YajirusiTex);
-			LormeVio.End(this.TextDraw);
+			DdUtility.End(this.TextDraw);
 
 			Dispose();
 		}

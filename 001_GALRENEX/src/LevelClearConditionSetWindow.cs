@@ -21,10 +21,10 @@ namespace GALRENEX
 
 		public GameLevelAndClearConditionWindow()
 		{
-			WindowTex = new DsMultiTex(13, 1, DS_MUTLITEZX_TYPE.UP_LEFT, true, 512, 256, 256, 128);
+			WindowTex = new DsMultiTex(13, 1, DS_MULTITEX_TYPE.UP_LEFT, true, 512, 256, 256, 128);
 			WindowTex.SetTexUV(0, 0, 1024);
 
-            FrontTex = new DsMultiTex(13, 2, DS_MUTLITEZX_TYPE.NORMAL, 512, 64, 256, 64);
+            FrontTex = new DsMultiTex(13, 2, DS_MULTITEX_TYPE.NORMAL, 512, 64, 256, 64);
 			FrontTex.SetTexUV(0, 768, 1024);
 			FrontTex.SetTexUV(1, 768, 1152);
 
@@ -289,10 +289,10 @@ namespace GALRENEX
        {
 			DsFunc.End(this.FrontTex);
 			DsFunc.End(this.WindowTex);
-			LormeVio.End(this.LevelButtonList);
-			LormeVio.End(this.ClerConditionButtonList);
-			LormeVio.End(this.OKButton);
-			LormeVio.End(this.MessageText);
+			DdUtility.End(this.LevelButtonList);
+			DdUtility.End(this.ClerConditionButtonList);
+			DdUtility.End(this.OKButton);
+			DdUtility.End(this.MessageText);
 
 			Dispose();
 		}

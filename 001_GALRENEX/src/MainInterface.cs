@@ -369,10 +369,10 @@ namespace GALRENEX
             MainFunc[3] = Draw_SLG_SeiryokuSelect_3;
 
             //背景
-            MainInterfaceBackTex = new DsMultiTex(GRTYPE.SLG, 1, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.LINE_HORIZON128, 512, 64, 256, 64);
+            MainInterfaceBackTex = new DsMultiTex(GRTYPE.SLG, 1, JaldaFen_SECOND.DS_MULTITEX_TYPE.LINE_HORIZON128, 512, 64, 256, 64);
             MainInterfaceBackTex.SetTexUV(0, 192, 0);
 
-            MainInterfaceBackTex_ForDokurituseiryoku = new DsMultiTex(GRTYPE.MENU, 1, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.LINE_HORIZON128, 512, 64, 256, 64);
+            MainInterfaceBackTex_ForDokurituseiryoku = new DsMultiTex(GRTYPE.MENU, 1, JaldaFen_SECOND.DS_MULTITEX_TYPE.LINE_HORIZON128, 512, 64, 256, 64);
             MainInterfaceBackTex_ForDokurituseiryoku.SetTexUV(0, 0, 448);
 
             //時間ゲージの枠
@@ -387,7 +387,7 @@ namespace GALRENEX
             TimeMainGage.SetTexUV(0, 897, 161, 4, 4);
 
             //勢力の名前
-            SeiryokuNameTex = new DsMultiTex(1, 48, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.LINE_HORIZON128, 128, 32, 64, 32);
+            SeiryokuNameTex = new DsMultiTex(1, 48, JaldaFen_SECOND.DS_MULTITEX_TYPE.LINE_HORIZON128, 128, 32, 64, 32);
             for (int i=0;i<32;i++)
             {
                 SeiryokuNameTex.SetTexUV(i, 0, 32 * i);
@@ -412,7 +412,7 @@ namespace GALRENEX
             UnitInfo_Button.SetTexUV(DdButton.ButtonStatus.PUSH_UP,576, 96);
 
 
-            KyotenInfoMojiTex = new DsMultiTex(GRTYPE.MENU, 6, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.LINE_HORIZON128,64,32,32,32);
+            KyotenInfoMojiTex = new DsMultiTex(GRTYPE.MENU, 6, JaldaFen_SECOND.DS_MULTITEX_TYPE.LINE_HORIZON128,64,32,32,32);
             for (int i = 0; i < 5; i++)
             {
                 KyotenInfoMojiTex.SetTexUV(i, 640, 96 + 32 * i);
@@ -420,7 +420,7 @@ namespace GALRENEX
             KyotenInfoMojiTex.SetTexUV(5, 640, 96 + 32 * 8 + 2);
 
 
-            UnitInfoMojiTex = new DsMultiTex(GRTYPE.MENU, 3, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.LINE_HORIZON128, 64, 32, 32, 32);
+            UnitInfoMojiTex = new DsMultiTex(GRTYPE.MENU, 3, JaldaFen_SECOND.DS_MULTITEX_TYPE.LINE_HORIZON128, 64, 32, 32, 32);
             for (int i = 0; i < 2; i++)
             {
                 UnitInfoMojiTex.SetTexUV(i, 640, 224 + 32 * i + 32);
@@ -493,7 +493,7 @@ namespace GALRENEX
 
             }
 
-            ItemButton_OnlyDraw = new DsMultiTex(GRTYPE.MENU, 1, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.LINE_HORIZON128, 128, 64, 64, 64);
+            ItemButton_OnlyDraw = new DsMultiTex(GRTYPE.MENU, 1, JaldaFen_SECOND.DS_MULTITEX_TYPE.LINE_HORIZON128, 128, 64, 64, 64);
             ItemButton_OnlyDraw.SetTexUV(0, 256, 0);
 
 
@@ -519,7 +519,7 @@ namespace GALRENEX
 
             int Action_Max = CL17D.GetDataNum(FORMAT.ACTION, 0);
 
-            ActionNameTex = new DsMultiTex(GRTYPE.MENU, Action_Max, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.LINE_HORIZON256, 128, 16, 128, 4);
+            ActionNameTex = new DsMultiTex(GRTYPE.MENU, Action_Max, JaldaFen_SECOND.DS_MULTITEX_TYPE.LINE_HORIZON256, 128, 16, 128, 4);
             for(int i=0;i<Action_Max;i++)
             {
                 ActionNameTex.SetTexUV(i, 896, 20 * i);
@@ -546,15 +546,15 @@ namespace GALRENEX
             SeirokuWindowTex = new DsMultiTex[3];
             SeirokuWindowTex[0] = new DsMultiTex(10, 1, 1024, 256);
             SeirokuWindowTex[0].SetTexUV(0, 0, 50 * 32);
-            SeirokuWindowTex[1] = new DsMultiTex(10, 1, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.LINE_HORIZON256, 1024, 256, 1024, 128);
+            SeirokuWindowTex[1] = new DsMultiTex(10, 1, JaldaFen_SECOND.DS_MULTITEX_TYPE.LINE_HORIZON256, 1024, 256, 1024, 128);
             SeirokuWindowTex[1].SetTexUV(0, 1024, 50 * 32);
-            SeirokuWindowTex[2] = new DsMultiTex(10, 1, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.LINE_HORIZON256, 1024, 128, 1024, 64);
+            SeirokuWindowTex[2] = new DsMultiTex(10, 1, JaldaFen_SECOND.DS_MULTITEX_TYPE.LINE_HORIZON256, 1024, 128, 1024, 64);
             SeirokuWindowTex[2].SetTexUV(0, 0, 58 * 32);
 
             StartCanselButton = new DsMultiButton[2];
-            StartCanselButton[0] = new DsMultiButton(10, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.LINE_HORIZON128, 128, 64, 64, 64, 183, 35, null,
+            StartCanselButton[0] = new DsMultiButton(10, JaldaFen_SECOND.DS_MULTITEX_TYPE.LINE_HORIZON128, 128, 64, 64, 64, 183, 35, null,
                 1024, 1984, 1216, 1984);
-            StartCanselButton[1] = new DsMultiButton(10, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.LINE_HORIZON128, 128, 64, 64, 64, 183, 35, null,
+            StartCanselButton[1] = new DsMultiButton(10, JaldaFen_SECOND.DS_MULTITEX_TYPE.LINE_HORIZON128, 128, 64, 64, 64, 183, 35, null,
                 1408, 1984, 1600, 1984);
 
             MoveY = CNST.MAIN_WAIT_Y;
@@ -562,7 +562,7 @@ namespace GALRENEX
 
             GameLevelCtrl = new GameLevelAndClearConditionWindow();
 
-            OptionModeButton = new DsMultiButton(GRTYPE.MENU, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.LINE_HORIZON128, 128, 64, 32, 64, 156, 35, null,
+            OptionModeButton = new DsMultiButton(GRTYPE.MENU, JaldaFen_SECOND.DS_MULTITEX_TYPE.LINE_HORIZON128, 128, 64, 32, 64, 156, 35, null,
                 256, 128, 256, 192);
 
             //ブロンドの数字（ターン数とか）
@@ -1333,28 +1333,28 @@ namespace GALRENEX
             DsFunc.End(MainInterfaceBackTex);
             DsFunc.End(MainInterfaceBackTex_ForDokurituseiryoku);
 
-            LormeVio.End(TimeBarWakuTex);
-            LormeVio.End(TimeMainGage);
+            DdUtility.End(TimeBarWakuTex);
+            DdUtility.End(TimeMainGage);
 
-            LormeVio.End(WakuTex);
+            DdUtility.End(WakuTex);
 
             DsFunc.End(SeiryokuNameTex);
 
-            LormeVio.End(KyotenInfo_Button);
-            LormeVio.End(UnitInfo_Button);
+            DdUtility.End(KyotenInfo_Button);
+            DdUtility.End(UnitInfo_Button);
 
             DsFunc.End(KyotenInfoMojiTex);
             DsFunc.End(UnitInfoMojiTex);
 
-            LormeVio.End(SpeedContBackTex);
-            LormeVio.End(SpeedSlowButton);
-            LormeVio.End(SpeedStopButton);
-            LormeVio.End(SpeedUpButton);
-            LormeVio.End(SpeedTextTex);
+            DdUtility.End(SpeedContBackTex);
+            DdUtility.End(SpeedSlowButton);
+            DdUtility.End(SpeedStopButton);
+            DdUtility.End(SpeedUpButton);
+            DdUtility.End(SpeedTextTex);
 
             DsFunc.End(SpeedSuuji);
 
-            LormeVio.End(ItemListBackTex);
+            DdUtility.End(ItemListBackTex);
             if (IListItemButton != null)
             {
                 for (int i = 0; i < IListItemButton.Length; i++)
@@ -1363,24 +1363,24 @@ namespace GALRENEX
                 }
             }
 
-            LormeVio.End(ItemButton);
+            DdUtility.End(ItemButton);
 
             DsFunc.End(ItemButton_OnlyDraw);
 
 
             DsFunc.End(ActionNameTex);
-            LormeVio.End(TimeGame);
+            DdUtility.End(TimeGame);
 
             DsFunc.End(ItemLevelSuuji);
             DsFunc.End(LankSuuji);
 
-            LormeVio.End(PageChangeButton);
-            LormeVio.End(PageChangeButtonTextTex);
+            DdUtility.End(PageChangeButton);
+            DdUtility.End(PageChangeButtonTextTex);
 
-            LormeVio.End(SeiryokuSelect_LwrBackTex);
+            DdUtility.End(SeiryokuSelect_LwrBackTex);
 
-            LormeVio.End(TextForSelectSeiryoku);
-            LormeVio.End(TextForSelectSeiryokuMain);
+            DdUtility.End(TextForSelectSeiryoku);
+            DdUtility.End(TextForSelectSeiryokuMain);
 
             DsFunc.End(SeirokuWindowTex);
             DsFunc.End(StartCanselButton);
@@ -1397,9 +1397,9 @@ namespace GALRENEX
 
             DsFunc.End(IFTexForSelect);
 
-            LormeVio.End(StatusUnderLine);
+            DdUtility.End(StatusUnderLine);
 
-            LormeVio.End(ItemLogoTex);
+            DdUtility.End(ItemLogoTex);
 
             base.Dispose();
         }

@@ -15,7 +15,7 @@ namespace GALRENEX {
 
 		public MapPoAndUnitInfoController() {
 			//部隊の活動表示テクスチャ
-			ActionTex = new JaldaFen_SECOND.DsMultiTex(1, 30, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.NO_CHENGE_PICTURE, 64, 32, 32, 32);
+			ActionTex = new JaldaFen_SECOND.DsMultiTex(1, 30, JaldaFen_SECOND.DS_MULTITEX_TYPE.NO_CHENGE_PICTURE, 64, 32, 32, 32);
 			for (int i = 0; i < 30; i++) {
 				ActionTex.SetTexUV(i, 384, 32*i);
 			}
@@ -34,7 +34,7 @@ namespace GALRENEX {
 			LvTex = new JaldaFen.Tex2D(1, 1, 0, 0, 32, 32);
 			LvTex.SetTexUV(0, 192, 512, 32, 32);
 
-			UnitActionTex = new JaldaFen_SECOND.DsMultiTex(1, 5, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.NO_CHENGE_PICTURE, 64, 32, 32, 32);
+			UnitActionTex = new JaldaFen_SECOND.DsMultiTex(1, 5, JaldaFen_SECOND.DS_MULTITEX_TYPE.NO_CHENGE_PICTURE, 64, 32, 32, 32);
 			for (int i = 0; i < 3; i++) {
 				int ysa = 0;
 				if (i == 2) {
@@ -46,7 +46,7 @@ namespace GALRENEX {
 				UnitActionTex.SetTexUV(i, 288, 544 + 32 * (i-3));
 			}
 
-			SeiryokuNameTex = new JaldaFen_SECOND.DsMultiTex(1, CL17D.GetDataNum(FORMAT.SEIRYOKU, 0), JaldaFen_SECOND.DS_MUTLITEZX_TYPE.CHENGE_PICTURE_BUT_NORMAL_SIZE, true, 64, 32, 16, 8);
+			SeiryokuNameTex = new JaldaFen_SECOND.DsMultiTex(1, CL17D.GetDataNum(FORMAT.SEIRYOKU, 0), JaldaFen_SECOND.DS_MULTITEX_TYPE.CHENGE_PICTURE_BUT_NORMAL_SIZE, true, 64, 32, 16, 8);
 			for (int i = 0; i < 42; i++) {
 				SeiryokuNameTex.SetTexUV(i, 480, 24 * i);
 			}
@@ -190,8 +190,8 @@ namespace GALRENEX {
 			JaldaFen_SECOND.DsFunc.End(SuujiTex);
 			JaldaFen_SECOND.DsFunc.End(SuujiTexForUnit);
 			JaldaFen_SECOND.DsFunc.End(ActionTex);
-			JaldaFen.LormeVio.End(SlashTex);
-			JaldaFen.LormeVio.End(LvTex);
+			JaldaFen.DdUtility.End(SlashTex);
+			JaldaFen.DdUtility.End(LvTex);
 			JaldaFen_SECOND.DsFunc.End(UnitActionTex);
 			JaldaFen_SECOND.DsFunc.End(SeiryokuNameTex);
 		}

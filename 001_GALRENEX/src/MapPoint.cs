@@ -280,18 +280,18 @@ namespace GALRENEX {
 					break;
 				case 22: //長宗我部軍団巡察	1/4時間
 					kensa = true;
-					if (isquatertime && JaldaFen.LormeVio.GetRandomTrue(50)) {
+					if (isquatertime && JaldaFen.DdUtility.GetRandomTrue(50)) {
 						ActionNum = -1;
 					}
 					break;
 				case 23: //今川勢追い出し	1/4時間
 					kensa = true;
-					if (isquatertime && JaldaFen.LormeVio.GetRandomTrue(50)) {
+					if (isquatertime && JaldaFen.DdUtility.GetRandomTrue(50)) {
 						ActionNum = -1;
 					}
 					break;
 				case 28: //島津軍巡察	1/4時間
-					if (isquatertime && JaldaFen.LormeVio.GetRandomTrue(10)) {
+					if (isquatertime && JaldaFen.DdUtility.GetRandomTrue(10)) {
 						ActionNum = -1;
 					}
 					break;

@@ -49,7 +49,7 @@ namespace GALRENEX
 			MapPointBackShadow = new List<JaldaFen_SECOND.DsMultiTex>();
 
 			MapPointBackShadow.Add(new JaldaFen_SECOND.DsMultiTex(11, 3, 
-				JaldaFen_SECOND.DS_MUTLITEZX_TYPE.SET_POINT_IN_CENTER, 128, 128, 32, 128));
+				JaldaFen_SECOND.DS_MULTITEX_TYPE.SET_POINT_IN_CENTER, 128, 128, 32, 128));
 			for (int num4 = 0; num4 < 2; num4++)
 			{
 				MapPointBackShadow[0].SetTexUV(num4, 160 * num4, 0);
@@ -57,7 +57,7 @@ namespace GALRENEX
 			MapPointBackShadow[0].SetTexUV(2, 640, 0);
 
 			MapPointBackShadow.Add(new JaldaFen_SECOND.DsMultiTex(11, 3, 
-				JaldaFen_SECOND.DS_MUTLITEZX_TYPE.NO_CENTER, false, 128, 64, 128, 32));
+				JaldaFen_SECOND.DS_MULTITEX_TYPE.NO_CENTER, false, 128, 64, 128, 32));
 			for (int num5 = 0; num5 < 2; num5++)
 			{
 				MapPointBackShadow[1].SetTexUV(num5, 192 * num5, 128);
@@ -179,7 +179,7 @@ namespace GALRENEX
 				if (isselect_seiryoku)
 				{
 					bool flag3 = false;
-					if (list != null && JaldaFen.LormeVio.IsExistNumInAllay(i, list) != -1)
+					if (list != null && JaldaFen.DdUtility.IsExistNumInAllay(i, list) != -1)
 					{
 						flag3 = true;
 					}
@@ -219,7 +219,7 @@ namespace GALRENEX
 							int use_num = 2;
 							if (type == -1)
 							{
-								if (JaldaFen.LormeVio.GetDistance(curPoint.X, curPoint.Y, xondisplay + 23, yondisplay + 12) < 24f)
+								if (JaldaFen.DdUtility.GetDistance(curPoint.X, curPoint.Y, xondisplay + 23, yondisplay + 12) < 24f)
 								{
 									use_num = 0;
 								}
@@ -227,7 +227,7 @@ namespace GALRENEX
 								MapPointBackShadow[0].Draw(GAMEGLOBAL.MapPo[i].GetXOnDisplay() - 49, GAMEGLOBAL.MapPo[i].GetYOnDisplay() - 43, 255f);
 								break;
 							}
-							if (JaldaFen.LormeVio.GetDistance(curPoint.X, curPoint.Y, xondisplay + 44, yondisplay + 8) < 44f)
+							if (JaldaFen.DdUtility.GetDistance(curPoint.X, curPoint.Y, xondisplay + 44, yondisplay + 8) < 44f)
 							{
 								use_num = 0;
 							}
@@ -347,10 +347,10 @@ namespace GALRENEX
 
 		public void End()
 		{
-			JaldaFen.LormeVio.End(MapObjectTex);
-			JaldaFen.LormeVio.End(MapPointTex);
+			JaldaFen.DdUtility.End(MapObjectTex);
+			JaldaFen.DdUtility.End(MapPointTex);
 			JaldaFen_SECOND.DsFunc.End(PointStatusSuuji);
-			JaldaFen.LormeVio.End(MapStatusSuuji_Slash);
+			JaldaFen.DdUtility.End(MapStatusSuuji_Slash);
 			JaldaFen_SECOND.DsFunc.End(MapPointBackShadow);
 			Dispose();
 		}
@@ -396,24 +396,24 @@ namespace GALRENEX
 
 		public UnitDrawController()
 		{
-			UnitBlackWakuTex = new JaldaFen_SECOND.DsMultiTex(0, 1, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.NO_CENTER,
+			UnitBlackWakuTex = new JaldaFen_SECOND.DsMultiTex(0, 1, JaldaFen_SECOND.DS_MULTITEX_TYPE.NO_CENTER,
 				true, 64, 32, 64, 64);
 			UnitBlackWakuTex.SetTexUV(0, 928, 768);
-			UnitBlackWakuSimpleTex = new JaldaFen_SECOND.DsMultiTex(0, 2, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.NO_CENTER,
+			UnitBlackWakuSimpleTex = new JaldaFen_SECOND.DsMultiTex(0, 2, JaldaFen_SECOND.DS_MULTITEX_TYPE.NO_CENTER,
 				true, 64, 32, 64, 32);
 			UnitBlackWakuSimpleTex.SetTexUV(0, 96, 640);
 			UnitBlackWakuSimpleTex.SetTexUV(1, 288, 640);
-			WhiteOutTex = new JaldaFen_SECOND.DsMultiTex(0, 1, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.NO_CENTER,
+			WhiteOutTex = new JaldaFen_SECOND.DsMultiTex(0, 1, JaldaFen_SECOND.DS_MULTITEX_TYPE.NO_CENTER,
 				true, 64, 32, 64, 32);
 			WhiteOutTex.SetTexUV(0, 384, 640);
-			BlackOutTex = new JaldaFen_SECOND.DsMultiTex(0, 1, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.NO_CENTER,
+			BlackOutTex = new JaldaFen_SECOND.DsMultiTex(0, 1, JaldaFen_SECOND.DS_MULTITEX_TYPE.NO_CENTER,
 				true, 64, 32, 64, 32);
 			BlackOutTex.SetTexUV(0, 480, 640);
-			NoUnitTex = new JaldaFen_SECOND.DsMultiTex(0, 1, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.NO_CENTER,
+			NoUnitTex = new JaldaFen_SECOND.DsMultiTex(0, 1, JaldaFen_SECOND.DS_MULTITEX_TYPE.NO_CENTER,
 				true, 64, 32, 64, 32);
 			NoUnitTex.SetTexUV(0, 192, 640);
 			int dataNum = CL17D.GetDataNum(FORMAT.UNIT, 0);
-			UnitTex = new JaldaFen_SECOND.DsMultiTex(0, dataNum, JaldaFen_SECOND.DS_MUTLITEZX_TYPE.NO_CENTER, 
+			UnitTex = new JaldaFen_SECOND.DsMultiTex(0, dataNum, JaldaFen_SECOND.DS_MULTITEX_TYPE.NO_CENTER, 
 				true, 64, 32, 64, 32);
 			for (int i = 0; i < dataNum; i++)
 			{
@@ -625,12 +625,12 @@ namespace GALRENEX
 			JaldaFen_SECOND.DsFunc.End(BlackOutTex);
 			JaldaFen_SECOND.DsFunc.End(UnitBlackWakuSimpleTex);
 			JaldaFen_SECOND.DsFunc.End(UnitTex);
-			JaldaFen.LormeVio.End(LvTex);
+			JaldaFen.DdUtility.End(LvTex);
 			JaldaFen_SECOND.DsFunc.End(LvSuuji);
-			JaldaFen.LormeVio.End(ShikinMojiTex);
+			JaldaFen.DdUtility.End(ShikinMojiTex);
 			JaldaFen_SECOND.DsFunc.End(ShikinSuuji);
 			JaldaFen_SECOND.DsFunc.End(NoUnitTex);
-			JaldaFen.LormeVio.End(UnitStatusTex);
+			JaldaFen.DdUtility.End(UnitStatusTex);
 			Dispose();
 		}
 

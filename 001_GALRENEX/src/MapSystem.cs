@@ -51,7 +51,7 @@ namespace GALRENEX
                 
             }else if( IsMapAutoMove ) //しかるべき場所にとんでいくための移動
             {
-                float distance = LormeVio.GetDistance( TarMoveX, TarMoveY, GAMEGLOBAL.MapMove_X, GAMEGLOBAL.MapMove_Y );
+                float distance = DdUtility.GetDistance( TarMoveX, TarMoveY, GAMEGLOBAL.MapMove_X, GAMEGLOBAL.MapMove_Y );
                 int move_result_x = TarMoveX - GAMEGLOBAL.MapMove_X;
                 int move_result_y = TarMoveY - GAMEGLOBAL.MapMove_Y;
                 if( distance >= 40 )
@@ -62,7 +62,7 @@ namespace GALRENEX
                     GAMEGLOBAL.MapMove_X = TarMoveX;
                     GAMEGLOBAL.MapMove_Y = TarMoveY;
                 }
-                if( LormeVio.GetDistance( GAMEGLOBAL.MapMove_X, GAMEGLOBAL.MapMove_Y, TarMoveX, TarMoveY ) <= 2 )
+                if( DdUtility.GetDistance( GAMEGLOBAL.MapMove_X, GAMEGLOBAL.MapMove_Y, TarMoveX, TarMoveY ) <= 2 )
                 {
                     GAMEGLOBAL.MapMove_X = TarMoveX;
                     GAMEGLOBAL.MapMove_Y = TarMoveY;

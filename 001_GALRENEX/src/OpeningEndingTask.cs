@@ -80,37 +80,37 @@ namespace GALRENEX
             LogoEffect = new DsEffectGra(CL17G.DataPathForGameData + "effect/logo");
 
             // OpeningBack初期化（使うのは一部だけを使用）
-            OpeningBackTex = new DsMultiTex(10, 1, DS_MUTLITEZX_TYPE.CENTER_MODE, false, 1024, 256, 512, 256);
+            OpeningBackTex = new DsMultiTex(10, 1, DS_MULTITEX_TYPE.CENTER_MODE, false, 1024, 256, 512, 256);
             OpeningBackTex.SetTexUV(0, 0, 0);
 
             // 右ウインド画像初期化
-            RightWindowTex = new DsMultiTex(10, 1, DS_MUTLITEZX_TYPE.SCRATCH_MODE, 256, 512, 256, 256);
+            RightWindowTex = new DsMultiTex(10, 1, DS_MULTITEX_TYPE.SCRATCH_MODE, 256, 512, 256, 256);
             RightWindowTex.SetTexUV(0, 1300, 0);
 
             SelectButton = new DsMultiButton[3];
             for (int i = 0; i < 3; i++)
             {
-                SelectButton[i] = new DsMultiButton(10, DS_MUTLITEZX_TYPE.NORMAL_MODE, 128, 32, 32, 32, 145, 32,
+                SelectButton[i] = new DsMultiButton(10, DS_MULTITEX_TYPE.NORMAL_MODE, 128, 32, 32, 32, 145, 32,
                     null, 1536, 32 * i, 1728, 32 * i);   // ボタンは光っている、いないの２種類
             }
 
             // GVStartの背景画像
-            GameStartBackTex = new DsMultiTex(10, 1, DS_MUTLITEZX_TYPE.CENTER_MODE, false, 1024, 256, 512, 256);
+            GameStartBackTex = new DsMultiTex(10, 1, DS_MULTITEX_TYPE.CENTER_MODE, false, 1024, 256, 512, 256);
             GameStartBackTex.SetTexUV(0, 0, 721);   // Openingだけ臨時
 
             // Endingの背景画像
-            EndingBackTex = new DsMultiTex(13, 1, DS_MUTLITEZX_TYPE.CENTER_MODE, false, 1024, 256, 512, 256);
+            EndingBackTex = new DsMultiTex(13, 1, DS_MULTITEX_TYPE.CENTER_MODE, false, 1024, 256, 512, 256);
             EndingBackTex.SetTexUV(0, 0, 0);    // Endingだけ
 
             // GVStartの文章(色々まとめて読み込む）
-            GameStartMojiTex = new DsMultiTex(10, 17, DS_MUTLITEZX_TYPE.NORMAL_MODE, 512, 32, 128, 32);
+            GameStartMojiTex = new DsMultiTex(10, 17, DS_MULTITEX_TYPE.NORMAL_MODE, 512, 32, 128, 32);
             for (int i = 0; i < 17; i++)
             {
                 GameStartMojiTex.SetTexUV(i, 1408, 768 + 32 * i);
             }
 
             // ENDING文章
-            EndingMojiTex = new DsMultiTex(13, 24, DS_MUTLITEZX_TYPE.NORMAL_MODE, 512, 32, 128, 32);
+            EndingMojiTex = new DsMultiTex(13, 24, DS_MULTITEX_TYPE.NORMAL_MODE, 512, 32, 128, 32);
             for (int i = 0; i < 24; i++)
             {
                 EndingMojiTex.SetTexUV(i, 1408, 32 * i);

@@ -356,8 +356,8 @@ namespace GALRENEX
 
 		public void End()
 		{
-			LormeVio.End(this.BackTex);
-			LormeVio.End(this.TextDraw);
+			DdUtility.End(this.BackTex);
+			DdUtility.End(this.TextDraw);
 
 			Dispose();
 		}

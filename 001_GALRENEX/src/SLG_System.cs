@@ -245,14 +245,14 @@ public class SLG_System : JaldaFen.Task {
 
                         } else {
                             int lev = GAMEGLOBAL.SDataList[i].UnitList_Set[j][k].Level_ForSet * 8;
-                            if (LormeVio.GetRandomTrue(lev) == true) {
+                            if (DdUtility.GetRandomTrue(lev) == true) {
                                 up += 1;
                             }
 
                             if (GAMEGLOBAL.SDataList[i].UnitList_Set[j][k].Categoly != UnitCategoly.SAMURAI) {
                                 lev = GAMEGLOBAL.SDataList[i].MajyutuGijyutu - 20;
                                 for (int l = 0; lev > 0; l++) {
-                                    if (LormeVio.GetRandomTrue(lev) == true) {
+                                    if (DdUtility.GetRandomTrue(lev) == true) {
                                         up += 1;
                                     }
                                     lev -= 100;
@@ -426,7 +426,7 @@ public class SLG_System : JaldaFen.Task {
                     is_syori_start = true;
                     break;
                 case 21:
-                    int damage1 = LormeVio.GetRandomNum(1, GAMEGLOBAL.SDataList[GAMEGLOBAL.PlayerSeiryoku].GunjiGijyutu / 5);
+                    int damage1 = DdUtility.GetRandomNum(1, GAMEGLOBAL.SDataList[GAMEGLOBAL.PlayerSeiryoku].GunjiGijyutu / 5);
                     if (damage1 > 20) {
                         damage1 = 20;
                     }
@@ -519,7 +519,7 @@ public class SLG_System : JaldaFen.Task {
                             }
 
                             if (GAMEGLOBAL.MapPo[dat.Tar_PoNum].ActionNum == 9) {
-                                if (LormeVio.GetRandomTrue(50) == true) {
+                                if (DdUtility.GetRandomTrue(50) == true) {
                                     GAMEGLOBAL.MapPo[dat.Tar_PoNum].Taikyuu -= 1;
                                 } else {
                                     GAMEGLOBAL.MapPo[dat.Tar_PoNum].Taikyuu -= 2;
@@ -541,7 +541,7 @@ public class SLG_System : JaldaFen.Task {
                                 if (syoqu > 100) {
                                     syoqu = 100;
                                 }
-                                if (LormeVio.GetRandomTrue(syoqu)) {
+                                if (DdUtility.GetRandomTrue(syoqu)) {
                                     dat.Seni--;
                                 }
                             }
@@ -612,7 +612,7 @@ public class SLG_System : JaldaFen.Task {
                         break;
                     case HeishiData.HeishiStatus.ASHIDOME:
                         if (time_delta != 0) {
-                            if (LormeVio.GetRandomTrue(10)) {
+                            if (DdUtility.GetRandomTrue(10)) {
                                 dat.Seni--;
                                 if (dat.Seni <= 0) {
                                     dat.Seni = 1;
@@ -679,7 +679,7 @@ public class SLG_System : JaldaFen.Task {
 
         for (int i = 0; i < 3;i++) {
             for (int j = 0; j < 2;j++) {
-                int num = LormeVio.GetRandomNum(0,s.UnitList_Set.Count);
+                int num = DdUtility.GetRandomNum(0,s.UnitList_Set.Count);
                 UnitData t = s.UnitList_Set[num][0];
                 button.UnitList[j,i] = new UnitData(0, false);
                 button.UnitList[j, i].UnitSet(snum, t);
@@ -735,10 +735,10 @@ public class SLG_System : JaldaFen.Task {
             int po_type = GAMEGLOBAL.MapPo[i].Type;
             int x = GAMEGLOBAL.MapPo[i].GetXOnDisplay();
             int y = GAMEGLOBAL.MapPo[i].GetYOnDisplay();
-            if (LormeVio.GetDistance(mou.X, mou.Y, x + 23, y + 12) < 34 && po_type == -1) {
+            if (DdUtility.GetDistance(mou.X, mou.Y, x + 23, y + 12) < 34 && po_type == -1) {
                 po_select_t = i;
 
-            } else if (LormeVio.GetDistance(mou.X, mou.Y, x + 44, y + 8) < 46 && po_type != -1) {
+            } else if (DdUtility.GetDistance(mou.X, mou.Y, x + 44, y + 8) < 46 && po_type != -1) {
                 po_select_t = i;
 
             }
@@ -769,7 +769,7 @@ public class SLG_System : JaldaFen.Task {
                     if (hei.Status != HeishiData.HeishiStatus.PREPARATION) {
                         if (hei.Status == HeishiData.HeishiStatus.ASHIDOME) {
                             //何もしない
-                        } else if (LormeVio.GetDistance(x + 20, y + 37, mou.X, mou.Y) < 28) {
+                        } else if (DdUtility.GetDistance(x + 20, y + 37, mou.X, mou.Y) < 28) {
                             hei_select_snum_t = i;
                             hei_select_t = j;
                         }
@@ -1048,7 +1048,7 @@ public class SLG_System : JaldaFen.Task {
                     }
 
                     HeishiData targetunit = GAMEGLOBAL.SDataList[mysnum].HeishiList[i];
-                    if (LormeVio.GetDistance(this.HeishiCtrl.GetXPosi(targetunit), this.HeishiCtrl.GetYPosi(targetunit), this.HeishiCtrl.GetXPosi(tarheishi), this.HeishiCtrl.GetYPosi(tarheishi)) < 70) {
+                    if (DdUtility.GetDistance(this.HeishiCtrl.GetXPosi(targetunit), this.HeishiCtrl.GetYPosi(targetunit), this.HeishiCtrl.GetXPosi(tarheishi), this.HeishiCtrl.GetYPosi(tarheishi)) < 70) {
                         return true;
                     }
                 }
@@ -1102,7 +1102,7 @@ public class SLG_System : JaldaFen.Task {
             }
 
             HeishiData targetunit = GAMEGLOBAL.SDataList[mysnum].HeishiList[i];
-            if (LormeVio.GetDistance(this.HeishiCtrl.GetXPosi(targetunit), this.HeishiCtrl.GetYPosi(targetunit), this.HeishiCtrl.GetXPosi(tarheishi), this.HeishiCtrl.GetYPosi(tarheishi)) < 70) {
+            if (DdUtility.GetDistance(this.HeishiCtrl.GetXPosi(targetunit), this.HeishiCtrl.GetYPosi(targetunit), this.HeishiCtrl.GetXPosi(tarheishi), this.HeishiCtrl.GetYPosi(tarheishi)) < 70) {
                 returnnum = targetunit;
             }
         }

@@ -42,7 +42,7 @@ namespace GALRENEX
             MakousyouCtrl = new MakousyouMode();
 
             CurMode = MODE.INFO_CHECK;
-            BackTex = new DsMultiTex(8,1, DS_MUTLITEZX_TYPE.NORMAL,false,1024,256,512,256);
+            BackTex = new DsMultiTex(8,1, DS_MULTITEX_TYPE.NORMAL,false,1024,256,512,256);
             BackTex.SetTexUV(0, 0, 0);
 
             UpperLeftWindow = new DsTileTex(8,324,280,0,768,64,64,7);
@@ -115,7 +115,7 @@ namespace GALRENEX
             ItemListButton = new DsMultiButton[CL17C.NUM_ITEM];
             for (int i = 0; i < CL17C.NUM_ITEM; i++)
             {
-                ItemListButton[i] = new DsMultiButton(7, DS_MUTLITEZX_TYPE.X_SIDE, 128, 64, 64, 64,
+                ItemListButton[i] = new DsMultiButton(7, DS_MULTITEX_TYPE.X_SIDE, 128, 64, 64, 64,
                     184,52,null,0,384,192,384);
             }
 
@@ -386,19 +386,19 @@ namespace GALRENEX
             DsFunc.End(BackTex);
             DsFunc.End(UpperLeftWindow);
             DsFunc.End(MainRightWindow);
-            LormeVio.End(MainWindowButton);
+            DdUtility.End(MainWindowButton);
             DsFunc.End(Makousyou_UpperWindow);
             DsFunc.End(Makousyou_LowerWindow);
-            LormeVio.End(Makousyou_MoveToSelectButton);
-            LormeVio.End(Makousyou_MovetoSLGButton);
-            LormeVio.End(ButtonMojiTex);
+            DdUtility.End(Makousyou_MoveToSelectButton);
+            DdUtility.End(Makousyou_MovetoSLGButton);
+            DdUtility.End(ButtonMojiTex);
 
 
             DsFunc.End(MakousyouInfoBackTex);
             DsFunc.End(ItemListButton);
 
 
-            LormeVio.End(TextDraw);
+            DdUtility.End(TextDraw);
             SaveLoadCtrl.End();
             MakousyouCtrl.End();
             base.End();
@@ -680,10 +680,10 @@ namespace GALRENEX
 
         public void End()
         {
-            LormeVio.End(Buttons);
+            DdUtility.End(Buttons);
             DsFunc.End(DataSuuji);
-            LormeVio.End(DataText);
-            LormeVio.End(SetumeiTextDraw);
+            DdUtility.End(DataText);
+            DdUtility.End(SetumeiTextDraw);
             Dispose();
         }
     }
@@ -748,7 +748,7 @@ namespace GALRENEX
 
             public void End()
             {
-                LormeVio.End(SelButtons);
+                DdUtility.End(SelButtons);
                 Dispose();
             }
 
@@ -789,7 +789,7 @@ namespace GALRENEX
             }
 
 
-            FukidasiTex = new DsMultiTex(8,2,DS_MUTLITEZX_TYPE.X_SIDE,256,128,128,128);
+            FukidasiTex = new DsMultiTex(8,2,DS_MULTITEX_TYPE.X_SIDE,256,128,128,128);
             for(int i = 0;i<2;i++)
             {
                 FukidasiTex.SetTexUV(i, 1600, 768 + 128 * i);
@@ -828,12 +828,12 @@ namespace GALRENEX
 
         public void End()
         {
-            LormeVio.End(BackTex);
-            LormeVio.End(ShintyokuMojiTex);
-            LormeVio.End(GageBackTex);
-            LormeVio.End(ActionMojiTex);
+            DdUtility.End(BackTex);
+            DdUtility.End(ShintyokuMojiTex);
+            DdUtility.End(GageBackTex);
+            DdUtility.End(ActionMojiTex);
             DsFunc.End(FukidasiTex);
-            LormeVio.End(FukidashiMojiDraw);
+            DdUtility.End(FukidashiMojiDraw);
 
             for (int i = 0;i< MDataParts.Count;i++)
             {

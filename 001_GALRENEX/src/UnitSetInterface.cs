@@ -439,14 +439,14 @@ namespace GALRENEX
             UnitDrawCtrl_Link = udraw_ref;
 
             //背景と外枠
-            BackTex = new DsMultiTex(6, 3, DS_MUTLITEZX_TYPE.SINGLE_NORMAL, 64, 512, 64, 128);
+            BackTex = new DsMultiTex(6, 3, DS_MULTITEX_TYPE.SINGLE_NORMAL, 64, 512, 64, 128);
             BackTex.SetTexUV(0, 0, 0);
             BackTex.SetTexUV(1, 15, 0);
             BackTex.SetTexUV(2, 115, 0);
-            UnitSetWakuTex = new DsMultiTex(12, 2, DS_MUTLITEZX_TYPE.SINGLE_NORMAL, 512, 256, 512, 128);
+            UnitSetWakuTex = new DsMultiTex(12, 2, DS_MULTITEX_TYPE.SINGLE_NORMAL, 512, 256, 512, 128);
             UnitSetWakuTex.SetTexUV(0, 0, 0);
             UnitSetWakuTex.SetTexUV(1, 512, 0);
-            MakousyouSetWakuTex = new DsMultiTex(12, 1, DS_MUTLITEZX_TYPE.SINGLE_NORMAL, 1024, 128, 1024, 16);
+            MakousyouSetWakuTex = new DsMultiTex(12, 1, DS_MULTITEX_TYPE.SINGLE_NORMAL, 1024, 128, 1024, 16);
             MakousyouSetWakuTex.SetTexUV(0, 0, 384);
             ShikinMojiTex = new Tex2D(0, 2, 0, 0, 32, 16);
             ShikinMojiTex.SetTexUV(0, 352, 736, 32, 16);
@@ -464,12 +464,12 @@ namespace GALRENEX
             OptionPanels[1] = new UnitSetPanel(UnitSetPanel.PANEL_TYPE.BUSOUKYOUKA, -1, 1050, 190 + yoffset, this);
             OptionPanels[2] = new UnitSetPanel(UnitSetPanel.PANEL_TYPE.RINJI_SYOUSYUU, -1, 958, 316 + yoffset, this);
             OptionPanels[3] = new UnitSetPanel(UnitSetPanel.PANEL_TYPE.ZOUHEI, -1, 1050, 316 + yoffset, this);
-            OptionTex = new DsMultiTex(12, 4, DS_MUTLITEZX_TYPE.SINGLE_SYAKEI, true, 64, 32, 64, 32);
+            OptionTex = new DsMultiTex(12, 4, DS_MULTITEX_TYPE.SINGLE_SYAKEI, true, 64, 32, 64, 32);
             for (int i = 0; i < 4; i++)
             {
                 OptionTex.SetTexUV(i, 96 * i, 576);
             }
-            WhiteTex = new DsMultiTex(12, 3, DS_MUTLITEZX_TYPE.SINGLE_SYAKEI, true, 64, 32, 64, 32);
+            WhiteTex = new DsMultiTex(12, 3, DS_MULTITEX_TYPE.SINGLE_SYAKEI, true, 64, 32, 64, 32);
             WhiteTex.SetTexUV(0, 384, 576);
             WhiteTex.SetTexUV(1, 480, 576);
             WhiteTex.SetTexUV(2, 576, 576);
@@ -648,7 +648,7 @@ namespace GALRENEX
             //座標からランダムに配置する
             for (int i = 0; i < 6; i++)
             {
-                int targetpoint = LormeVio.GetRandomNum(0, points.Count);
+                int targetpoint = DdUtility.GetRandomNum(0, points.Count);
                 SetTargetUnitNum[i].X = points[targetpoint].X;
                 SetTargetUnitNum[i].Y = points[targetpoint].Y;
                 NormalUnitPanels[i].UnitDataRef = listlist_ref[points[targetpoint].X][points[targetpoint].Y];
@@ -768,7 +768,7 @@ namespace GALRENEX
             DsFunc.End(UnitSetWakuTex);
             DsFunc.End(OptionTex);
             DsFunc.End(WhiteTex);
-            LormeVio.End(ShikinMojiTex);
+            DdUtility.End(ShikinMojiTex);
             DsFunc.End(ShikinSuuji);
         }
         //破棄

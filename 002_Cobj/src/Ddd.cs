@@ -359,9 +359,9 @@ public abstract class DdClass
 	//マネージド領域を参照しているクラスたちを解放する
 	public void End()
 	{
-		LormeVio.End( TexList );
-		LormeVio.End( ButtonList );
-		LormeVio.End( GageList );
+		DdUtility.End( TexList );
+		DdUtility.End( ButtonList );
+		DdUtility.End( GageList );
 	}
 
 	private List < Tex2D >			TexList = null;

@@ -271,14 +271,14 @@ namespace JaldaFen
 
             if (frame != 59)
             {
-                pos_a = (LormeVio.MatrixMultipltWithFloat(TransKey[frame], (1 - time)) + LormeVio.MatrixMultipltWithFloat(TransKey[frame + 1], time));
-                scale_a = (LormeVio.MatrixMultipltWithFloat(ScaleKey[frame], (1 - time)) + LormeVio.MatrixMultipltWithFloat(ScaleKey[frame + 1], time));
+                pos_a = (DdUtility.MatrixMultipltWithFloat(TransKey[frame], (1 - time)) + DdUtility.MatrixMultipltWithFloat(TransKey[frame + 1], time));
+                scale_a = (DdUtility.MatrixMultipltWithFloat(ScaleKey[frame], (1 - time)) + DdUtility.MatrixMultipltWithFloat(ScaleKey[frame + 1], time));
                 rota = Quaternion.Slerp(RotaKey[frame], RotaKey[frame + 1], time);
             }
             else
             {
-                pos_a = (LormeVio.MatrixMultipltWithFloat(TransKey[frame], (1 - time)) + LormeVio.MatrixMultipltWithFloat(TransKey[0], time));
-                scale_a = (LormeVio.MatrixMultipltWithFloat(ScaleKey[frame], (1 - time)) + LormeVio.MatrixMultipltWithFloat(ScaleKey[0], time));
+                pos_a = (DdUtility.MatrixMultipltWithFloat(TransKey[frame], (1 - time)) + DdUtility.MatrixMultipltWithFloat(TransKey[0], time));
+                scale_a = (DdUtility.MatrixMultipltWithFloat(ScaleKey[frame], (1 - time)) + DdUtility.MatrixMultipltWithFloat(ScaleKey[0], time));
                 rota = Quaternion.Slerp(RotaKey[frame], RotaKey[0], time);
             }
 

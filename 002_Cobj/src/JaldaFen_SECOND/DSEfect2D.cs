@@ -219,7 +219,7 @@ namespace JaldaFen_SECOND
 		public void End()
 		{
 			for(int i=0;i< this.DrawObj.Count;i++)this.DrawObj.Clear();
-			LormeVio.End(this.Tex);
+			DdUtility.End(this.Tex);
 			this.Dispose();
 		}
 
@@ -561,7 +561,7 @@ namespace JaldaFen_SECOND
         {
 			if (this.TexData != null)
             {
-				for (int i = 0; i < this.TexData.Count; i++) LormeVio.End(this.TexData[i]);
+				for (int i = 0; i < this.TexData.Count; i++) DdUtility.End(this.TexData[i]);
 				this.TexData.Clear();
             }
 			this.TexDataName.Clear();
@@ -608,7 +608,7 @@ namespace JaldaFen_SECOND
         }
     }
 
-	public enum DS_MUTLITEZX_TYPE
+	public enum DS_MULTITEX_TYPE
 	{
 		ONE,
 		TWO_RIGHT_AND_LEFT,

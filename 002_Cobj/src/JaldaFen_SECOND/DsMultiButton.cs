@@ -29,7 +29,7 @@ namespace JaldaFen_SECOND
         private Sound ClickSound = null;
 
         //コンストラクタ
-        public DsMultiButton(int g_texnum, DS_MUTLITEZX_TYPE type , int t1_width, int t1_height, int t2_width, int t2_height, int button_width,int button_height,Sound sound,int normal_tu,int normal_tv ,int on_tu, int on_tv)
+        public DsMultiButton(int g_texnum, DS_MULTITEX_TYPE type , int t1_width, int t1_height, int t2_width, int t2_height, int button_width,int button_height,Sound sound,int normal_tu,int normal_tv ,int on_tu, int on_tv)
         {
             BaseTex = new DsMultiTex(g_texnum, 2, type, t1_width,t1_height,t2_width,t2_height);
             BaseTex.SetTexUV(0, normal_tu, normal_tv);

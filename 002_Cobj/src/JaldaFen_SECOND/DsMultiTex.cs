@@ -11,7 +11,7 @@ namespace JaldaFen_SECOND
         //######Memberlist################################
         //###コンストラクタ引数変数を保持###
         private Tex2D[] Tex = null;
-        private DS_MUTLITEZX_TYPE MultiTexType = DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT;
+        private DS_MULTITEX_TYPE MultiTexType = DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT;
         private Point Tex1Size = Point.Zero;
         private Point Tex2Size = Point.Zero;
 
@@ -22,24 +22,24 @@ namespace JaldaFen_SECOND
         //#####コンストラクタ・デストラクタ#####
         //####################################
 
-        public DsMultiTex(int g_texnum, int numvert, DS_MUTLITEZX_TYPE type, int t1_width, int t1_height, int t2_width, int t2_height)
+        public DsMultiTex(int g_texnum, int numvert, DS_MULTITEX_TYPE type, int t1_width, int t1_height, int t2_width, int t2_height)
         {
             switch (type)
             {
                 //両端でつかいたいとき
-                case DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT:
-                    MultiTexType = DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT;
+                case DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT:
+                    MultiTexType = DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT;
                     if (t1_height != t2_height)
                         MsgBox.Show("Tex1とTex2で高さが違います:DsMultiTex()");
                     break;
                 //上か下同士で使いたいとき
-                case DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM:
-                    MultiTexType = DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM;
+                case DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM:
+                    MultiTexType = DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM;
                     if (t1_width != t2_width)
                         MsgBox.Show("Tex1とTex2で幅が違います:DsMultiTex()");
                     break;
-                case DS_MUTLITEZX_TYPE.FOUR:
-                    MsgBox.Show("DS_MUTLITEZX_TYPE.FOURは別のコンストラクタを使用してください。このコンストラクタは2つタイプのものです。");
+                case DS_MULTITEX_TYPE.FOUR:
+                    MsgBox.Show("DS_MULTITEX_TYPE.FOURは別のコンストラクタを使用してください。このコンストラクタは2つタイプのものです。");
                     break;
                 default:
                     MsgBox.Show("実装されていないDsMultiTexTypeです");
@@ -56,9 +56,9 @@ namespace JaldaFen_SECOND
             this.ChangePosition(0, 0);
         }
 
-        public DsMultiTex(int g_texnum, int numvert, DS_MUTLITEZX_TYPE four_type, bool isfour, int width1, int width2, int height1, int height2)
+        public DsMultiTex(int g_texnum, int numvert, DS_MULTITEX_TYPE four_type, bool isfour, int width1, int width2, int height1, int height2)
         {
-            MultiTexType = DS_MUTLITEZX_TYPE.FOUR;
+            MultiTexType = DS_MULTITEX_TYPE.FOUR;
             Tex = new Tex2D[4];
             Tex1Size.X = width1;
             Tex1Size.Y = height1;
@@ -73,7 +73,7 @@ namespace JaldaFen_SECOND
 
         public DsMultiTex(int g_texnum, int numvert, int t1_width, int t1_height)
         {
-            MultiTexType = DS_MUTLITEZX_TYPE.ONE;
+            MultiTexType = DS_MULTITEX_TYPE.ONE;
             Tex = new Tex2D[1];
             Tex1Size.X = t1_width;
             Tex1Size.Y = t1_height;
@@ -86,18 +86,18 @@ namespace JaldaFen_SECOND
         {
             switch (MultiTexType)
             {
-                case DS_MUTLITEZX_TYPE.ONE:
+                case DS_MULTITEX_TYPE.ONE:
                     Tex[0].SetTexUV(vertnum, x, y, Tex1Size.X, Tex1Size.Y);
                     break;
-                case DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT:
+                case DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT:
                     Tex[0].SetTexUV(vertnum, x, y, Tex1Size.X, Tex1Size.Y);
                     Tex[1].SetTexUV(vertnum, x + Tex1Size.X, y, Tex2Size.X, Tex2Size.Y);
                     break;
-                case DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM:
+                case DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM:
                     Tex[0].SetTexUV(vertnum, x, y, Tex1Size.X, Tex1Size.Y);
                     Tex[1].SetTexUV(vertnum, x, y + Tex1Size.Y, Tex2Size.X, Tex2Size.Y);
                     break;
-                case DS_MUTLITEZX_TYPE.FOUR:
+                case DS_MULTITEX_TYPE.FOUR:
                     //####################
                     //0=================1
                     //====1-Width=======;
@@ -125,18 +125,18 @@ namespace JaldaFen_SECOND
         {
             switch (this.MultiTexType)
             {
-                case DS_MUTLITEZX_TYPE.ONE:
+                case DS_MULTITEX_TYPE.ONE:
                     Tex[0].ChangePosition(x, y);
                     break;
-                case DS_MUTLITEZX_TYPE.TWO_RIGHT_AND_LEFT:
+                case DS_MULTITEX_TYPE.TWO_RIGHT_AND_LEFT:
                     Tex[0].ChangePosition(x, y);
                     Tex[1].ChangePosition(x + Tex1Size.X, y);
                     break;
-                case DS_MUTLITEZX_TYPE.TWO_TOP_AND_BUTTOM:
+                case DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM:
                     Tex[0].ChangePosition(x, y);
                     Tex[1].ChangePosition(x, y + Tex1Size.Y);
                     break;
-                case DS_MUTLITEZX_TYPE.FOUR:
+                case DS_MULTITEX_TYPE.FOUR:
                     //####################
                     //0=================1
                     //====1-Width=======;

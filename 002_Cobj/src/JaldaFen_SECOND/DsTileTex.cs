@@ -262,7 +262,7 @@ namespace JaldaFen_SECOND
         // 使わないものを削除する
         public void End()
         {
-            LormeVio.End(this.Tex);
+            DdUtility.End(this.Tex);
             Dispose();
         }
 
@@ -835,7 +835,7 @@ namespace JaldaFen_SECOND
                 for (int j = 0; j < this.TexList[i].Count; j++)
                 {
                     if (this.TexList[i][j] == null) continue;
-                    LormeVio.End(this.TexList[i][j]);
+                    DdUtility.End(this.TexList[i][j]);
                 }
                 this.TexList[i].Clear();
             }
@@ -901,7 +901,7 @@ namespace JaldaFen_SECOND
         // おかたづけ
         public void End()
         {
-            LormeVio.End(this.SuujiTex);
+            DdUtility.End(this.SuujiTex);
             Dispose();
         }
 

@@ -10,7 +10,7 @@ using JaldaFen;
 
 namespace JaldaFen
 {
-    public class LormeVio
+    public class DdUtility
     {
         #region メンバリスト
 

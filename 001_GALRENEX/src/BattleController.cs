@@ -168,7 +168,7 @@ namespace GALRENEX
                 }
 
                 CanRecover = new List<bool>();
-                for (int i = 0; i < 3; i++)
+                for (int i = 0; i < CL17C.BUTAI_TATE; i++)
                 { CanRecover.Add(false); }
             }
             public void Init()
@@ -1329,7 +1329,6 @@ namespace GALRENEX
             if (isfirstturn == true)
             {
                 result = false;
-                CL17D.GetString(FORMAT.UNIT, 0, DUNIT.TYPE, move_unitnum);
                 if (is_syageki == true && CL17D.GetString(FORMAT.UNIT, 0, DUNIT.TYPE, move_unitnum) == "間接")
                 { result = true; }
                 if (is_mahou == true && CL17D.GetString(FORMAT.UNIT, 0, DUNIT.TYPE, move_unitnum) == "魔術")
@@ -1429,9 +1428,9 @@ namespace GALRENEX
                 }
             }
             //攻撃し、２つのバトルを算出
-            float diffense_unit_diffence0 = (int)((float)CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.TEIKOU, diffence_unit.CL17D_Num) * ((float)2.0f + 0.7f * (float)diffence_unit.CurHP / 8.0f));
+            float diffence_unit_teikou0 = (int)((float)CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.TEIKOU, diffence_unit.CL17D_Num) * (2.0f + 0.7f * (float)diffence_unit.CurHP / 8.0f));
             float gunji_gijyutu_majyutu_hosei = CalcGunjiGijyutuMajyutuGijyutuHosei(diffence_seiryoku, attack_seiryoku);
-            int attack_unit_attack0 = CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.DIFFENCE, attack_unit.CL17D_Num);
+            int attack_unit_diffence0 = CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.DIFFENCE, attack_unit.CL17D_Num);
             float damage_hosei0 = 1.0f;
             float damage_hosei1 = 1.0f;
 
@@ -1543,8 +1542,8 @@ namespace GALRENEX
                     break;
             }
             //adはダメージ
-            int ad0 = 0;
-            int ad0_count = (int)(diffense_unit_diffence0 * gunji_gijyutu_majyutu_hosei * damage_hosei1 / attack_unit_attack0);
+            int attack_dead_c = 0;
+            int ad0_count = (int)(diffence_unit_teikou0 * gunji_gijyutu_majyutu_hosei * damage_hosei1 / attack_unit_diffence0);
             if (diffence_unit.Status == UNIT_STATUS.KONRAN)
             { ad0_count /= 3; }
 
@@ -1562,10 +1561,10 @@ namespace GALRENEX
 
             int nokori_0 = attack_unit.CurHP - ad0_count;
             if (nokori_0 <= 0)
-            {ad0_count += nokori_0;nokori_0 = 0;ad0++;}
+            {ad0_count += nokori_0;nokori_0 = 0;attack_dead_c++;}
 
 
-            int ky_taka_moushin_ni = 0;
+            int tantai_damage = 0;
             if (attack_unit.Status == UNIT_STATUS.ISSEN)
             {
                 //一閃は列攻撃
@@ -1609,14 +1608,14 @@ namespace GALRENEX
             {
                 //単体攻撃
                 result_matrix[diffence_x, diffence_y] = CalcEnemyDamage(attack_seiryoku, diffence_seiryoku, attack_unit, diffence_panellist, diffence_x, diffence_y, attack_senryaku , diffence_senryaku , damage_hosei0);
-                ky_taka_moushin_ni = result_matrix[diffence_x, diffence_y].X;
+                tantai_damage = result_matrix[diffence_x, diffence_y].X;
             }
 
             //回復量を計算する
             //魔光
             if (attack_unit.Status == UNIT_STATUS.MAKOU)
             {
-                B_Result.AttackHPCure[attack_x][attack_y] = (int)((float)ky_taka_moushin_ni * 0.5f);
+                B_Result.AttackHPCure[attack_x][attack_y] = (int)((float)tantai_damage * 0.5f);
                 if (B_Result.AttackHPCure[attack_x][attack_y] == 0)
                 { B_Result.AttackHPCure[attack_x][attack_y] = 1; }
             }
@@ -1634,7 +1633,7 @@ namespace GALRENEX
                                 {
                                     if (CheckCanSelect(attack_panellist[i][j], false, false, -1, -1) == true)
                                     {
-                                        B_Result.AttackHPCure[i][j] = ky_taka_moushin_ni / 10;
+                                        B_Result.AttackHPCure[i][j] = tantai_damage / 10;
                                         if (B_Result.AttackHPCure[i][j] < 1)
                                         { B_Result.AttackHPCure[i][j] = 1; }
                                     }
@@ -1647,7 +1646,7 @@ namespace GALRENEX
                 //救護兵が回復を計算する
                 if (attack_unit.CL17D_Num == 5)
                 {
-                    for (int i = 0; i < 3; i++)
+                    for (int i = 0; i < CL17C.BUTAI_TATE; i++)
                     {
                         if (i != attack_y && CheckCanSelect(attack_panellist[0][i], false, false, -1, -1) == true)
                         {
@@ -1707,7 +1706,7 @@ namespace GALRENEX
                 B_Result.AttackSeni = attack_heishi.Seni;
                 B_Result.DiffenceSeni = diffence_heishi.Seni;
 
-                int at_seni_down = ad0 * (-8);
+                int at_seni_down = attack_dead_c * (-8);
                 int def_seni_down = -1;
                 if (!hangeki)
                 { def_seni_down = 0; }
@@ -1800,11 +1799,11 @@ namespace GALRENEX
 
             float gunji_gijyutu_majyutu_hosei = CalcGunjiGijyutuMajyutuGijyutuHosei(attack_snum, diffence_snum);
 
-            float attack_unit_attack = (int)((float)CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.ATTACK, attack_unit.CL17D_Num) * ((float)2.0f + 0.7f * (float)attack_unit.CurHP / 8.0f) * damage_hosei * gunji_gijyutu_majyutu_hosei);
+            float attack_unit_attack = (int)((float)CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.ATTACK, attack_unit.CL17D_Num) * (2.0f + 0.7f * (float)attack_unit.CurHP / 8.0f) * damage_hosei * gunji_gijyutu_majyutu_hosei);
             int enermy_unit_diffence = CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.DIFFENCE, diffence_unitlist[dif_x_num][dif_y_num].UnitRef.CL17D_Num);
             float other_keisuu = 1.0f;
 
-            int ad0_count = (int)(((float)attack_unit_attack / (float)enermy_unit_diffence)* other_keisuu);
+            int ad0_count = (int)((attack_unit_attack / (float)enermy_unit_diffence)* other_keisuu);
             if(ad0_count <= 0)
             {ad0_count = 1; }
             int nokori0 = diffence_unitlist[dif_x_num][dif_y_num].UnitRef.CurHP - ad0_count;
@@ -2592,8 +2591,7 @@ namespace GALRENEX
                     MapPoint next = GAMEGLOBAL.MapPo[GAMEGLOBAL.MapPo[heishi.Base_PoNum].NextPoNum[i]];
                     if (next.CurSeiryoku != ene_heishi.Seiryoku && next.CurSeiryoku != -1)
                     {
-                        float support_hei_count = next.GetHeiryoku();
-                        support_hei += (int)((float)support_hei_count * 0.75f);
+                        support_hei += (int)(next.GetHeiryoku() * 0.75f);
                     }
                 }
             }
@@ -2760,10 +2758,10 @@ namespace GALRENEX
             float gijyutu_hosei2 = CalcGunjiGijyutuMajyutuGijyutuHosei(def_heishi.Seiryoku, at_heishi.Seiryoku);
 
             //攻撃側が受けるダメージ
-            float diffense_unit_diffence0 = (int)((float)CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.TEIKOU, deffence_unit.CL17D_Num) * ((float)2.0f + 0.7f * (float)deffence_unit.CurHP / 8.0f));
-            int attack_unit_attack0 = CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.DIFFENCE, attack_unit.CL17D_Num);
-            int ad0_count = (int)(diffense_unit_diffence0 * gijyutu_hosei2 / attack_unit_attack0);
-            if (attack_unit_attack0 <= 0)
+            float diffence_unit_teikou0 = (int)((float)CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.TEIKOU, deffence_unit.CL17D_Num) * (2.0f + 0.7f * (float)deffence_unit.CurHP / 8.0f));
+            int attack_unit_diffence0 = CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.DIFFENCE, attack_unit.CL17D_Num);
+            int ad0_count = (int)(diffence_unit_teikou0 * gijyutu_hosei2 / attack_unit_diffence0);
+            if (attack_unit_diffence0 <= 0)
             { ad0_count = 1; }
             int nokori_0 = attack_unit.CurHP - ad0_count;
             if (nokori_0 <= 0)
@@ -2771,7 +2769,7 @@ namespace GALRENEX
 
             //相手に対する計算
             //************************************************
-            float attack_unit_attack1 = (int)((float)CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.ATTACK, attack_unit.CL17D_Num) * ((float)2.0f + 0.7f * (float)attack_unit.CurHP / 8.0f));
+            float attack_unit_attack1 = (int)((float)CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.ATTACK, attack_unit.CL17D_Num) * (2.0f + 0.7f * (float)attack_unit.CurHP / 8.0f));
             int deffence_unit_diffence1 = CL17D.GetInt(FORMAT.UNIT, 0, DUNIT.DIFFENCE, deffence_unit.CL17D_Num);
             int ad0_count2 = (int)(attack_unit_attack1 * gijyutu_hosei / deffence_unit_diffence1);
             if (deffence_unit_diffence1 <= 0)
@@ -2853,11 +2851,11 @@ namespace GALRENEX
                     }
                     else
                     {
-                        int winansa = 0;
+                        int x_gap = 0;
                         if (xnum >= 2)
-                        { winansa = 8; }
+                        { x_gap = 8; }
 
-                        X = 654 + 86 * xnum + winansa;
+                        X = 654 + 86 * xnum + x_gap;
                         Y = 158 + 86 * ynum + 60;
 
                     }
@@ -2893,7 +2891,7 @@ namespace GALRENEX
                     if ((int)(ItemList[i].Timer1 / 0.15f) != count0)
                     { ItemList[i].Timer2++; }
 
-                    if ((int)(ItemList[i].Timer2 % 2) == 0)
+                    if (ItemList[i].Timer2 % 2 == 0)
                     { WakuTex.ChangeUseVertexNum(0); }
                     else
                     { WakuTex.ChangeUseVertexNum(1); }

@@ -53,9 +53,7 @@ namespace GALRENEX
                 int x = base_x + 30 + 410 * (ListNum / 4);
                 int y = base_y + 115 + 70 * (ListNum % 4);
 
-                DdButton.ButtonStatus bstatus;
-                bstatus = BackButton.GetButtonStatusAndDraw(x, y, alpha);
-                switch (bstatus)
+                switch (BackButton.GetButtonStatusAndDraw(x, y, alpha))
                 {
                     case DdButton.ButtonStatus.PRESS:
                         returnpoint.X = StrategyNum;
@@ -336,8 +334,8 @@ namespace GALRENEX
 
         private int MyHeishi_ListNum = -1;
         private int EneHeishi_ListNum = -1;
-        private float FlashTimer0;
-        public bool FlashTimer1 = true;//true:表示 false:非表示 
+        private float FlashTimer;
+        public bool IsFlashDraw = true;//true:表示 false:非表示 
         private int TempCrickNum = -1;
 
         private DsMultiTex BackTex = null;
@@ -433,16 +431,16 @@ namespace GALRENEX
                     }
                     break;
                 case STATUS.START_FLASHING:
-                    FlashTimer0 += GV.P_Timer.GetDeltaTime();
-                    if ((int)(FlashTimer0 / 0.2f) % 2 == 0)
+                    FlashTimer += GV.P_Timer.GetDeltaTime();
+                    if ((int)(FlashTimer / 0.2f) % 2 == 0)
                     {
-                        FlashTimer1 = true;
+                        IsFlashDraw = true;
                     }
                     else
                     {
-                        FlashTimer1 = false;
+                        IsFlashDraw = false;
                     }
-                    if (FlashTimer0 > 1.4f)
+                    if (FlashTimer > 1.4f)
                     {
                         CurStatus = STATUS.FADEIN;
                     }
@@ -742,8 +740,8 @@ namespace GALRENEX
             CurStatus = STATUS.START_MAPMOVE;
             BattleResult_ClickNum = 0;
             BattleResult_PartsAlpha = 0;
-            FlashTimer0 = 0;
-            FlashTimer1 = true;
+            FlashTimer = 0;
+            IsFlashDraw = true;
             TempCrickNum = -1;
 
             //自軍を先に設定
@@ -908,7 +906,7 @@ namespace GALRENEX
             }
             return false;
         }
-        private List<int> IsCanSelectSenjyutuList(List<int> senjyutu_list, int[] senjyutu_cl17dnumlist)
+        private List<int> GetCanSelectSenjyutuList(List<int> senjyutu_list, int[] senjyutu_cl17dnumlist)
         {
             List<int> returndata = new List<int>();
 
@@ -963,7 +961,7 @@ namespace GALRENEX
                 {
                     int[] ippo = { 7, 8, 14, 15, 16 };
                     List<int> temp_data;
-                    temp_data = IsCanSelectSenjyutuList(enemy_senjyutu_list, ippo);
+                    temp_data = GetCanSelectSenjyutuList(enemy_senjyutu_list, ippo);
                     if (temp_data.Count == 0)
                     {
                         returnnum = mostlytyouhatsu_num;
@@ -997,7 +995,7 @@ namespace GALRENEX
                 {
                     int[] tyouhatsu = { 7, 8, 9, 14, 15, 16, 17 };
                     List<int> temp_data;
-                    temp_data = IsCanSelectSenjyutuList(enemy_senjyutu_list, tyouhatsu);
+                    temp_data = GetCanSelectSenjyutuList(enemy_senjyutu_list, tyouhatsu);
                     if (temp_data.Count == 0)
                     {
                         returnnum = mostlytyouhatsu_num;
@@ -1019,7 +1017,7 @@ namespace GALRENEX
                 {
                     int[] data = { 2, 4, 7, 8, 9, 12, 13, 15, 16, 17 };
                     List<int> temp_data;
-                    temp_data = IsCanSelectSenjyutuList(enemy_senjyutu_list, data);
+                    temp_data = GetCanSelectSenjyutuList(enemy_senjyutu_list, data);
                     if (temp_data.Count == 0)
                     {
                         returnnum = mostlytyouhatsu_num;
@@ -1042,7 +1040,7 @@ namespace GALRENEX
                 {
                     int[] data = { 1, 4, 10, 11, 12, 15, 16, 17};
                     List<int> temp_data;
-                    temp_data = IsCanSelectSenjyutuList(enemy_senjyutu_list, data);
+                    temp_data = GetCanSelectSenjyutuList(enemy_senjyutu_list, data);
                     if (temp_data.Count == 0)
                     {
                         returnnum = mostlytyouhatsu_num;

@@ -506,7 +506,7 @@ namespace GALRENEX
                         {
                             float hp = (int)GAMEGLOBAL.SDataList[CL17D_Num].UnitList_Set[i][j].HP_ForSet;
                             float hikisuu2 = 1;
-                            if((int)GAMEGLOBAL.SDataList[CL17D_Num].UnitList_Set[i][j].Categoly != (int)JaldaFen.E_UNIT_TYPE.SENSHA)
+                            if(GAMEGLOBAL.SDataList[CL17D_Num].UnitList_Set[i][j].Categoly != CATEGOLY.STANDARD)
                             {
                                 hikisuu2 = 1.3f;
                             }
@@ -541,7 +541,7 @@ namespace GALRENEX
                         var set_butai_tate = JaldaFen.DdUtility.GetRandomNum(0, CL17C.BUTAI_TATE);
                         if (heishi.UnitList[set_butai_yoko, set_butai_tate] != null)
                         {
-                            if (GAMEGLOBAL.GameLevel < 2)
+                            if (GAMEGLOBAL.GameLevel < (int)GAMELEVEL.NORMAL)
                             {
                                 GAMEGLOBAL.SDataList[CL17D_Num].Bussi -= 33;
                             }
@@ -554,7 +554,7 @@ namespace GALRENEX
                             {
                                 add_point += 2;
                             }
-                            if (GAMEGLOBAL.GameLevel == 4)
+                            if (GAMEGLOBAL.GameLevel == (int)JaldaFen.E_GAME_LEVEL.MURI)
                             {
                                 add_point = (int)(add_point * 1.4f);
                             }
@@ -1041,8 +1041,8 @@ namespace GALRENEX
                 PowerWithSurroud = 0;
                 EnemyPower = 0;
                 NumRinsetuEnemyPoint = 0;
-                int attacked_seni = -1;
-                var ponum_attacked_seniha = new List<int>();
+                int sentou_heishi_num = -1;
+                var attacker_ponum_list = new List<int>();
 
                 if (CurSeiryoku == -1)
                 {
@@ -1097,23 +1097,23 @@ namespace GALRENEX
                             continue;
                         }
                         enemy_on_the_point = true;
-                        ponum_attacked_seniha.Add(GAMEGLOBAL.SDataList[i].HeishiList[j].Base_PoNum);
+                        attacker_ponum_list.Add(GAMEGLOBAL.SDataList[i].HeishiList[j].Base_PoNum);
                         EnemyPower += GAMEGLOBAL.SDataList[i].HeishiList[j].GetHP();
                         if (GAMEGLOBAL.SDataList[i].HeishiList[j].Status == HeishiData.HeishiStatus.SENTOU)
                         {
-                            attacked_seni = j;
+                            sentou_heishi_num = j;
                         }
                     }
                 }
                 if (enemy_on_the_point)
                 {
-                    SetAttacedStatus(true, ponum_attacked_seniha[JaldaFen.DdUtility.GetRandomNum(0, ponum_attacked_seniha.Count)]);
+                    SetAttacedStatus(true, attacker_ponum_list[JaldaFen.DdUtility.GetRandomNum(0, attacker_ponum_list.Count)]);
                 }
                 else
                 {
                     SetAttacedStatus(false, -1);
                 }
-                ponum_attacked_seniha.Clear();
+                attacker_ponum_list.Clear();
 
                 for (int i = 0; i < RinsetuPoint.Count; i++)
                 {
@@ -1135,7 +1135,7 @@ namespace GALRENEX
                         }
                     }
                 }
-                else if (attacked_seni == -1)
+                else if (sentou_heishi_num == -1)
                 {
                     NaiseiPoint = 0;
                 }

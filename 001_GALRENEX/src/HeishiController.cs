@@ -37,25 +37,25 @@ namespace GALRENEX
 
             //味方キャラクター
             //キャラ１
-            HeishiTex[0, 0] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[0, 0] = new DsMultiTex(0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[0, 0].SetTexUV(b, 64 * b, 944);
             }
             //キャラ２
-            HeishiTex[0, 1] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[0, 1] = new DsMultiTex(0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[0, 1].SetTexUV(b, 64 * (b+5), 944);
             }
             //キャラ３
-            HeishiTex[0, 2] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[0, 2] = new DsMultiTex(0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[0, 2].SetTexUV(b, 64 * (b+10), 944);
             }
             //キャラ４
-            HeishiTex[0, 3] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[0, 3] = new DsMultiTex(0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16);
             HeishiTex[0, 3].SetTexUV(0, 960, 944);
             for (int b = 1; b < 5; ++b)
             {
@@ -63,25 +63,25 @@ namespace GALRENEX
             }
             //敵キャラクター
             //キャラ１
-            HeishiTex[1, 0] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[1, 0] = new DsMultiTex(0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[1, 0].SetTexUV(b, 256+64 * b, 864);
             }
             //キャラ２
-            HeishiTex[1, 1] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[1, 1] = new DsMultiTex(0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[1, 1].SetTexUV(b, 576 + 64 * b, 864);
             }
             //キャラ３
-            HeishiTex[1, 2] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[1, 2] = new DsMultiTex(0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[1, 2].SetTexUV(b, 320 + 64 * b, 768);
             }
             //キャラ４
-            HeishiTex[1, 3] = new DsMultiTex(0, 5, (DS_MULTITEX_TYPE)2, 64, 64, 64, 16);
+            HeishiTex[1, 3] = new DsMultiTex(0, 5, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 64, 64, 64, 16);
             for (int b = 0; b < 5; ++b)
             {
                 HeishiTex[1, 3].SetTexUV(b, 64*b, 768);
@@ -92,7 +92,7 @@ namespace GALRENEX
             ShadowTex.SetTexUV(0, 544, 736, 64, 32);
 
             //光のポリゴンを作る
-            LightTex = new DsMultiTex(11, 3, (DS_MULTITEX_TYPE)2, 128, 128, 128, 32);
+            LightTex = new DsMultiTex(11, 3, DS_MULTITEX_TYPE.TWO_TOP_AND_BUTTOM, 128, 128, 128, 32);
             //通常選択
             for (int b = 0; b < 2; ++b)
             {
@@ -106,7 +106,6 @@ namespace GALRENEX
         //描画・選択クリック
         public MapClickInfo DrawAndGetClick(bool canselect, float delta_time)
         {
-            P_Input.GetCurPoint();//カーソル位置を取得する
 
             //戻り値
             MapClickInfo ret = null;
@@ -142,8 +141,7 @@ namespace GALRENEX
                             //移動
                             if (heishi.Tar_PoNum != -1)
                             {
-                                float bak1 = heishi.MoveRate;//速度調整前に移動値を取得しておく
-                                float bak2 = heishi.MoveRate;
+                                float prev_moverate = heishi.MoveRate;//速度調整前に移動値を取得しておく
                                 if (GAMEGLOBAL.GameSpeed > 0 && (heishi.Status != HeishiData.HeishiStatus.ASHIDOME && heishi.Status != HeishiData.HeishiStatus.PREPARATION))
                                 {
                                     heishi.MoveRate += delta_time * 5f / heishi.Distance;//ゲームスピードが０即ポーズがかかっているわけではないなら、移動処理を行う
@@ -172,7 +170,7 @@ namespace GALRENEX
                                         {
                                             if (JaldaFen.DdUtility.GetDistance(GetXPosi(heishi), GetYPosi(heishi), GetXPosi(heishi1), GetYPosi(heishi1)) < 30)
                                             {
-                                                heishi.MoveRate = bak1;
+                                                heishi.MoveRate = prev_moverate;
                                             }
                                         }
                                     }
@@ -181,7 +179,7 @@ namespace GALRENEX
                                     {
                                         if (JaldaFen.DdUtility.GetDistance(GetXPosi(heishi), GetYPosi(heishi), GetXPosi(heishi1), GetYPosi(heishi1)) < 30)
                                         {
-                                            heishi.MoveRate = bak1;
+                                            heishi.MoveRate = prev_moverate;
                                         }
                                     }
                                     else if (heishi.Tar_PoNum == heishi1.Tar_PoNum)
@@ -190,7 +188,7 @@ namespace GALRENEX
                                         {
                                             if (heishi.DistanceToTarget > heishi1.DistanceToTarget)
                                             {
-                                                heishi.MoveRate = bak1;
+                                                heishi.MoveRate = prev_moverate;
                                             }
                                         }
                                     }
@@ -226,7 +224,7 @@ namespace GALRENEX
                                     {
                                         if (GAMEGLOBAL.MapPo[heishi.Tar_PoNum].Taikyuu != 0)
                                         {
-                                            heishi.MoveRate = bak2;
+                                            heishi.MoveRate = prev_moverate;
                                             if (heishi.Status != HeishiData.HeishiStatus.SENTOU)
                                             {
                                                 heishi.Status = HeishiData.HeishiStatus.SENTOU;
@@ -291,7 +289,7 @@ namespace GALRENEX
                             //戦闘シーンで光る
                             if (CL17G.SLG_Task_Ref.BattleStrategy.IsFlashing())
                             {
-                                if (CL17G.SLG_Task_Ref.BattleStrategy.IsFlasingHeishi(s,h) && CL17G.SLG_Task_Ref.BattleStrategy.FlashTimer1)
+                                if (CL17G.SLG_Task_Ref.BattleStrategy.IsFlasingHeishi(s,h) && CL17G.SLG_Task_Ref.BattleStrategy.IsFlashDraw)
                                 {
                                     LightTex.ChangeUseVertexNum(2);
                                     LightTex.Draw(draw_x - 36, draw_y - 26, 255);

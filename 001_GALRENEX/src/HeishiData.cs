@@ -52,9 +52,9 @@ public class HeishiData : IDisposable {
         Tar_PoNum = tar_ponum;
         MoveRate = moverate;
         Status = HeishiStatus.NORMAL;
-        UnitList = new UnitData[5,3];
-        for( int j=0; j<5; ++j ) {
-            for( int i=0; i<3; ++i ) {
+        UnitList = new UnitData[CL17C.BUTAI_YOKO, CL17C.BUTAI_TATE];
+        for( int j=0; j<CL17C.BUTAI_YOKO; ++j ) {
+            for( int i=0; i<CL17C.BUTAI_TATE; ++i ) {
                 UnitList[j,i] = null;
             }
         }
@@ -68,8 +68,8 @@ public class HeishiData : IDisposable {
     }
     public int GetHP() {
         int hp_total = 0;
-        for( int j=0; j<5; ++j ) {
-            for( int i=0; i<3; ++i ) {
+        for( int j=0; j<CL17C.BUTAI_YOKO; ++j ) {
+            for( int i=0; i<CL17C.BUTAI_TATE; ++i ) {
                 if( this.UnitList[j,i]!=null ) {
                     hp_total += this.UnitList[j,i].CurHP;
                 }
@@ -79,8 +79,8 @@ public class HeishiData : IDisposable {
     }
     public int GetMaxHP() {
         int hp_total = 0;
-        for( int j=0; j<5; ++j ) {
-            for( int i=0; i<3; ++i ) {
+        for( int j=0; j<CL17C.BUTAI_YOKO; ++j ) {
+            for( int i=0; i<CL17C.BUTAI_TATE; ++i ) {
                 if( this.UnitList[j,i]!=null ) {
                     hp_total += this.UnitList[j,i].MaxHP;
                 }
@@ -90,8 +90,8 @@ public class HeishiData : IDisposable {
     }
     public int GetHP( string type ) {
         int hp_total = 0;
-        for( int j=0; j<5; ++j ) {
-            for( int i=0; i<3; ++i ) {
+        for( int j=0; j<CL17C.BUTAI_YOKO; ++j ) {
+            for( int i=0; i<CL17C.BUTAI_TATE; ++i ) {
                 if( this.UnitList[j,i]!=null ) {
                     if( CL17D.GetString(FORMAT.UNIT, 0, DUNIT.TYPE, this.UnitList[j,i].CL17D_Num)==type ) {
 						hp_total += this.UnitList[j,i].CurHP;
@@ -113,10 +113,10 @@ public class HeishiData : IDisposable {
                     if( this.UnitList[j,i]!=null && this.UnitList[j,i].CurHP!=0 ) {
                         if( DdUtility.GetRandomTrue( 95 ) == false ) {
                             if( !DdUtility.GetRandomTrue( def_ability ) ) {
-                                int temp = (int)( hp * 0.04f );
-                                if( temp<=2 ) { temp = 2; }
-                                if( temp>8 ) { temp = 8; }
-                                int damage_temp = DdUtility.GetRandomNum( 1, temp );
+                                int damage_max = (int)( hp * 0.04f );
+                                if( damage_max<=2 ) { damage_max = 2; }
+                                if( damage_max>8 ) { damage_max = 8; }
+                                int damage_temp = DdUtility.GetRandomNum( 1, damage_max );
                                 if( damage_temp>this.UnitList[j,i].CurHP ) { damage_temp=this.UnitList[j,i].CurHP; }
                                 damage+=damage_temp;
                                 this.UnitList[j,i].CurHP -= damage_temp;
@@ -162,8 +162,7 @@ public class HeishiData : IDisposable {
                         int mprate3 = GAMEGLOBAL.SDataList[this.Seiryoku].MajyutuGijyutu / 4; if( mprate3>30 ) { mprate3 = 30; }
                         if( tyouhoueffect ) mprate3 = (int)(mprate3*1.8f);
                         if( mprate3<1 ) { mprate3=1; }
-                        int max_timer = 0;
-                        max_timer = mprate3/6;
+                        int max_timer = mprate3/6;
                         this.Status = HeishiStatus.ASHIDOME;
                         this.UnitActionTimer = 0;
                         this.UnitActionMaxTime = DdUtility.GetRandomNum( max_timer, mprate3 );
@@ -227,10 +226,10 @@ public class HeishiData : IDisposable {
                             for( int i=0; i<this.UnitList.GetLength(1); ++i ) {
                                 if( this.UnitList[j,i]!=null && this.UnitList[j,i].CurHP!=0 ) {
                                     if( DdUtility.GetRandomTrue( 95 ) == false ) {
-                                        int temp = GAMEGLOBAL.SDataList[snum_action].GunjiGijyutu / 20;
-                                        if( temp<=2 ) { temp = 2; }
-                                        if( temp>15 ) { temp = 15; }
-                                        int damage_temp = DdUtility.GetRandomNum( 1, temp );
+                                        int damage_max = GAMEGLOBAL.SDataList[snum_action].GunjiGijyutu / 20;
+                                        if( damage_max<=2 ) { damage_max = 2; }
+                                        if( damage_max>15 ) { damage_max = 15; }
+                                        int damage_temp = DdUtility.GetRandomNum( 1, damage_max );
                                         if( damage_temp>this.UnitList[j,i].CurHP ) { damage_temp=this.UnitList[j,i].CurHP; }
                                         damage+=damage_temp;
                                         this.UnitList[j,i].CurHP -= damage_temp;
@@ -247,8 +246,7 @@ public class HeishiData : IDisposable {
                             for( int i=0; i<this.UnitList.GetLength(1); ++i ) {
                                 if( this.UnitList[j,i]!=null && this.UnitList[j,i].CurHP!=0 ) {
                                     if( DdUtility.GetRandomTrue( 85 ) == false ) {
-                                        int temp = 20;
-                                        int damage_temp = DdUtility.GetRandomNum( 1, temp );
+                                        int damage_temp = DdUtility.GetRandomNum( 1, 20 );
                                         if( damage_temp>this.UnitList[j,i].CurHP ) { damage_temp=this.UnitList[j,i].CurHP; }
                                         damage+=damage_temp;
                                         this.UnitList[j,i].CurHP -= damage_temp;
@@ -341,7 +339,7 @@ public class HeishiData : IDisposable {
                 }
             }
         }
-        int support_hp_ave = (int)(support_hp/unit_num);
+        int support_hp_ave = support_hp/unit_num;
         if( support_hp_ave<=0 ) { support_hp_ave = 1; }
         for( int j=0; j<this.UnitList.GetLength(0); ++j ) {
             for( int i=0; i<this.UnitList.GetLength(1); ++i ) {
@@ -563,7 +561,7 @@ public class HeishiData : IDisposable {
     }
     public bool CanSyageki() {
         for( int j=0; j<2; ++j ) {
-            for( int i=0; i<3; ++i ) {
+            for( int i=0; i<CL17C.BUTAI_TATE; ++i ) {
                 if( this.UnitList[j,i]!=null ) {
                     if( CL17D.GetString( FORMAT.UNIT, 0, DUNIT.TYPE, this.UnitList[j,i].CL17D_Num ) == "間接" ) {
                         return true;
@@ -575,7 +573,7 @@ public class HeishiData : IDisposable {
     }
     public bool CanMajyutu() {
         for( int j=0; j<2; ++j ) {
-            for( int i=0; i<3; ++i ) {
+            for( int i=0; i<CL17C.BUTAI_TATE; ++i ) {
                 if( this.UnitList[j,i]!=null ) {
                     if( CL17D.GetString( FORMAT.UNIT, 0, DUNIT.TYPE, this.UnitList[j,i].CL17D_Num ) == "魔術" ) {
                         return true;
@@ -610,8 +608,8 @@ public class HeishiData : IDisposable {
         sw.Write( this.UnitActionTimer );
         sw.Write( this.UnitActionMaxTime );
         sw.Write( this.VertNum );
-        for( int j=0; j<5; ++j ) {
-            for( int i=0; i<3; ++i ) {
+        for( int j=0; j<CL17C.BUTAI_YOKO; ++j ) {
+            for( int i=0; i<CL17C.BUTAI_TATE; ++i ) {
                 if( UnitList[j,i] == null ) {
                     sw.Write("NoUnit");
                 }else{
@@ -636,10 +634,10 @@ public class HeishiData : IDisposable {
 		UnitActionTimer = sr.ReadFloat(1);
 		UnitActionMaxTime = sr.ReadFloat(1);
         VertNum = sr.ReadInt(1);
-        for( int j=0; j<5; ++j ) {
-            for( int i=0; i<3; ++i ) {
-				string temp = sr.ReadString(1);
-                if( temp == "Unit" ) {
+        for( int j=0; j<CL17C.BUTAI_YOKO; ++j ) {
+            for( int i=0; i<CL17C.BUTAI_TATE; ++i ) {
+				string unit_mark = sr.ReadString(1);
+                if( unit_mark == "Unit" ) {
                     UnitList[j,i] = new UnitData( 0, 0, 0 );
                     UnitList[j,i].Load( sr );
                 }else{

@@ -793,12 +793,12 @@ namespace GALRENEX
             {
                 case INTERFACE_MODE_RIGHT.OPTION:
 
-                    bool sol = true;
-                    if (!CL17G.SLG_Task_Ref.BattleCtrl.CanInput()) sol = false;
-                    if (!CL17G.SLG_Task_Ref.BattleStrategy.CanClick()) sol = false;
+                    bool battle_can_input = true;
+                    if (!CL17G.SLG_Task_Ref.BattleCtrl.CanInput()) battle_can_input = false;
+                    if (!CL17G.SLG_Task_Ref.BattleStrategy.CanClick()) battle_can_input = false;
 
                     //指示するか
-                    if (OptionModeButton.GetButtonStatusAndDraw(1110, 0, 255) == DdButton.ButtonStatus.PUSH_UP && can_click && sol)
+                    if (OptionModeButton.GetButtonStatusAndDraw(1110, 0, 255) == DdButton.ButtonStatus.PUSH_UP && can_click && battle_can_input)
                     {
                         CL17G.SoundCtrl.Play(SoundController.SOUNDTYPE.SYSTEM_SELECT);
                         CL17G.SLG_Task_Ref.SetFadeOut(CUR_MODE.OPTION);

@@ -99,8 +99,7 @@ namespace GALRENEX {
 						break;
 					case 5:
 						if (GAMEGLOBAL.MapPo[i].CurSeiryoku != GAMEGLOBAL.PlayerSeiryoku && GAMEGLOBAL.MapPo[i].CurSeiryoku != CL17C.DOKURITU_SEIRYOKU) {
-							int p = GAMEGLOBAL.PlayerSeiryoku;
-							SuujiTex.Draw(disx + 48, disy, GAMEGLOBAL.Yuukoudo[p, GAMEGLOBAL.MapPo[i].CurSeiryoku], 255, suuji_shousuutenketasu: 1);
+							SuujiTex.Draw(disx + 48, disy, GAMEGLOBAL.Yuukoudo[GAMEGLOBAL.PlayerSeiryoku, GAMEGLOBAL.MapPo[i].CurSeiryoku], 255, suuji_shousuutenketasu: 1);
 						}
 						break;
 

@@ -52,7 +52,7 @@ namespace GALRENEX {
 
 			NextPoNum = new List<int>();
 			for (int i = 0; i < 5; i++) {
-				int nextnum = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, (DKYOTEN)(DKYOTEN.NEXT_0 + i), CL17Num);
+				int nextnum = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.NEXT_0 + i, CL17Num);
 				if (nextnum != -1) {
 					NextPoNum.Add(nextnum);
 				}
@@ -79,8 +79,7 @@ namespace GALRENEX {
 			Taikyuu = sr.ReadInt(1);
 		}
 		public void TimerFunc(float deltatime) {
-			int action = ActionNum;
-			if (action == 7) {
+			if (ActionNum == 7) {
 				ActionMaxTime = 5;
 				ActionTimer += deltatime;
 				if (ActionTimer >= ActionMaxTime) {
@@ -135,7 +134,7 @@ namespace GALRENEX {
 				shuunyuu *= 3;
 			}
 			else if (ActionNum == 1) {
-				shuunyuu = (int)((float)shuunyuu * 1.3f);
+				shuunyuu = (int)(shuunyuu * 1.3f);
 			}else if(ActionNum == 28) {
 				shuunyuu *= 4;
 			}
@@ -164,7 +163,7 @@ namespace GALRENEX {
 				shuunyuu *= 3;
 			}
 			else if (ActionNum == 0) {
-				shuunyuu = (int)((float)shuunyuu * 1.3f);
+				shuunyuu = (int)(shuunyuu * 1.3f);
 			}
 			else if (ActionNum == 28) {
 				shuunyuu *= 4;
@@ -387,14 +386,14 @@ namespace GALRENEX {
 			}
 			List<int> return_list = new List<int>();
 			for (int j = 0; j < tmplist.Count; j++) {
-				bool dondon_flag = false;
+				bool is_exist = false;
 				for (int k = 0; k < return_list.Count; k++) {
 					if (tmplist[j] == return_list[k]) {
-						dondon_flag = true;
+						is_exist = true;
 						break;
 					}
 				}
-				if (!dondon_flag) {
+				if (!is_exist) {
 					return_list.Add(tmplist[j]);
 				}
 			}

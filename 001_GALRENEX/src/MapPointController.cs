@@ -19,18 +19,18 @@ namespace GALRENEX
 			MapPointTex = new List<JaldaFen.Tex2D>();
 			int point_ch_max = 4;
 			int chimax = 4;
-			JaldaFen.Tex2D item = new JaldaFen.Tex2D(0, 4, 0, 0, 128, 64);
+			JaldaFen.Tex2D large_po_tex = new JaldaFen.Tex2D(0, 4, 0, 0, 128, 64);
 			for (int num = 0; num < point_ch_max; num++)
 			{
-				item.SetTexUV(num, 0, 64 * num, 128, 64);
+				large_po_tex.SetTexUV(num, 0, 64 * num, 128, 64);
 			}
-			MapPointTex.Add(item);
-			JaldaFen.Tex2D item2 = new JaldaFen.Tex2D(0, 4, 0, 0, 64, 32);
+			MapPointTex.Add(large_po_tex);
+			JaldaFen.Tex2D small_po_tex = new JaldaFen.Tex2D(0, 4, 0, 0, 64, 32);
 			for (int num2 = 0; num2 < chimax; num2++)
 			{
-				item2.SetTexUV(num2, 128, 64 * num2, 64, 32);
+				small_po_tex.SetTexUV(num2, 128, 64 * num2, 64, 32);
 			}
-			MapPointTex.Add(item2);
+			MapPointTex.Add(small_po_tex);
 
 			MapObjectTex = new JaldaFen.Tex2D(0, 3, 0, 0, 64, 64);
 			MapObjectTex.SetTexUV(0, 256, 192, 64, 64);
@@ -71,7 +71,7 @@ namespace GALRENEX
 			MapClickInfo result = null;
 			Microsoft.Xna.Framework.Point curPoint = JaldaFen.GV.P_Input.GetCurPoint();
 			GAMEGLOBAL.CurCursoledPoint = -1;
-			List<int> list = null;
+			List<int> seiryoku_po_list = null;
 			if (!JaldaFen.GV.P_Input.GetIsCursolMove())
 			{
 				if (CL17G.Interface_Ref.IsCanClick())
@@ -82,18 +82,18 @@ namespace GALRENEX
 			List<int> possibleMovePoint = null;
 			if (CL17G.SLG_Task_Ref.HeishiCtrl.UnitDirectionMode)
 			{
-				bool flag = false;
+				bool is_cancel = false;
 				if (CL17G.SLG_Task_Ref.CurCtrl.IsNotOnClickItem &&
 					JaldaFen.GV.P_Input.GetButtonData(JaldaFen.BUTTONDATA.A) == JaldaFen.BUTTONSTATUS.ON_FRAME)
 				{
-					flag = true;
+					is_cancel = true;
 				}
 				if (!JaldaFen.GV.IsTouchScreen &&
-					JaldaFen.GV.P_Input.GetButtonData(JaldaFen.BUTTONDATA.B) == JaldaFen.BUTTONSTATUS.ON_FRAME || flag)
+					JaldaFen.GV.P_Input.GetButtonData(JaldaFen.BUTTONDATA.B) == JaldaFen.BUTTONSTATUS.ON_FRAME || is_cancel)
 				{
-					flag = true;
+					is_cancel = true;
 				}
-				if (flag)
+				if (is_cancel)
 				{
 					CL17G.SoundCtrl.Play(SoundController.SOUNDTYPE.SLG_UNITAREACANCEL);
 					GAMEGLOBAL.CurSelectedUnit = -1;
@@ -114,20 +114,17 @@ namespace GALRENEX
 					{
 						break;
 					}
-					list = GAMEGLOBAL.SDataList[GAMEGLOBAL.MapPo[GAMEGLOBAL.CurSelectedPoint].CurSeiryoku].GetAllPointNum();
+					seiryoku_po_list = GAMEGLOBAL.SDataList[GAMEGLOBAL.MapPo[GAMEGLOBAL.CurSelectedPoint].CurSeiryoku].GetAllPointNum();
 					break;
 				}
 				else
 				{
-					_ = GAMEGLOBAL.MapPo[i].Type;
-					GAMEGLOBAL.MapPo[i].GetXOnDisplay();
-					GAMEGLOBAL.MapPo[i].GetYOnDisplay();
 					if (CL17G.SLG_Task_Ref.CurCtrl.CursolPointNum == i)
 					{
 						GAMEGLOBAL.CurCursoledPoint = i;
 						if (GAMEGLOBAL.MapPo[GAMEGLOBAL.CurCursoledPoint].CurSeiryoku != CL17C.DOKURITU_SEIRYOKU)
 						{
-							list = GAMEGLOBAL.SDataList[GAMEGLOBAL.MapPo[GAMEGLOBAL.CurCursoledPoint].CurSeiryoku].GetAllPointNum();
+							seiryoku_po_list = GAMEGLOBAL.SDataList[GAMEGLOBAL.MapPo[GAMEGLOBAL.CurCursoledPoint].CurSeiryoku].GetAllPointNum();
 						}
 						if (CL17G.SLG_Task_Ref.CurCtrl.SelectedPointNum == i)
 						{
@@ -149,15 +146,15 @@ namespace GALRENEX
 							}
 							else
 							{
-								bool flag2 = false;
+								bool is_movable_point = false;
 								for (int j = 0; j < possibleMovePoint.Count; j++)
 								{
 									if (possibleMovePoint[j] == i)
 									{
-										flag2 = true;
+										is_movable_point = true;
 									}
 								}
-								if (flag2)
+								if (is_movable_point)
 								{
 									GAMEGLOBAL.SDataList[GAMEGLOBAL.CurSelectedUnit_Seiryoku].HeishiList[GAMEGLOBAL.CurSelectedUnit].SetMoveData(i);
 									GAMEGLOBAL.CurSelectedUnit = -1;
@@ -178,12 +175,12 @@ namespace GALRENEX
 
 				if (isselect_seiryoku)
 				{
-					bool flag3 = false;
-					if (list != null && JaldaFen.DdUtility.IsExistNumInAllay(i, list) != -1)
+					bool is_seiryoku_point = false;
+					if (seiryoku_po_list != null && JaldaFen.DdUtility.IsExistNumInAllay(i, seiryoku_po_list) != -1)
 					{
-						flag3 = true;
+						is_seiryoku_point = true;
 					}
-					if (GAMEGLOBAL.CurSelectedPoint != -1 && flag3)
+					if (GAMEGLOBAL.CurSelectedPoint != -1 && is_seiryoku_point)
 					{
 						if (type == -1)
 						{
@@ -196,7 +193,7 @@ namespace GALRENEX
 							MapPointBackShadow[1].Draw(GAMEGLOBAL.MapPo[i].GetXOnDisplay() - 49, GAMEGLOBAL.MapPo[i].GetYOnDisplay() - 61, 255f);
 						}
 					}
-					else if (flag3)
+					else if (is_seiryoku_point)
 					{
 						if (type == -1)
 						{
@@ -417,9 +414,7 @@ namespace GALRENEX
 				true, 64, 32, 64, 32);
 			for (int i = 0; i < dataNum; i++)
 			{
-				int num = i % 10;
-				int num2 = i / 10;
-				UnitTex.SetTexUV(i, num * 96, num2 * 96 + 256);
+				UnitTex.SetTexUV(i, i % 10 * 96, i / 10 * 96 + 256);
 			}
 
 			LvTex = new JaldaFen.Tex2D(0, 1, 0, 0, 32, 32);
@@ -462,13 +457,13 @@ namespace GALRENEX
 		{
 			UnitBlackWakuTex.Draw(x, y, alpha);
 			Draw(unit_type, x + 1, y + 18, alpha);
-			int num = 0;
+			int lv_hosei_x = 0;
 			if (level >= 10)
 			{
-				num = -4;
+				lv_hosei_x = -4;
 			}
-			LvTex.Draw(x + num + 27, y + 1, alpha);
-			LvSuuji[0].Draw(x + num + 45, y, level, alpha, 0);
+			LvTex.Draw(x + lv_hosei_x + 27, y + 1, alpha);
+			LvSuuji[0].Draw(x + lv_hosei_x + 45, y, level, alpha, 0);
 			LvSuuji[1].Draw(x + 82, y + 82, hp, alpha, 2);
 			ShikinMojiTex.Draw(x + 18, y + 104, alpha);
 			ShikinSuuji.Draw(x + 50, y + 104, cost, alpha, 0);
@@ -476,9 +471,8 @@ namespace GALRENEX
 
 		public void DrawWithWaku_Simple(int unit_type, UnitDrawController.WAKUTYPE type, int hp, int x, int y, int alpha)
 		{
-			int num = -1;
-			int num2 = -1;
-			int num3 = -1;
+			int hosei_x = -1;
+			int hosei_y = -1;
 			if (type != UnitDrawController.WAKUTYPE.NO)
 			{
 				if (type != UnitDrawController.WAKUTYPE.BLACK_WAKU)
@@ -487,38 +481,33 @@ namespace GALRENEX
 					{
 						if (type == UnitDrawController.WAKUTYPE.BLACK_CANNOT_SELECT)
 						{
-							num = 0;
-							num2 = 0;
-							num3 = 1;
-							UnitBlackWakuSimpleTex.ChangeUseVertexNum(num3);
+							hosei_x = 0;
+							hosei_y = 0;
+							UnitBlackWakuSimpleTex.ChangeUseVertexNum(1);
 							UnitBlackWakuSimpleTex.Draw(x, y, alpha);
 						}
 					}
 					else
 					{
-						num = 0;
-						num2 = 0;
-						num3 = 1;
-						UnitBlackWakuSimpleTex.ChangeUseVertexNum(num3);
+						hosei_x = 0;
+						hosei_y = 0;
+						UnitBlackWakuSimpleTex.ChangeUseVertexNum(1);
 						UnitBlackWakuSimpleTex.Draw(x, y, alpha);
-						WhiteOutTex.Draw(x + num + 1, y + num2 + 1, (float)(alpha / 255.0) * 100f);
+						WhiteOutTex.Draw(x + hosei_x + 1, y + hosei_y + 1, (float)(alpha / 255.0) * 100f);
 					}
 				}
 				else
 				{
-					num = 0;
-					num2 = 0;
-					num3 = 0;
-					UnitBlackWakuSimpleTex.ChangeUseVertexNum(num3);
+					hosei_x = 0;
+					hosei_y = 0;
+					UnitBlackWakuSimpleTex.ChangeUseVertexNum(0);
 					UnitBlackWakuSimpleTex.Draw(x, y, alpha);
 				}
 			}
-			int x2 = x + num + 1;
-			int y2 = y + num2 + 1;
-			Draw(unit_type, x2, y2, alpha);
+			Draw(unit_type, x + hosei_x + 1, y + hosei_y + 1, alpha);
 			if (hp >= 0)
 			{
-				LvSuuji[1].Draw(x + num + 82, y + num2 + 66, hp, alpha, 2);
+				LvSuuji[1].Draw(x + hosei_x + 82, y + hosei_y + 66, hp, alpha, 2);
 			}
 		}
 
@@ -567,20 +556,20 @@ namespace GALRENEX
 
 		public bool IsOnUnitBattle(int x, int y, Microsoft.Xna.Framework.Point curpo)
 		{
-			int num = x + 1;
-			int num2 = y + 1;
-			return curpo.X >= num && num + 84 >= curpo.X && curpo.Y >= num2 && num2 + 84 >= curpo.Y;
+			int left = x + 1;
+			int top = y + 1;
+			return curpo.X >= left && left + 84 >= curpo.X && curpo.Y >= top && top + 84 >= curpo.Y;
 		}
 
 		public void DrawNoUnit(int x, int y, int waku, int hyouji_status, int alpha, bool isneed_cursolhantei)
 		{
-			int num = 0;
+			int cursol_on = 0;
 			if (isneed_cursolhantei)
 			{
 				Microsoft.Xna.Framework.Point curPoint = JaldaFen.GV.P_Input.GetCurPoint();
 				if (IsOnUnitBattle(x, y, curPoint))
 				{
-					num = 1;
+					cursol_on = 1;
 				}
 			}
 			if (waku != 0)
@@ -599,7 +588,7 @@ namespace GALRENEX
 				{
 					BlackOutTex.Draw(x, y, alpha * 0.6f);
 				}
-				if (num == 1)
+				if (cursol_on == 1)
 				{
 					UnitBlackWakuSimpleTex.ChangeUseVertexNum(1);
 					UnitBlackWakuSimpleTex.Draw(x - 1, y - 1, alpha);

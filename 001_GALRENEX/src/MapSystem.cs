@@ -10,7 +10,7 @@ namespace GALRENEX
     {
         DsMap MainMapData;
         
-        Point TempMapPoint = Point.Zero;
+        Point PrevCurPoint = Point.Zero;
         
         public bool IsMapAutoMove = false;
         
@@ -29,8 +29,8 @@ namespace GALRENEX
                 //ドラッグして適当に移動
                 if( GV.P_Input.GetButtonData(BUTTONDATA.L)==BUTTONSTATUS.DOWN && ismove_ok )
                 {
-                    GAMEGLOBAL.MapMove_X += point.X - TempMapPoint.X;
-                    GAMEGLOBAL.MapMove_Y += point.Y - TempMapPoint.Y;
+                    GAMEGLOBAL.MapMove_X += point.X - PrevCurPoint.X;
+                    GAMEGLOBAL.MapMove_Y += point.Y - PrevCurPoint.Y;
                     if( GAMEGLOBAL.MapMove_X > CL17C.MAPMOVE_X_MAX )
                     {
                         GAMEGLOBAL.MapMove_X = CL17C.MAPMOVE_X_MAX;
@@ -69,7 +69,7 @@ namespace GALRENEX
                     IsMapAutoMove = false;
                 }
             }
-            TempMapPoint = point;
+            PrevCurPoint = point;
             
             MainMapData.Draw( GAMEGLOBAL.MapMove_X, GAMEGLOBAL.MapMove_Y );
         }
@@ -85,7 +85,7 @@ namespace GALRENEX
         }
         public void OnlySetMousePoint()
         {
-            TempMapPoint = GV.P_Input.GetCurPoint();
+            PrevCurPoint = GV.P_Input.GetCurPoint();
         }
         public void Dispose()
         {

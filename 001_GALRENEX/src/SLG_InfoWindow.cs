@@ -173,7 +173,7 @@ namespace GALRENEX
 					case CLEAR_CONDITION.TURN25:
 						if (need_point <= 0)
 						{
-							mes = "現在、" + CL17D.GetString(FORMAT.SEIRYOKU, 0, (object)DSEIRYOKU.NAME, GAMEGLOBAL.PlayerSeiryoku) + "が最大勢力となっています。";
+							mes = "現在、" + CL17D.GetString(FORMAT.SEIRYOKU, 0, DSEIRYOKU.NAME, GAMEGLOBAL.PlayerSeiryoku) + "が最大勢力となっています。";
 						}
 						else
 						{
@@ -184,7 +184,7 @@ namespace GALRENEX
 					case CLEAR_CONDITION.TURN50:
 						if (need_point <= 0)
 						{
-							mes = "現在、" + CL17D.GetString(FORMAT.SEIRYOKU, 0, (object)DSEIRYOKU.NAME, GAMEGLOBAL.PlayerSeiryoku) + "が最大勢力となっています。";
+							mes = "現在、" + CL17D.GetString(FORMAT.SEIRYOKU, 0, DSEIRYOKU.NAME, GAMEGLOBAL.PlayerSeiryoku) + "が最大勢力となっています。";
 						}
 						else
 						{
@@ -225,7 +225,7 @@ namespace GALRENEX
 
 		public void StartDrawing_ActionExplanation(int snum, int listnum)
 		{
-			MesPart.SetMessage(CL17D.GetString(FORMAT.ACTION, 0, (object)DACTION.COMMENT, GAMEGLOBAL.SDataList[snum].ActionList[listnum].CL17D_Num), 0);
+			MesPart.SetMessage(CL17D.GetString(FORMAT.ACTION, 0, DACTION.COMMENT, GAMEGLOBAL.SDataList[snum].ActionList[listnum].CL17D_Num), 0);
 		}
 
 		//ひとつの拠点を占拠したと聞いたら
@@ -236,13 +236,13 @@ namespace GALRENEX
 			if (heishi_snum == GAMEGLOBAL.PlayerSeiryoku)
 			{
 				CL17G.SoundCtrl.Play(SoundController.SOUNDTYPE.SLG_AREACLEAR);
-				mes = CL17D.GetString(FORMAT.SEIRYOKU, 0, (object)DSEIRYOKU.NAME, heishi_snum) + "が" + CL17D.GetString(FORMAT.SEIRYOKU, 0, (object)DSEIRYOKU.NAME, po_snum) + "の拠点を攻略しました。";
+				mes = CL17D.GetString(FORMAT.SEIRYOKU, 0, DSEIRYOKU.NAME, heishi_snum) + "が" + CL17D.GetString(FORMAT.SEIRYOKU, 0, DSEIRYOKU.NAME, po_snum) + "の拠点を攻略しました。";
 				write = true;
 			}
 			else if (po_snum == GAMEGLOBAL.PlayerSeiryoku)
 			{
 				CL17G.SoundCtrl.Play(SoundController.SOUNDTYPE.STRATEGY_FAULT);
-				mes = CL17D.GetString(FORMAT.SEIRYOKU, 0, (object)DSEIRYOKU.NAME, heishi_snum) + "によりの自勢力拠点を攻略されました。";
+				mes = CL17D.GetString(FORMAT.SEIRYOKU, 0, DSEIRYOKU.NAME, heishi_snum) + "によりの自勢力拠点を攻略されました。";
 				write = true;
 			}
 			if (write)
@@ -279,7 +279,7 @@ namespace GALRENEX
 						MapPoint po = GAMEGLOBAL.MapPo[GAMEGLOBAL.CurCursoledPoint];
 
 						//拠点がマウスオンされていたら
-						mes2 = "所属:" + CL17D.GetString(FORMAT.SEIRYOKU, 0, (object)DSEIRYOKU.NAME, po.CurSeiryoku) + ", 耐久値:" + po.Taikyuu;
+						mes2 = "所属:" + CL17D.GetString(FORMAT.SEIRYOKU, 0, DSEIRYOKU.NAME, po.CurSeiryoku) + ", 耐久値:" + po.Taikyuu;
 						if (po.CurSeiryoku != GAMEGLOBAL.PlayerSeiryoku && po.CurSeiryoku != CL17C.DOKURITU_SEIRYOKU)
 						{
 							//拠点の勢力がプレイヤーの現在の勢力でもなく、独立でもなければ、友好度も書く
@@ -288,7 +288,7 @@ namespace GALRENEX
 
 						if (po.ActionNum != -1)
 						{
-							mes2 = mes2 + ", 実行中のアクション:" + CL17D.GetString(FORMAT.ACTION, 0, (object)DACTION.NAME, po.ActionNum);
+							mes2 = mes2 + ", 実行中のアクション:" + CL17D.GetString(FORMAT.ACTION, 0, DACTION.NAME, po.ActionNum);
 						}
 
 						MesPart.SetMessage(mes2, 2);
@@ -299,7 +299,7 @@ namespace GALRENEX
 						HeishiData u = GAMEGLOBAL.SDataList[GAMEGLOBAL.CurCursoledUnit_Seiryoku].HeishiList[GAMEGLOBAL.CurCursoledUnit];
 
 						//マウスが乗っかっているのなら表示
-						mes2 = "所属:" + CL17D.GetString(FORMAT.SEIRYOKU, 0, (object)DSEIRYOKU.NAME, u.Seiryoku) + ", 現在の兵力:" + u.GetHP() + ", 最大兵力:" + u.GetMaxHP() + ", 戦意:" + u.Seni;
+						mes2 = "所属:" + CL17D.GetString(FORMAT.SEIRYOKU, 0, DSEIRYOKU.NAME, u.Seiryoku) + ", 現在の兵力:" + u.GetHP() + ", 最大兵力:" + u.GetMaxHP() + ", 戦意:" + u.Seni;
 						if (u.Status != HeishiData.HeishiStatus.TAIKI)
 						{
 							string s = "待機中";

@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 #if WINDOWS
 using System.Windows.Forms;
 #endif
-using GALRENEX;
 
 namespace GALRENEX {
 public class SLG_System : JaldaFen.Task {
@@ -236,10 +235,10 @@ public class SLG_System : JaldaFen.Task {
                 for (int j = 0; j < GAMEGLOBAL.SDataList[i].UnitList_Set.Count;j++) {
                     for (int k =0; k < 2;k++) {
                         float up = 0;
-                        int cnst = GAMEGLOBAL.SDataList[i].UnitList_Set[j][k].HP_Base * 4;
-                        cnst += (GAMEGLOBAL.SDataList[i].GunjiGijyutu + GAMEGLOBAL.SDataList[i].MajyutuGijyutu) / 15;
+                        int max_hp = GAMEGLOBAL.SDataList[i].UnitList_Set[j][k].HP_Base * 4;
+                        max_hp += (GAMEGLOBAL.SDataList[i].GunjiGijyutu + GAMEGLOBAL.SDataList[i].MajyutuGijyutu) / 15;
 
-                        if (GAMEGLOBAL.SDataList[i].UnitList_Set[j][k].HP_ForSet < cnst) {
+                        if (GAMEGLOBAL.SDataList[i].UnitList_Set[j][k].HP_ForSet < max_hp) {
 
                             up = GAMEGLOBAL.SDataList[i].UnitList_Set[j][k].CalcUpHP_Plus(i) / 2;
 
@@ -284,7 +283,7 @@ public class SLG_System : JaldaFen.Task {
                     continue;
                 }
                 if (GAMEGLOBAL.MapPo[i].ActionNum == 14 || GAMEGLOBAL.MapPo[i].ActionNum == 15) {
-                    List<int> cnt = new List<int>();
+                    List<int> rinsetu_seiryoku = new List<int>();
                     for (int j = 0; j < GAMEGLOBAL.MapPo[i].NextPoNum.Count; j++) {
                         int enemyseiryoku = GAMEGLOBAL.MapPo[GAMEGLOBAL.MapPo[i].NextPoNum[j]].CurSeiryoku;
                         if (enemyseiryoku == CL17C.DOKURITU_SEIRYOKU) {
@@ -301,23 +300,23 @@ public class SLG_System : JaldaFen.Task {
                         }
 
                         bool no_same = true;
-                        for (int k = 0; k < cnt.Count; k++) {
-                            if (cnt[k] == enemyseiryoku) {
+                        for (int k = 0; k < rinsetu_seiryoku.Count; k++) {
+                            if (rinsetu_seiryoku[k] == enemyseiryoku) {
                                 no_same = false;
                             }
 
                         }
                         if (no_same == true) {
-                            cnt.Add(enemyseiryoku);
+                            rinsetu_seiryoku.Add(enemyseiryoku);
                         }
 
                     }
 
-                    for (int j = 0; j < cnt.Count; j++) {
+                    for (int j = 0; j < rinsetu_seiryoku.Count; j++) {
                         if (GAMEGLOBAL.MapPo[i].ActionNum == 14) {
-                            GAMEGLOBAL.ChangeYuukoudo(myseiryoku,cnt[j], 2);
+                            GAMEGLOBAL.ChangeYuukoudo(myseiryoku,rinsetu_seiryoku[j], 2);
                         } else if (GAMEGLOBAL.MapPo[i].ActionNum == 15) {
-                            GAMEGLOBAL.ChangeYuukoudo(myseiryoku, cnt[j], 1);
+                            GAMEGLOBAL.ChangeYuukoudo(myseiryoku, rinsetu_seiryoku[j], 1);
                         }
 
                     }
@@ -537,11 +536,11 @@ public class SLG_System : JaldaFen.Task {
                             }
 
                             if(GAMEGLOBAL.MapPo[dat.Tar_PoNum].ActionNum == 12) {
-                                int syoqu = GAMEGLOBAL.SDataList[GAMEGLOBAL.MapPo[dat.Tar_PoNum].CurSeiryoku].MajyutuGijyutu;
-                                if (syoqu > 100) {
-                                    syoqu = 100;
+                                int kekkai_rate = GAMEGLOBAL.SDataList[GAMEGLOBAL.MapPo[dat.Tar_PoNum].CurSeiryoku].MajyutuGijyutu;
+                                if (kekkai_rate > 100) {
+                                    kekkai_rate = 100;
                                 }
-                                if (DdUtility.GetRandomTrue(syoqu)) {
+                                if (DdUtility.GetRandomTrue(kekkai_rate)) {
                                     dat.Seni--;
                                 }
                             }
@@ -549,14 +548,14 @@ public class SLG_System : JaldaFen.Task {
 
                             
 
-                            bool isgobi = false;
+                            bool is_return = false;
                             if (dat.Seni <= 0) {
                                 dat.Seni = 25;
                                 dat.ArriveOrReturn(true, j);
-                                isgobi = true;
+                                is_return = true;
                             }
 
-                            if (isgobi == false) {
+                            if (is_return == false) {
                                 if (GAMEGLOBAL.MapPo[dat.Tar_PoNum].Taikyuu != 0) {
 
 
@@ -674,17 +673,17 @@ public class SLG_System : JaldaFen.Task {
 
     public void SetButai(int snum,int po_num) {
 
-        HeishiData button = new HeishiData(snum, po_num);
+        HeishiData butai = new HeishiData(snum, po_num);
         SeiryokuData s = GAMEGLOBAL.SDataList[snum];
 
-        for (int i = 0; i < 3;i++) {
+        for (int i = 0; i < CL17C.BUTAI_TATE;i++) {
             for (int j = 0; j < 2;j++) {
                 int num = DdUtility.GetRandomNum(0,s.UnitList_Set.Count);
                 UnitData t = s.UnitList_Set[num][0];
-                button.UnitList[j,i] = new UnitData(0, false);
-                button.UnitList[j, i].UnitSet(snum, t);
-                button.UnitList[j, i].MaxHP = t.HP_Base * 4;
-                button.UnitList[j, i].CurHP = t.HP_Base * 4;
+                butai.UnitList[j,i] = new UnitData(0, false);
+                butai.UnitList[j, i].UnitSet(snum, t);
+                butai.UnitList[j, i].MaxHP = t.HP_Base * 4;
+                butai.UnitList[j, i].CurHP = t.HP_Base * 4;
             }
 
         }
@@ -692,11 +691,11 @@ public class SLG_System : JaldaFen.Task {
         for (int i = 0; i < GAMEGLOBAL.SDataList[snum].HeishiList.Count; i++) {
 
             if (GAMEGLOBAL.SDataList[snum].HeishiList[i] == null) {
-                GAMEGLOBAL.SDataList[snum].HeishiList[i] = button;
+                GAMEGLOBAL.SDataList[snum].HeishiList[i] = butai;
                 return;
             }
         }
-        GAMEGLOBAL.SDataList[snum].HeishiList.Add(button);
+        GAMEGLOBAL.SDataList[snum].HeishiList.Add(butai);
         
     }
     public void CheckCursolAndSelect(bool isselectmode,bool iscanclick) {
@@ -713,20 +712,20 @@ public class SLG_System : JaldaFen.Task {
             return;
         }
         if (isselectmode == false) {
-            bool is_nono = false;
+            bool is_not_map_area = false;
             if (CL17G.Interface_Ref.RightMode != MainPage.PAGE.NONE) {
-                is_nono = true;
+                is_not_map_area = true;
             }
             if (mou.X < 0 || mou.X > CL17G.WindowWidth || mou.Y < 0 || mou.Y > CL17G.WindowHeight) {
-                is_nono = true;
+                is_not_map_area = true;
             }else if (mou.X < 895&&mou.Y< 45) {
-                is_nono = true;
+                is_not_map_area = true;
             }else if (mou.X >1109&&mou.X< 1267&&mou.Y < 36) {
-                is_nono = true;
+                is_not_map_area = true;
             }else if (mou.X < 210&&mou.Y>685) {
-                is_nono = true;
+                is_not_map_area = true;
             }
-            if (is_nono == true) {
+            if (is_not_map_area == true) {
                 return;
             }
         }
@@ -906,9 +905,9 @@ public class SLG_System : JaldaFen.Task {
                 return true;
             }
         } else {
-            List<int> cnt = GAMEGLOBAL.MapPo[dat.Base_PoNum].NextPoNum;
-            for (int i = 0; i < cnt.Count; i++) {
-                if (cnt[i] == tarpo) {
+            List<int> next_po = GAMEGLOBAL.MapPo[dat.Base_PoNum].NextPoNum;
+            for (int i = 0; i < next_po.Count; i++) {
+                if (next_po[i] == tarpo) {
                     return true;
                 }
             }
@@ -1062,7 +1061,7 @@ public class SLG_System : JaldaFen.Task {
 
     public HeishiData SearchHeishiForActionEnemy(int mysnum, HeishiData tarheishi, int tarheishi_listnum) {
 
-        HeishiData returnnum = null;
+        HeishiData target_heishi = null;
 
         List<int> targetpoint = new List<int>();
         if (tarheishi.MoveRate != 0) {
@@ -1103,15 +1102,15 @@ public class SLG_System : JaldaFen.Task {
 
             HeishiData targetunit = GAMEGLOBAL.SDataList[mysnum].HeishiList[i];
             if (DdUtility.GetDistance(this.HeishiCtrl.GetXPosi(targetunit), this.HeishiCtrl.GetYPosi(targetunit), this.HeishiCtrl.GetXPosi(tarheishi), this.HeishiCtrl.GetYPosi(tarheishi)) < 70) {
-                returnnum = targetunit;
+                target_heishi = targetunit;
             }
         }
 
-        if (returnnum == null) {
+        if (target_heishi == null) {
             MsgBox.Show("対象となる兵士データが見つかりません。:No.2");
         }
 
-        return returnnum;
+        return target_heishi;
 
 
     }
@@ -1181,7 +1180,7 @@ public class SLG_System : JaldaFen.Task {
 
             float rate = (GAMEGLOBAL.Yuukoudo[mysnum, pseiryoku] - 50) * 0.006f;
 
-            damage += (int)((float)po.GetHeiryoku() * rate);
+            damage += (int)(po.GetHeiryoku() * rate);
         }
         return damage;
     }

@@ -451,12 +451,12 @@ namespace GALRENEX
             ShikinMojiTex = new Tex2D(0, 2, 0, 0, 32, 16);
             ShikinMojiTex.SetTexUV(0, 352, 736, 32, 16);
             ShikinMojiTex.SetTexUV(1, 608, 736, 32, 16);
-            Tex2D keisikin = new Tex2D(0, 10, 0, 0, 16, 16);
+            Tex2D suuji_tex = new Tex2D(0, 10, 0, 0, 16, 16);
             for (int i = 0; i < 10; i++)
             {
-                keisikin.SetTexUV(i, 384 + 16 * i, 736, 16, 16);
+                suuji_tex.SetTexUV(i, 384 + 16 * i, 736, 16, 16);
             }
-            ShikinSuuji = new DsSuuji(keisikin, 9);
+            ShikinSuuji = new DsSuuji(suuji_tex, 9);
             //右側
             int yoffset = 60;
             OptionPanels = new UnitSetPanel[4];
@@ -474,12 +474,12 @@ namespace GALRENEX
             WhiteTex.SetTexUV(1, 480, 576);
             WhiteTex.SetTexUV(2, 576, 576);
 
-            HeishiUnitPanel = new UnitSetPanel[5, 3];
-            for (int sy = 0; sy < 5; sy++)
+            HeishiUnitPanel = new UnitSetPanel[CL17C.BUTAI_YOKO, CL17C.BUTAI_TATE];
+            for (int yoko = 0; yoko < CL17C.BUTAI_YOKO; yoko++)
             {
-                for (int sx = 0; sx < 3; sx++)
+                for (int tate = 0; tate < CL17C.BUTAI_TATE; tate++)
                 {
-                    HeishiUnitPanel[sy, sx] = new UnitSetPanel(sy, sx, this);
+                    HeishiUnitPanel[yoko, tate] = new UnitSetPanel(yoko, tate, this);
                 }
             }
 
@@ -537,7 +537,7 @@ namespace GALRENEX
         public void DrawMain(bool caninput)
         {
             int xoffset = 82;
-            int yoffset = (720 - 360) / 2;
+            int yoffset = (CL17G.WindowHeight - 360) / 2;
 
             UnitSetWakuTex.ChangeUseVertexNum(0);
             UnitSetWakuTex.Draw(xoffset + 48, yoffset, Alpha);
@@ -564,7 +564,7 @@ namespace GALRENEX
             }
 
             //ドラッグ中のパネルの変更
-            CheckRinjiZouhei(caninput ? DraggedPanel_Ref : null, mouse);
+            CheckRinjiSyousyuu(caninput ? DraggedPanel_Ref : null, mouse);
             CheckBusouKyouka(caninput ? DraggedPanel_Ref : null, mouse);
 
 
@@ -579,11 +579,11 @@ namespace GALRENEX
                 NormalUnitPanels[i].Draw_NormalUnit(isselectable && caninput, mouse, i, (int)(Alpha));
             }
             //DRAW CHANGEABLE MATRIX
-            for(int sy=0;sy<5;sy++)
+            for(int yoko=0;yoko<CL17C.BUTAI_YOKO;yoko++)
             {
-                for (int sx = 0; sx < 3; sx++)
+                for (int tate = 0; tate < CL17C.BUTAI_TATE; tate++)
                 {
-                    HeishiUnitPanel[sy, sx].Draw_SetForData(!isselectable && caninput, mouse, (int)Alpha);
+                    HeishiUnitPanel[yoko, tate].Draw_SetForData(!isselectable && caninput, mouse, (int)Alpha);
                 }
             }
 
@@ -604,7 +604,7 @@ namespace GALRENEX
             BackTex.Draw(curx, y, alpha);
             BackTex.ChangeUseVertexNum(1);
             //間のパーツを18個
-            for (int i = 0; i < 1280 / 64 - 2; i++)
+            for (int i = 0; i < CL17G.WindowWidth / 64 - 2; i++)
             {
                 curx += 64;
                 BackTex.Draw(curx, y, alpha);
@@ -620,9 +620,9 @@ namespace GALRENEX
             SetHeishiData = heishi_ref;
             CurMode = MODE.FADEIN;
             //兵士データを反映
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < CL17C.BUTAI_YOKO; i++)
             {
-                for (int j = 0; j < 3; j++)
+                for (int j = 0; j < CL17C.BUTAI_TATE; j++)
                 {
                     HeishiUnitPanel[i,j].SetUnitData(heishi_ref.UnitList[i, j]);
                 }
@@ -660,13 +660,13 @@ namespace GALRENEX
         /// <summary>
         /// 一時召集を使った場合に
         /// </summary>
-        public bool CheckRinjiZouhei(UnitSetPanel dragpanel, Point curpo)
+        public bool CheckRinjiSyousyuu(UnitSetPanel dragpanel, Point curpo)
         {
             IsDrag_RinjiTouhei = -1;
             if (dragpanel == null) return false;
             if (dragpanel.Type != UnitSetPanel.PANEL_TYPE.RINJI_SYOUSYUU) return false;
 
-            int datanum = -1;
+            int over_status = -1;
             for (int i = 0; i < NormalUnitPanels.Length; i++)
             {
                 UnitSetPanel panel = NormalUnitPanels[i];
@@ -676,15 +676,15 @@ namespace GALRENEX
                 {
                     if (GV.P_Input.GetButtonData(BUTTONDATA.LEFTCLICK) == BUTTONSTATUS.UP)
                     {
-                        datanum = 1;
+                        over_status = 1;
                     }
                     else
                     {
-                        datanum = 0;
+                        over_status = 0;
                     }
                 }
             }
-            switch (datanum)
+            switch (over_status)
             {
                 case 0:
                     //一時召集をドラッグした場合

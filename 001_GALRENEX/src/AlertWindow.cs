@@ -60,11 +60,11 @@ namespace GALRENEX
                     }
                     break;
             }
-            var num = 450;
-            var num2 = 270;
-            BackTex.Draw((int)num, (int)num2, Alpha);
+            int base_x = 450;
+            int base_y = 270;
+            BackTex.Draw(base_x, base_y, Alpha);
             for (var i = 0; i < 2; i++) {
-                if (WindowButton[i].GetButtonStatusAndDraw((int)(num + 15f + 164f * i), (int)(num2 + 69f), Alpha) == DdButton.ButtonStatus.BS_PRESS && CurMode == MODE.NORMAL) {
+                if (WindowButton[i].GetButtonStatusAndDraw((int)(base_x + 15f + 164f * i), (int)(base_y + 69f), Alpha) == DdButton.ButtonStatus.BS_PRESS && CurMode == MODE.NORMAL) {
                     if (i == 0) {
                         CL17G.SoundCtrl.Play(SoundController.SOUNDTYPE.SYSTEM_SELECT_CHIME);
                     } else {
@@ -75,9 +75,9 @@ namespace GALRENEX
                     if (IsReturnCursol[i]) { GV.P_Input.SetCurPosition(PrevCurPoint, true); }
                 }
             }
-            TextDraw.Draw("はい", (int)(num + 75f), (int)(num2 + 78f), Alpha);
-            TextDraw.Draw("いいえ", (int)(num + 230f), (int)(num2 + 78f), Alpha);
-            TextDraw.Draw(Message, (int)(num + 10f), (int)(num2 + 28f) + Message_Y_Hosei, Alpha);
+            TextDraw.Draw("はい", (int)(base_x + 75f), (int)(base_y + 78f), Alpha);
+            TextDraw.Draw("いいえ", (int)(base_x + 230f), (int)(base_y + 78f), Alpha);
+            TextDraw.Draw(Message, (int)(base_x + 10f), (int)(base_y + 28f) + Message_Y_Hosei, Alpha);
         }
 
         private int Message_Y_Hosei;

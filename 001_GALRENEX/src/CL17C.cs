@@ -1,4 +1,4 @@
-// ゲームの定数（CL17C）と、ゲーム側で呼ばれる列挙・別名
+// ゲームの定数と、ゲーム側で呼ばれる列挙
 namespace GALRENEX
 {
     public static class CL17C
@@ -33,25 +33,6 @@ namespace GALRENEX
     }
 
     public enum GAMELEVEL { NORMAL = 2 }
-
-    //UnitData.Categoly と比べる
-    public static class UnitCategoly
-    {
-        public const CATEGOLY SAMURAI = CATEGOLY.STANDARD;
-    }
-
-    //MainInterface.RightMode と比べる：右側にアクション一覧が出ていない状態
-    public static class MainPage
-    {
-        public static class PAGE
-        {
-            public const MainInterface.INTERFACE_MODE_RIGHT NONE = MainInterface.INTERFACE_MODE_RIGHT.OPTION;
-        }
-    }
-    public static class RIGHT_INTERFACE_MODE
-    {
-        public const MainInterface.INTERFACE_MODE_RIGHT A_W_I_S_L = MainInterface.INTERFACE_MODE_RIGHT.OPTION;
-    }
 }
 
 namespace JaldaFen
@@ -61,7 +42,4 @@ namespace JaldaFen
 
     //部隊の列（HeishiData.UnitList の2次元目）
     public enum E_TAIKEI { KOU, NOBU, RYOU }
-
-    //UnitData.Categoly と比べる
-    public enum E_UNIT_TYPE { SENSHA = GALRENEX.CATEGOLY.STANDARD }
 }

@@ -1,4 +1,4 @@
-// ゲーム全体の設定（画面・フォント）と、タスク・コントローラーの生成と参照（CL17G）
+// ゲーム全体の設定（画面・フォント）と、タスク・コントローラーの生成と参照
 using JaldaFen;
 using JaldaFen_SECOND;
 
@@ -81,7 +81,7 @@ namespace GALRENEX
         {
             static DsMultiTex SmallTex;
 
-            //配置は推測：1024 の絵を 128×128 の升 8×8 に分け、升の左上 112×120 を描く（パネルの +4,+3 から +120 の文字の左まで）
+            //1024 の絵を 128×128 の升 8×8 に分け、升の左上 112×120 を描く（パネルの +4,+3 から +120 の文字の左まで）
             public static void Init()
             {
                 SmallTex = new DsMultiTex(5, 64, 112, 120);

@@ -1,5 +1,4 @@
 using System;
-using System.IO.Ports;
 
 using Microsoft.Xna.Framework;
 using JaldaFen;
@@ -125,14 +124,14 @@ namespace GALRENEX
                 {
                     if (GAMEGLOBAL.MapPo[i].IsOnCursol(cur_po))
                     {
-                        int o = GAMEGLOBAL.MapPo[i].Tikei;
-                        o++;
-                        if (o >= 2)
+                        int tikei = GAMEGLOBAL.MapPo[i].Tikei;
+                        tikei++;
+                        if (tikei >= 2)
                         {
-                            o = -1;
+                            tikei = -1;
                         }
-                        GAMEGLOBAL.MapPo[i].Tikei = o;
-                        CL17D.SetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.TIKEI, i, o);
+                        GAMEGLOBAL.MapPo[i].Tikei = tikei;
+                        CL17D.SetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.TIKEI, i, tikei);
                         CL17D.UpDateEditor();
                         break;
 
@@ -165,7 +164,7 @@ namespace GALRENEX
                 //色を決める
                 for (int j = 0; j < 5; j++)
                 {
-                    int val = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, (DKYOTEN)(3 + j), NumReviseData);
+                    int val = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + j, NumReviseData);
                     if (i == val)
                     {
                         is_rinsetu = true; break;
@@ -221,8 +220,7 @@ namespace GALRENEX
         //3:セーブファイルの操作を行う。AキーでInitData()
         public void SaveControl_3()
         {
-            String text = "A:データを初期化";
-            TextDraw[1].Draw(text, 0, 0);
+            TextDraw[1].Draw("A:データを初期化", 0, 0);
             if (GV.P_Input.GetKeybordData(KEYBOARDDATA.A, true) == BUTTONSTATUS.DOWN)
             {
                 for (int i = 0; i < CL17C.NUM_SAVEDATA; i++)
@@ -267,7 +265,7 @@ namespace GALRENEX
             //OKかどうか調べる
             for (int i = 0; i < 5; i++)
             {
-                int ponum = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, (DKYOTEN)(3 + i), NumReviseData);
+                int ponum = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + i, NumReviseData);
                 if (pnum == ponum)
                 {
                     set_or_pos = -1;
@@ -287,7 +285,7 @@ namespace GALRENEX
             }
             for (int i = 0; i < 5; i++)
             {
-                int ponum = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, (DKYOTEN)(3 + i), pnum);
+                int ponum = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + i, pnum);
                 if (ponum == NumReviseData)
                 {
                     set_next_pos = -1;
@@ -307,8 +305,8 @@ namespace GALRENEX
             //OKなら隣接データをセットして、エディターも更新する
             if (isSetOrgRinsetu && isSetNextRinsetu)
             {
-                CL17D.SetIntExtend(FORMAT.KYOTEN, 0, (DKYOTEN)(3 + set_or_pos), NumReviseData, pnum);
-                CL17D.SetIntExtend(FORMAT.KYOTEN, 0, (DKYOTEN)(3 + set_next_pos), pnum, NumReviseData);
+                CL17D.SetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + set_or_pos, NumReviseData, pnum);
+                CL17D.SetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + set_next_pos, pnum, NumReviseData);
                 CL17D.UpDateEditor();
             }
         }
@@ -322,7 +320,7 @@ namespace GALRENEX
                 {
                     for (int j = 0; j < 5; j++)
                     {
-                        int ponum = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, (DKYOTEN)(3 + j), i);
+                        int ponum = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + j, i);
                         if (j == 0 && ponum == -1)
                         {
                             //通常はありえない
@@ -336,7 +334,7 @@ namespace GALRENEX
                             //相関している別ポイントにチェック
                             for (int k = 0; k < 5; k++)
                             {
-                                int tar_other_ponum = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, (DKYOTEN)(3 + k), ponum);
+                                int tar_other_ponum = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + k, ponum);
                                 if (tar_other_ponum == i)
                                 {
                                     OKPo = true;
@@ -351,7 +349,7 @@ namespace GALRENEX
                             //同じ方向に連箸ポイントがある場合もエラー
                             for (int k = 0; k < 5; k++)
                             {
-                                int ponum2 = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, (DKYOTEN)(3 + k), i);
+                                int ponum2 = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + k, i);
 
                                 if (ponum == ponum2 && j != k)
                                 {
@@ -377,7 +375,7 @@ namespace GALRENEX
                     int basepos_y = GAMEGLOBAL.MapPo[i].GetYOnDisplay();
                     for (int j = 0; j < 5; j++)
                     {
-                        int target_num = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, (DKYOTEN)(3 + j), i);
+                        int target_num = CL17D.GetIntExtend(FORMAT.KYOTEN, 0, DKYOTEN.RINSETSU0 + j, i);
                         if (target_num != -1)
                         {
                             int target_pox = GAMEGLOBAL.MapPo[target_num].GetXOnDisplay();

@@ -144,7 +144,7 @@ namespace GALRENEX
         public int CheckGameClearOrGameOver()
         {
             bool isgameover = true;
-            bool isIsTimeover = false;
+            bool isTimeover = false;
             bool isgameclear = true;
 
             var areasizelist = new int[GAMEGLOBAL.SDataList.Count];
@@ -203,7 +203,7 @@ namespace GALRENEX
                         {
                             isgameover = true;
                             isgameclear = false;
-                            isIsTimeover = true;
+                            isTimeover = true;
                         }
                     }
 
@@ -230,7 +230,7 @@ namespace GALRENEX
                         {
                             isgameover = true;
                             isgameclear = false;
-                            isIsTimeover = true;
+                            isTimeover = true;
                         }
                     }
 
@@ -304,7 +304,7 @@ namespace GALRENEX
             {
                 CurStatus = STATUS.WAIT_BEFORE_FADEIN;
 
-                if (isIsTimeover)
+                if (isTimeover)
                 {
                     IsClear = 0;
                     return 2;

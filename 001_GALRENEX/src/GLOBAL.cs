@@ -162,12 +162,12 @@ namespace GALRENEX
                 {
                     continue;
                 }
-                int count = CL17D.SearchData(FORMAT.ACTION, 0, DACTION.NAME, sd.ActionName[i]);
-                if(count == -1)
+                int action_num = CL17D.SearchData(FORMAT.ACTION, 0, DACTION.NAME, sd.ActionName[i]);
+                if(action_num == -1)
                 {
                     MsgBox.Show("アクション名がありません："+ sd.ActionName[i]);
                 }
-                ActionList.Add(new ActionItemData(count, sd.ActionLevel[i]));
+                ActionList.Add(new ActionItemData(action_num, sd.ActionLevel[i]));
             }
             for (int i = 0; i < sd.UnitName.Length; i++)
             {
@@ -175,12 +175,12 @@ namespace GALRENEX
                 {
                     continue;
                 }
-                int count = CL17D.SearchData(FORMAT.UNIT, 0, DUNIT.NAME, sd.UnitName[i]);
-                if (count == -1)
+                int unit_num = CL17D.SearchData(FORMAT.UNIT, 0, DUNIT.NAME, sd.UnitName[i]);
+                if (unit_num == -1)
                 {
                     MsgBox.Show("ユニット名がありません：" + sd.UnitName[i]);
                 }
-                UnitList_Base.Add(new UnitData(count, sd.UnitLevel[i], sd.UnitRatio[i]));
+                UnitList_Base.Add(new UnitData(unit_num, sd.UnitLevel[i], sd.UnitRatio[i]));
             }
             UnitList_Set = new List<List<UnitData>>();
             for (int i = 0; i < UnitList_Base.Count; i++)
@@ -203,7 +203,7 @@ namespace GALRENEX
         {
             if (CL17D_Num != CL17C.DOKURITU_SEIRYOKU)
             {
-                for (int i = 9; i < 26; i++)
+                for (int i = (int)DSEIRYOKU.POINT_0; i <= (int)DSEIRYOKU.POINT_16; i++)
                 {
                     int pnum = CL17D.GetInt(FORMAT.SEIRYOKU, 0, i, CL17D_Num);
                     if (pnum == -1)
@@ -238,7 +238,7 @@ namespace GALRENEX
             GaikouTyouryakuPoint = 15;
             if (CL17D_Num != CL17C.DOKURITU_SEIRYOKU)
             {
-                for (int i = 9; i < 26; i++)
+                for (int i = (int)DSEIRYOKU.POINT_0; i <= (int)DSEIRYOKU.POINT_16; i++)
                 {
                     int pnum = CL17D.GetInt(FORMAT.SEIRYOKU, 0, i, CL17D_Num);
                     if (pnum == -1)
@@ -246,16 +246,16 @@ namespace GALRENEX
                         continue;
                     }
                     HeishiList.Add(new HeishiData(CL17D_Num, pnum));
-                    for (int u_count = 0; u_count < 3; u_count++)
+                    for (int u_count = 0; u_count < CL17C.BUTAI_TATE; u_count++)
                     {
-                        for (int temp = 0; temp < 2; temp++)
+                        for (int butai_x = 0; butai_x < 2; butai_x++)
                         {
                             int num = JaldaFen.DdUtility.GetRandomNum(0, UnitList_Set.Count);
                             UnitData unitdat = UnitList_Set[num][0];
-                            HeishiList[HeishiList.Count - 1].UnitList[temp, u_count] = new UnitData(0, false);
-                            HeishiList[HeishiList.Count - 1].UnitList[temp, u_count].UnitSet(CL17D_Num, unitdat);
-                            HeishiList[HeishiList.Count - 1].UnitList[temp, u_count].MaxHP *= 4;
-                            HeishiList[HeishiList.Count - 1].UnitList[temp, u_count].CurHP *= 4;
+                            HeishiList[HeishiList.Count - 1].UnitList[butai_x, u_count] = new UnitData(0, false);
+                            HeishiList[HeishiList.Count - 1].UnitList[butai_x, u_count].UnitSet(CL17D_Num, unitdat);
+                            HeishiList[HeishiList.Count - 1].UnitList[butai_x, u_count].MaxHP *= 4;
+                            HeishiList[HeishiList.Count - 1].UnitList[butai_x, u_count].CurHP *= 4;
                         }
                     }
                 }
@@ -270,16 +270,16 @@ namespace GALRENEX
                         continue;
                     }
                     HeishiList.Add(new HeishiData(CL17D_Num, i));
-                    for (int u_count = 0; u_count < 3; u_count++)
+                    for (int u_count = 0; u_count < CL17C.BUTAI_TATE; u_count++)
                     {
-                        for (int temp = 0; temp < 2; temp++)
+                        for (int butai_x = 0; butai_x < 2; butai_x++)
                         {
                             int num = JaldaFen.DdUtility.GetRandomNum(0, UnitList_Set.Count);
                             UnitData unitdat = UnitList_Set[num][0];
-                            HeishiList[HeishiList.Count - 1].UnitList[temp, u_count] = new UnitData(0, false);
-                            HeishiList[HeishiList.Count - 1].UnitList[temp, u_count].UnitSet(CL17D_Num, unitdat);
-                            HeishiList[HeishiList.Count - 1].UnitList[temp, u_count].MaxHP *= 4;
-                            HeishiList[HeishiList.Count - 1].UnitList[temp, u_count].CurHP *= 4;
+                            HeishiList[HeishiList.Count - 1].UnitList[butai_x, u_count] = new UnitData(0, false);
+                            HeishiList[HeishiList.Count - 1].UnitList[butai_x, u_count].UnitSet(CL17D_Num, unitdat);
+                            HeishiList[HeishiList.Count - 1].UnitList[butai_x, u_count].MaxHP *= 4;
+                            HeishiList[HeishiList.Count - 1].UnitList[butai_x, u_count].CurHP *= 4;
                         }
                     }
                 }
@@ -351,8 +351,8 @@ namespace GALRENEX
                 HeishiList.Add(new HeishiData(CL17D_Num, 0));
                 HeishiList[i].Load(sr);
             }
-            int count2 = sr.ReadInt();
-            for (int i = 0; i < count2; i++)
+            int action_count = sr.ReadInt();
+            for (int i = 0; i < action_count; i++)
             {
                 ActionList[i].Load(sr);
             }

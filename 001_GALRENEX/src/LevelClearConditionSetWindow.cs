@@ -201,8 +201,7 @@ namespace GALRENEX
 					break;
 
 				default:
-					DdButton.ButtonStatus end_init = OKButton.GetButtonStatusAndDraw(782, pos_y + 331, Alpha);
-					if (end_init == DdButton.ButtonStatus.CLICKED)
+					if (OKButton.GetButtonStatusAndDraw(782, pos_y + 331, Alpha) == DdButton.ButtonStatus.CLICKED)
 					{
 						CL17G.SoundCtrl.Play(SoundController.SOUNDTYPE.SYSTEM_SELECT);
 						Status = 2;

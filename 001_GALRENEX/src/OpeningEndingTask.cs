@@ -57,8 +57,8 @@ namespace GALRENEX
         private float FadeIn_Alpha = 255.0f;      // フェードイン用のアルファ置
 
         private int CurEndingTextNum;
-        private int EndingMojiAlpha0;
-        private float EndingMojiAlpha1;
+        private int EndingMojiPhase;
+        private float EndingMojiAlpha;
 
         /// <summary>
         /// コンストラクタです。
@@ -94,7 +94,7 @@ namespace GALRENEX
                     null, 1536, 32 * i, 1728, 32 * i);   // ボタンは光っている、いないの２種類
             }
 
-            // GVStartの背景画像
+            // GameStartの背景画像
             GameStartBackTex = new DsMultiTex(10, 1, DS_MULTITEX_TYPE.CENTER_MODE, false, 1024, 256, 512, 256);
             GameStartBackTex.SetTexUV(0, 0, 721);   // Openingだけ臨時
 
@@ -102,7 +102,7 @@ namespace GALRENEX
             EndingBackTex = new DsMultiTex(13, 1, DS_MULTITEX_TYPE.CENTER_MODE, false, 1024, 256, 512, 256);
             EndingBackTex.SetTexUV(0, 0, 0);    // Endingだけ
 
-            // GVStartの文章(色々まとめて読み込む）
+            // GameStartの文章(色々まとめて読み込む）
             GameStartMojiTex = new DsMultiTex(10, 17, DS_MULTITEX_TYPE.NORMAL_MODE, 512, 32, 128, 32);
             for (int i = 0; i < 17; i++)
             {
@@ -169,8 +169,8 @@ namespace GALRENEX
             FadeIn_Alpha = 255.0f;
 
             CurEndingTextNum = 0;
-            EndingMojiAlpha0 = 0;
-            EndingMojiAlpha1 = 0;
+            EndingMojiPhase = 0;
+            EndingMojiAlpha = 0;
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace GALRENEX
         /// </summary>
         public void Logo_1()
         {
-            bool flag = false;
+            bool is_logo_end = false;
 
             switch (CurMode)
             {
@@ -229,7 +229,7 @@ namespace GALRENEX
                     if (Logo_Alpha <= 0)
                     {
                         Logo_Alpha = 0;
-                        flag = true;
+                        is_logo_end = true;
 
                         FadeIn_Alpha = 255.0f;       // フェードイン用のアルファ値
 
@@ -242,7 +242,7 @@ namespace GALRENEX
             // 実際に描画するのは、外に出ればいい
             LogoEffect.Draw(GV.P_Layout.GetCenter_X(325), GV.P_Layout.GetCenter_Y(70), LogoEffect.CurFrame, Logo_Alpha);
 
-            if (flag)
+            if (is_logo_end)
             {
                 Logo_Alpha = 255.0f;
             }
@@ -471,31 +471,31 @@ namespace GALRENEX
                     break;
 
                 case Mode.ENDING_MAIN:
-                    switch (EndingMojiAlpha0)
+                    switch (EndingMojiPhase)
                     {
                         case 0:
-                            EndingMojiAlpha1 += GV.P_Timer.GetDeltaTime() * 300.0f;
+                            EndingMojiAlpha += GV.P_Timer.GetDeltaTime() * 300.0f;
 
-                            if (EndingMojiAlpha1 > 255.0f)
+                            if (EndingMojiAlpha > 255.0f)
                             {
-                                EndingMojiAlpha1 = 255.0f;
-                                EndingMojiAlpha0 = 1;
+                                EndingMojiAlpha = 255.0f;
+                                EndingMojiPhase = 1;
                             }
                             break;
 
                         case 1:
                             if (GV.P_Input.GetButtonData(BUTTONDATA.POINTER_BUTTON1) == BUTTONSTATUS.DOWN)
                             {
-                                EndingMojiAlpha0 = 2;
+                                EndingMojiPhase = 2;
                             }
                             break;
 
                         case 2:
-                            EndingMojiAlpha1 -= GV.P_Timer.GetDeltaTime() * 300.0f;
-                            if (EndingMojiAlpha1 < 0)
+                            EndingMojiAlpha -= GV.P_Timer.GetDeltaTime() * 300.0f;
+                            if (EndingMojiAlpha < 0)
                             {
-                                EndingMojiAlpha1 = 0;
-                                EndingMojiAlpha0 = 0;
+                                EndingMojiAlpha = 0;
+                                EndingMojiPhase = 0;
 
                                 CurEndingTextNum++;
                                 if (CurEndingTextNum == 5)
@@ -506,42 +506,42 @@ namespace GALRENEX
                             break;
                     }
 
-                    int MaxForEnding = 0;
-                    int MinForEnding = 0;
+                    int StartLineForEnding = 0;
+                    int EndLineForEnding = 0;
 
                     switch (CurEndingTextNum)
                     {
                         case 0:
-                            MaxForEnding = 0;
-                            MinForEnding = 2;
+                            StartLineForEnding = 0;
+                            EndLineForEnding = 2;
                             break;
 
                         case 1:
-                            MaxForEnding = 2;
-                            MinForEnding = 7;
+                            StartLineForEnding = 2;
+                            EndLineForEnding = 7;
                             break;
 
                         case 2:
-                            MaxForEnding = 7;
-                            MinForEnding = 15;
+                            StartLineForEnding = 7;
+                            EndLineForEnding = 15;
                             break;
 
                         case 3:
-                            MaxForEnding = 15;
-                            MinForEnding = 20;
+                            StartLineForEnding = 15;
+                            EndLineForEnding = 20;
                             break;
 
                         case 4:
-                            MaxForEnding = 20;
-                            MinForEnding = 23;
+                            StartLineForEnding = 20;
+                            EndLineForEnding = 23;
                             break;
                     }
 
                     int plusy = 0;
-                    for (int i = MaxForEnding; i < MinForEnding; i++)
+                    for (int i = StartLineForEnding; i < EndLineForEnding; i++)
                     {
                         EndingMojiTex.ChangeUseVertexNum(i);
-                        EndingMojiTex.Draw(790, 140 + 40 * plusy, EndingMojiAlpha1);
+                        EndingMojiTex.Draw(790, 140 + 40 * plusy, EndingMojiAlpha);
                         plusy++;
                     }
 

@@ -131,24 +131,24 @@ namespace GALRENEX
             // CL17Gのみ初期化
             CL17G.InitForContentLoader();
 
-            string MapFilPath = "";
+            string DataSetPath = "";
 
             // ContentManagerとSpriteBatchなどを使うのは上のコードが実行されてからじゃないと動かない
             switch (GV.ContentUseType)
             {
                 case GV.CONTENT_USE_TYPE.RAW_DATA:
-                    MapFilPath = @"data/cbd";
+                    DataSetPath = @"data/cbd";
                     break;
 
                 case GV.CONTENT_USE_TYPE.NORMAL_XNA_DATA:
-                    MapFilPath = @"cbd";
+                    DataSetPath = @"cbd";
                     break;
 
                 default:
                     MsgBox.Show("設定されていないContent読み込み設定です");
                     break;
             }
-            CL17D.Init(MapFilPath, GV.G_Main.IsDebug());
+            CL17D.Init(DataSetPath, GV.G_Main.IsDebug());
 
             CL17C.Init();  //(1)       -※ Main functionのInitは☆の説明にかいてあるように、XNAのLoadの後にしかよばれない.
                            //                ここでは描画するタイミングがおそすぎる	

@@ -269,7 +269,7 @@ namespace GALRENEX
 				//何かしらの情報を表示している
 
 				//1,「インターフェース」では選択中の部分があるので、使いたい
-				if (CL17G.Interface_Ref.RightMode == RIGHT_INTERFACE_MODE.A_W_I_S_L)
+				if (CL17G.Interface_Ref.RightMode == MainInterface.INTERFACE_MODE_RIGHT.OPTION)
 				{
 					//マウスオンの表示メッセージ
 					string mes2 = "いいよ";

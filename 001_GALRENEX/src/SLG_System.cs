@@ -248,7 +248,7 @@ public class SLG_System : JaldaFen.Task {
                                 up += 1;
                             }
 
-                            if (GAMEGLOBAL.SDataList[i].UnitList_Set[j][k].Categoly != UnitCategoly.SAMURAI) {
+                            if (GAMEGLOBAL.SDataList[i].UnitList_Set[j][k].Categoly != CATEGOLY.STANDARD) {
                                 lev = GAMEGLOBAL.SDataList[i].MajyutuGijyutu - 20;
                                 for (int l = 0; lev > 0; l++) {
                                     if (DdUtility.GetRandomTrue(lev) == true) {
@@ -713,7 +713,7 @@ public class SLG_System : JaldaFen.Task {
         }
         if (isselectmode == false) {
             bool is_not_map_area = false;
-            if (CL17G.Interface_Ref.RightMode != MainPage.PAGE.NONE) {
+            if (CL17G.Interface_Ref.RightMode != MainInterface.INTERFACE_MODE_RIGHT.OPTION) {
                 is_not_map_area = true;
             }
             if (mou.X < 0 || mou.X > CL17G.WindowWidth || mou.Y < 0 || mou.Y > CL17G.WindowHeight) {

@@ -151,9 +151,9 @@ namespace GALRENEX
         {
             for (int i = 0; i < CL17C.NUM_SAVEDATA; ++i)
             {
-                SaveLoadData temp = SaveDataList[i];
+                SaveLoadData cur_data = SaveDataList[i];
                 SaveDataList[i].IsLatest = false;
-                if (temp.IsInit)
+                if (cur_data.IsInit)
                 {
                     continue;
                 }
@@ -163,37 +163,37 @@ namespace GALRENEX
                     if (i == j) continue;
                     SaveLoadData check_data = SaveDataList[j];
                     if (check_data.IsInit) continue;
-                    if (temp.Year < check_data.Year)
+                    if (cur_data.Year < check_data.Year)
                     {
                         IsDataLatest = false;
                         break;
                     }
-                    if (temp.Year > check_data.Year) continue;
-                    if (temp.Month < check_data.Month)
+                    if (cur_data.Year > check_data.Year) continue;
+                    if (cur_data.Month < check_data.Month)
                     {
                         IsDataLatest = false;
                         break;
                     }
-                    if (temp.Month > check_data.Month) continue;
-                    if (temp.Date < check_data.Date)
+                    if (cur_data.Month > check_data.Month) continue;
+                    if (cur_data.Date < check_data.Date)
                     {
                         IsDataLatest = false;
                         break;
                     }
-                    if (temp.Date > check_data.Date) continue;
-                    if (temp.Hour < check_data.Hour)
+                    if (cur_data.Date > check_data.Date) continue;
+                    if (cur_data.Hour < check_data.Hour)
                     {
                         IsDataLatest = false;
                         break;
                     }
-                    if (temp.Hour > check_data.Hour) continue;
-                    if (temp.Minute < check_data.Minute)
+                    if (cur_data.Hour > check_data.Hour) continue;
+                    if (cur_data.Minute < check_data.Minute)
                     {
                         IsDataLatest = false;
                         break;
                     }
-                    if (temp.Minute > check_data.Minute) continue;
-                    if (temp.Second < check_data.Second)
+                    if (cur_data.Minute > check_data.Minute) continue;
+                    if (cur_data.Second < check_data.Second)
                     {
                         IsDataLatest = false;
                         break;
@@ -273,14 +273,13 @@ namespace GALRENEX
 
             public void LoadInitData(DdSR sr)
             {
-                string[] str_Temp = sr.ReadStringSet(1);
-                if (str_Temp[0] == "NewData")
+                string[] str_Time = sr.ReadStringSet(1);
+                if (str_Time[0] == "NewData")
                 {
                     IsInit = true;
                     return;
                 }
                 IsInit = false;
-                string[] str_Time = str_Temp;
                 Year = int.Parse(str_Time[0]);
                 Month = int.Parse(str_Time[1]);
                 Date = int.Parse(str_Time[2]);

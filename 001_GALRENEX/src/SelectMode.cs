@@ -448,7 +448,7 @@ namespace GALRENEX
 
             CursolDataNum = -1;
             int click_data = -1;
-            for (int i = 0; i < 14; i++)
+            for (int i = 0; i < CL17C.NUM_SAVEDATA; i++)
             {
                 if (DrawSaveDataParts(i, 490, 70,false) && caninput)
                 {
@@ -648,21 +648,21 @@ namespace GALRENEX
 
             string conditionstr = "";
 
-            switch((int)dr.ClearCondition)
+            switch(dr.ClearCondition)
             {
-                case 0:
+                case CLEAR_CONDITION.TURN25:
                     conditionstr = "25ターン経過時に最大勢力";
                     break;
-                case 1:
+                case CLEAR_CONDITION.TURN50:
                     conditionstr = "50ターン経過時に最大勢力";
                     break;
-                case 2:
+                case CLEAR_CONDITION.TOP:
                     conditionstr = "最大勢力かつ2位勢力と10拠点差";
                     break;
-                case 3:
+                case CLEAR_CONDITION.HALF:
                     conditionstr = "半数拠点の占拠";
                     break;
-                case 4:
+                case CLEAR_CONDITION.ALL:
                     conditionstr = "全拠点の占拠";
                     break;
 

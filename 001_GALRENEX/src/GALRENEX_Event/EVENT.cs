@@ -1,6 +1,6 @@
 namespace GALRENEX.GALRENEX_Event
 {
-    //敵思考が探すアクション（値は ACTION の行番号。SLG_System の Naisei/UnitAction/HeishiFunc と HeishiData.DamageFunc の処理から）
+    //敵思考が探すアクション（値は ACTION の行番号）
     public enum EVENT
     {
         Ha_TAXBREAK = 0,        //町開発（資金収入）

@@ -8,15 +8,13 @@ namespace JaldaFen
 		
 		
 		// 座標中心の取得
-		public  int GetCnter_X()
+		public  int GetCenter_X()
 		{
-			int g_center = GV.G_Main.Window_Width/2;
-			return g_center;
+			return GV.G_Main.Window_Width/2;
 		}
 		public int GetCenter_Y()
 		{
-			int g_center = GV.G_Main.Window_Height/2;
-			return g_center;
+			return GV.G_Main.Window_Height/2;
 		}
 		
 		
@@ -24,13 +22,11 @@ namespace JaldaFen
 		// テクスチャの座標を求める
 		public int GetCenter_X(int tex_width)
 		{
-			int ddd = GV.G_Main.Window_Width/2 - tex_width/2;
-			return ddd;
+			return GV.G_Main.Window_Width/2 - tex_width/2;
 		}
 		public int GetCenter_Y(int tex_height)
 		{
-			int ddd = GV.G_Main.Window_Height/2 - tex_height/2;
-			return ddd;
+			return GV.G_Main.Window_Height/2 - tex_height/2;
 		}
 
 

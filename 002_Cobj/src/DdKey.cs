@@ -75,7 +75,7 @@ namespace JaldaFen
             {
                 if (Key_Time[i] > time)
                 {
-                    float gradient = (((float)time - Key_Time[i - 1]) / (Key_Time[i] - Key_Time[i - 1]));
+                    float gradient = ((time - Key_Time[i - 1]) / (Key_Time[i] - Key_Time[i - 1]));
                     return Key_Value[i - 1] + (Key_Value[i] - Key_Value[i - 1]) * gradient;
                 }
             }

@@ -47,10 +47,10 @@ namespace JaldaFen
 
         public void SetVertex(int vertnum, int u_start, int v_start)
         {
-            S_Vert[vertnum].X = (float)(u_start / 1024.0f);
-            S_Vert[vertnum].Y = (float)(v_start / 1024.0f);
-            E_Vert[vertnum].X = (float)((u_start + Cut_Width) / 1024.0f);
-            E_Vert[vertnum].Y = (float)((v_start + Cut_Height) / 1024.0f);
+            S_Vert[vertnum].X = u_start / 1024.0f;
+            S_Vert[vertnum].Y = v_start / 1024.0f;
+            E_Vert[vertnum].X = (u_start + Cut_Width) / 1024.0f;
+            E_Vert[vertnum].Y = (v_start + Cut_Height) / 1024.0f;
         }
 
         public void Draw(int vert, int x, int y, int alpha)
@@ -454,10 +454,10 @@ namespace JaldaFen
             //ここまでスプライトバッチの処理変更
             /////////////////////////////////////////////////////
 
-            BaseTexCutArea[0].X = (int)call.Params.DrawArea.X;
-            BaseTexCutArea[0].Y = (int)call.Params.DrawArea.Y;
-            BaseTexCutArea[0].Width = (int)call.Params.DrawArea.Width;
-            BaseTexCutArea[0].Height = (int)call.Params.DrawArea.Height;
+            BaseTexCutArea[0].X = call.Params.DrawArea.X;
+            BaseTexCutArea[0].Y = call.Params.DrawArea.Y;
+            BaseTexCutArea[0].Width = call.Params.DrawArea.Width;
+            BaseTexCutArea[0].Height = call.Params.DrawArea.Height;
 
             float cutsize_x = (float)call.Params.DrawArea.Width / BaseTexCutArea[call.Params.UseVertNum].Width;
             float cutsize_y = (float)call.Params.DrawArea.Height / BaseTexCutArea[call.Params.UseVertNum].Height;

@@ -266,8 +266,7 @@ namespace JaldaFen
             cd = list.ToArray();
             data = new string(cd);
 
-            string[] split_str = data.Split('@');
-            return split_str;
+            return data.Split('@');
         }
     }
 
@@ -374,7 +373,7 @@ namespace JaldaFen
         {
             string temp_data = null;
 
-            List<string> temp_data2 = new List<string>();
+            List<string> lines = new List<string>();
 
             CurLineNum = -1;
 
@@ -419,9 +418,9 @@ namespace JaldaFen
             {
                 while (true)
                 {
-                    string temp_charout = SR.ReadLine();
-                    if (temp_charout != null)
-                        temp_data2.Add(temp_charout);
+                    string line = SR.ReadLine();
+                    if (line != null)
+                        lines.Add(line);
                     else
                         break;
                 }
@@ -430,8 +429,7 @@ namespace JaldaFen
             {
                 //記事データ読み込みの場合
                 temp_data = temp_data.Replace("\r\n", "$");
-                string[] temp_data3 = temp_data.Split('$');
-                temp_data2 = new List<string>(temp_data3);
+                lines = new List<string>(temp_data.Split('$'));
                 temp_data = null;
             }
 
@@ -443,11 +441,11 @@ namespace JaldaFen
             while (true)
             {
                 count++;
-                if (count == temp_data2.Count)
+                if (count == lines.Count)
                 {
                     break;
                 }
-                temp_data = temp_data2[count];
+                temp_data = lines[count];
                 //コメントアウトの処理を入れる
                 if (isskip_comment)
                 {
@@ -533,9 +531,8 @@ namespace JaldaFen
                 return null;
             }
 
-            string[] val = AllData[CurLineNum].Split(Kugiri);
 
-            return val;
+            return AllData[CurLineNum].Split(Kugiri);
         }
 
         /// <summary>

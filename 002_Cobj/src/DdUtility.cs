@@ -44,13 +44,12 @@ namespace JaldaFen
         //配列の中に挿入したい値があるかどうかを探す関数(-1でなければ範囲内)
         public static int IsExistNumInAllay(int num, List<int> list)
         {
-            int j = -1;
             for (int i = 0; i < list.Count; i++)
             {
                 if (list[i] == num)
                     return i;
             }
-            return j;
+            return -1;
         }
 
         //与えられた整数の桁数を返す
@@ -58,8 +57,7 @@ namespace JaldaFen
         {
             if (num == 0)
                 return 1;
-            int digits = (int)Math.Log10(Math.Abs(num)) + 1;
-            return digits;
+            return (int)Math.Log10(Math.Abs(num)) + 1;
         }
 
         //昇順・降順で整数をソートする

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
-using Framework = Microsoft.Xna.Framework;
 
 namespace JaldaFen
 {
@@ -29,16 +28,16 @@ namespace JaldaFen
             }
         }
 
-        public BUTTONSTATUS GetStatus(bool syuosai)
+        public BUTTONSTATUS GetStatus(bool syousai)
         {
             /*
-             * syuosaiがfalseなら
+             * syousaiがfalseなら
              * ON OFF の判定しか返さない
              * 
              */
             BUTTONSTATUS ans = BUTTONSTATUS.OFF;
 
-            if(syuosai == false)
+            if(syousai == false)
             {
                 //ON OFFの判定しか返さない
                 if (CurrentStatus == BUTTONSTATUS.ON) ans = BUTTONSTATUS.ON;
@@ -159,37 +158,36 @@ namespace JaldaFen
 
             #region[キーボード取得]
 
-            if (CurrentKeyState.IsKeyDown(Keys.Up)) Input[0] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.Down)) Input[1] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.Up)) Input[(int)KEYBOARDDATA.UP] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.Down)) Input[(int)KEYBOARDDATA.DOWN] = true;
 
-            if (CurrentKeyState.IsKeyDown(Keys.Right)) Input[2] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.Left)) Input[3] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.Right)) Input[(int)KEYBOARDDATA.RIGHT] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.Left)) Input[(int)KEYBOARDDATA.LEFT] = true;
 
-            if (CurrentKeyState.IsKeyDown(Keys.Back)) Input[4] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.Space)) Input[5] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.Back)) Input[(int)KEYBOARDDATA.BACK_SPACE] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.Space)) Input[(int)KEYBOARDDATA.SPACE] = true;
 
-            if (CurrentKeyState.IsKeyDown(Keys.Z)) Input[6] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.X)) Input[7] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.Z)) Input[(int)KEYBOARDDATA.Z] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.X)) Input[(int)KEYBOARDDATA.X] = true;
 
-            if (CurrentKeyState.IsKeyDown(Keys.A)) Input[9] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.B)) Input[10] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.C)) Input[8] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.A)) Input[(int)KEYBOARDDATA.A] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.B)) Input[(int)KEYBOARDDATA.B] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.C)) Input[(int)KEYBOARDDATA.C] = true;
 
-            if (CurrentKeyState.IsKeyDown(Keys.D)) Input[11] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.E)) Input[12] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.F)) Input[13] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.G)) Input[14] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.H)) Input[15] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.I)) Input[16] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.J)) Input[17] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.S)) Input[18] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.Q)) Input[19] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.W)) Input[20] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.D)) Input[(int)KEYBOARDDATA.D] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.E)) Input[(int)KEYBOARDDATA.E] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.F)) Input[(int)KEYBOARDDATA.F] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.G)) Input[(int)KEYBOARDDATA.G] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.H)) Input[(int)KEYBOARDDATA.H] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.I)) Input[(int)KEYBOARDDATA.I] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.J)) Input[(int)KEYBOARDDATA.J] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.S)) Input[(int)KEYBOARDDATA.S] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.Q)) Input[(int)KEYBOARDDATA.Q] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.W)) Input[(int)KEYBOARDDATA.W] = true;
 
-            if (CurrentKeyState.IsKeyDown(Keys.E)) Input[12] = true;
-            if (CurrentKeyState.IsKeyDown(Keys.V)) Input[21] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.V)) Input[(int)KEYBOARDDATA.V] = true;
 
-            if (CurrentKeyState.IsKeyDown(Keys.F1)) Input[22] = true;
+            if (CurrentKeyState.IsKeyDown(Keys.F1)) Input[(int)KEYBOARDDATA.F1] = true;
 
             #endregion
 
@@ -454,7 +452,7 @@ namespace JaldaFen
         }
 
         //オリジナルカーソルを使うか
-        public void SetIsUseOrogCursol(bool isuse)
+        public void SetIsUseOrigCursol(bool isuse)
         {
             IsUseOrigCursol = isuse;
             if(!IsUseOrigCursol)
@@ -523,7 +521,7 @@ namespace JaldaFen
         private Microsoft.Xna.Framework.Plane CalcPlane(Microsoft.Xna.Framework.Vector3 va, Microsoft.Xna.Framework.Vector3 vb, Microsoft.Xna.Framework.Vector3 vc)
         {
             MsgBox.Show("未実装です：CalcPlane()");
-            return new Framework.Plane();
+            return new Microsoft.Xna.Framework.Plane();
         }
 
         //カーソルとオブジェクトの衝突判定
@@ -554,7 +552,6 @@ namespace JaldaFen
 
             if (IsCursolCrossObject(vec))
             {
-                point = new Framework.Vector3();
                 point = GetCrossPointMouseAndObject(vec[0], vec[1],vec[2]);
          
                 return true;
@@ -566,7 +563,6 @@ namespace JaldaFen
                 vec[2] = square[2];
                 if (IsCursolCrossObject(vec))
                 {
-                    point = new Framework.Vector3();
                     point = GetCrossPointMouseAndObject(vec[0], vec[1], vec[2]);
                   
 
@@ -599,8 +595,7 @@ namespace JaldaFen
         //変換
         private Microsoft.Xna.Framework.Vector3 Convert(Microsoft.Xna.Framework.Vector4 a)
         {
-            Microsoft.Xna.Framework.Vector3 v = new Framework.Vector3(a.X, a.Y, a.Z);
-            return v;
+            return new Microsoft.Xna.Framework.Vector3(a.X, a.Y, a.Z);
         }
 
         //視錐台に注目オブジェクトがあるか

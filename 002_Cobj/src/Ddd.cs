@@ -25,7 +25,7 @@ public class TaskManager
 		TopTask = new TopTask();
 		TopTask.Type = TaskType.SYSTEM;
 		TopTask.State = TaskState.SYSTEM;
-		TopTask.Prio = 0;
+		TopTask.Prio = (int)TaskPrio.SYSTEM_TOP;
 		TopTask.PrevTask = null;
 
 		numTask++;
@@ -33,7 +33,7 @@ public class TaskManager
 		TailTask = new TailTask();
 		TailTask.Type = TaskType.SYSTEM;
 		TailTask.State = TaskState.SYSTEM;
-		TailTask.Prio = 6;
+		TailTask.Prio = (int)TaskPrio.SYSTEM_TAIL;
 		TailTask.PrevTask = TopTask;
 		TailTask.NextTask = null;
 
@@ -201,7 +201,6 @@ public class TaskManager
 		Task	task = TopTask;
 		Task	next;
 
-		task = TopTask;
 		while( task != null )
 		{
 			next = task.NextTask;
@@ -462,25 +461,25 @@ public class DdGage : IDisposable
 	{  
 	    int cur_width = (int)((CurrentNum / MaxNum) * MaxWidth);
 
-		int	pi_po = 0;
-		int paiasu = 1;
+		int	drawn_width = 0;
+		int divisor = 1;
 		while(true)
 		{
 			 if( cur_width >= 1024 ) MsgBox.Show( "ゲージサイズが大きすぎます:DdGage::Draw()" );
-			if( cur_width - pi_po == 0 ) return;
+			if( cur_width - drawn_width == 0 ) return;
 
-			if( (cur_width - pi_po) < (1024 / paiasu) )
+			if( (cur_width - drawn_width) < (1024 / divisor) )
 			{
-				paiasu *= 2;
+				divisor *= 2;
 			}
 			else
 			{
-				GageTex.ChangeSize( 1024/paiasu , -1 );
-				GageTex.ChangePosition( X + pi_po , Y );
+				GageTex.ChangeSize( 1024/divisor , -1 );
+				GageTex.ChangePosition( X + drawn_width , Y );
 				GageTex.Draw(Alpha);
 
-				pi_po += (1024/paiasu);
-				if( paiasu > 1 ) paiasu *= 2;//1024ずつは残りが1024未満になるまで続ける
+				drawn_width += (1024/divisor);
+				if( divisor > 1 ) divisor *= 2;//1024ずつは残りが1024未満になるまで続ける
 			}
 		}
 	}
@@ -539,7 +538,7 @@ public class DdGage : IDisposable
 	{
 		float	cur_po_x_fix = cur_po.X - X;
 
-		float	bairitsu = (cur_po_x_fix / (float)MaxWidth);
+		float	bairitsu = (cur_po_x_fix / MaxWidth);
 
 		return (int)(MaxNum * bairitsu);
 	}
@@ -750,7 +749,7 @@ public class DdButton : IDisposable
 		if( bs == ButtonStatus.NORMAL )
 		{
 			CurrentStatus = bs;
-			ButtonGraph.ChangeUseVertexNum(0);
+			ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NORMAL);
 		}
 
 		if( bs != ButtonStatus.NORMAL ) CurrentStatus = bs;
@@ -760,30 +759,29 @@ public class DdButton : IDisposable
 
 	public Point GetCenterPoint()
 	{
-		Point	po = new Point(Posi_X + (Button_Width/2) , Posi_Y + (Button_Height/2));
-		return po;
+		return new Point(Posi_X + (Button_Width/2) , Posi_Y + (Button_Height/2));
 	}
 
 	public void OnlyDraw()
 	{
-		if( CurrentStatus == ButtonStatus.NOUSE_0 ) ButtonGraph.ChangeUseVertexNum(5);
-		else if( CurrentStatus == ButtonStatus.NOUSE_1 ) ButtonGraph.ChangeUseVertexNum(6);
-		else if( CurrentStatus == ButtonStatus.SELECTED ) ButtonGraph.ChangeUseVertexNum(8);
+		if( CurrentStatus == ButtonStatus.NOUSE_0 ) ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NOUSE_0);
+		else if( CurrentStatus == ButtonStatus.NOUSE_1 ) ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NOUSE_1);
+		else if( CurrentStatus == ButtonStatus.SELECTED ) ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.SELECTED);
 		else if( CurrentStatus == ButtonStatus.NOTSELECTED )
 		{
-			if( NoUseNum == 0 ) ButtonGraph.ChangeUseVertexNum(5);
-			else if( NoUseNum == 1 ) ButtonGraph.ChangeUseVertexNum(6);
+			if( NoUseNum == 0 ) ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NOUSE_0);
+			else if( NoUseNum == 1 ) ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NOUSE_1);
 			else
 			{
 				switch( CurrentNormalMode )
 				{
-				case 0 : ButtonGraph.ChangeUseVertexNum(0); break;
-				case 1 : ButtonGraph.ChangeUseVertexNum(1); break;
-				case 2 : ButtonGraph.ChangeUseVertexNum(2); break;
+				case 0 : ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NORMAL); break;
+				case 1 : ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NORMAL2); break;
+				case 2 : ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NORMAL3); break;
 				}
 			}
 		}
-		else ButtonGraph.ChangeUseVertexNum(0);
+		else ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NORMAL);
 
 		ButtonGraph.Draw(Alpha);
     }
@@ -915,19 +913,19 @@ public class DdButton : IDisposable
 		{
 			if( NoUseNum == 0 )
 			{
-				ButtonGraph.ChangeUseVertexNum(5);
+				ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NOUSE_0);
 				bs = ButtonStatus.NOUSE_0;
 			}
 			else if( NoUseNum == 1 )
 			{
-				ButtonGraph.ChangeUseVertexNum(6);
+				ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NOUSE_1);
 				bs = ButtonStatus.NOUSE_1;
 			}
 		}
 		//選択肢専用
 		else if( CurrentStatus == ButtonStatus.SELECTED )
 		{
-			ButtonGraph.ChangeUseVertexNum(8);
+			ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.SELECTED);
 			bs = ButtonStatus.SELECTED;
 		}
 		//選択肢専用
@@ -935,18 +933,18 @@ public class DdButton : IDisposable
 		{
 			if( NoUseNum == 0 )
 			{
-				ButtonGraph.ChangeUseVertexNum(5);
+				ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NOUSE_0);
 				bs = ButtonStatus.NOUSE_0;
 			}
 			else if( NoUseNum == 1 )
 			{
-				ButtonGraph.ChangeUseVertexNum(6);
+				ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NOUSE_1);
 				bs = ButtonStatus.NOUSE_1;
 			}
 			else
 			{
 				MsgBox.Show("未定義のNoUseNum番号です");
-				ButtonGraph.ChangeUseVertexNum(5);
+				ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NOUSE_0);
 				bs = ButtonStatus.NOUSE_0;
 			}
 		}
@@ -961,23 +959,23 @@ public class DdButton : IDisposable
 			case BUTTONSTATUS.OFF :
 				if( IsSmartPhone )
 				{
-					ButtonGraph.ChangeUseVertexNum(0);
+					ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NORMAL);
 					bs = ButtonStatus.NORMAL;
 				}
 				else
 				{
-					ButtonGraph.ChangeUseVertexNum(3);
+					ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.ON);
 					bs = ButtonStatus.ON;
 				}
 				break;
 			case BUTTONSTATUS.ON :
-				ButtonGraph.ChangeUseVertexNum(4);
+				ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.DOWN);
 				bs = ButtonStatus.DOWN ;
 				break;
 			case BUTTONSTATUS.LEFT :
 				if( CurrentStatus == ButtonStatus.DOWN )
 				{
-					ButtonGraph.ChangeUseVertexNum(4);
+					ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.DOWN);
 					//追加判定
 					//判定は入力を判定するタイミングの精度によって起こるかもしれない誤動作防止判定
 					//マウスカーソルがボタンの上を移動し始めて、すぐ次のタイミングで判定するので、条件を複数付けても誤差はほとんどない
@@ -991,13 +989,13 @@ public class DdButton : IDisposable
 				}
 				else
 				{
-					ButtonGraph.ChangeUseVertexNum(3);
+					ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.ON);
 					bs = ButtonStatus.ON;
 					break;
 				}
 				break;
 			case BUTTONSTATUS.PUSH :
-				ButtonGraph.ChangeUseVertexNum(4);
+				ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.DOWN);
 				bs = ButtonStatus.DOWN ;
 				break;
 			default :	MsgBox.Show("この状態は未実装です:DdButton:GetButtonStatus");	break;
@@ -1007,9 +1005,9 @@ public class DdButton : IDisposable
 		{
 			switch( CurrentNormalMode )
 			{
-			case 0: ButtonGraph.ChangeUseVertexNum(0); CurInterfaceTexNum = 0; break;
-			case 1: ButtonGraph.ChangeUseVertexNum(1); CurInterfaceTexNum = 1; break;
-			case 2: ButtonGraph.ChangeUseVertexNum(2); CurInterfaceTexNum = 2; break;
+			case 0: ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NORMAL); CurInterfaceTexNum = 0; break;
+			case 1: ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NORMAL2); CurInterfaceTexNum = 1; break;
+			case 2: ButtonGraph.ChangeUseVertexNum((int)ButtonStatus.NORMAL3); CurInterfaceTexNum = 2; break;
 	}
 
 			bs = ButtonStatus.NORMAL;
@@ -1209,18 +1207,15 @@ public class TexData : IDisposable
 			}
 		}
 
-		Vector2 DrawStartpound; 
-		DrawStartpound.X= pa.DrawStartPosi.X;
-		DrawStartpound.Y= pa.DrawStartPosi.Y;
 
 		//描画の大きさと、区切られた範囲
-		float paiasu1 = (float)pa.DrawArea.Width / (float)vdata.BaseTexCutArea[pa.UseVertNum].Width;
-		float paiasu2 = (float)pa.DrawArea.Height / (float)vdata.BaseTexCutArea[pa.UseVertNum].Height;
+		float scale_x = (float)pa.DrawArea.Width / (float)vdata.BaseTexCutArea[pa.UseVertNum].Width;
+		float scale_y = (float)pa.DrawArea.Height / (float)vdata.BaseTexCutArea[pa.UseVertNum].Height;
 
 		Vector2 SizeChange_Vector2;
 		SizeChange_Vector2 = Vector2.One;
-		SizeChange_Vector2.X = paiasu1 * pa.DrawSize.X;
-		SizeChange_Vector2.Y = paiasu2 * pa.DrawSize.Y;
+		SizeChange_Vector2.X = scale_x * pa.DrawSize.X;
+		SizeChange_Vector2.Y = scale_y * pa.DrawSize.Y;
 
 		//取り出す際の、切りだし位置
 		Rectangle RecArea = vdata.BaseTexCutArea[pa.UseVertNum];
@@ -1233,7 +1228,7 @@ public class TexData : IDisposable
 		GV.P_Timer.BaseDdMain.SpriteBatch.Draw(
 
 		  Tex,
-		  DrawStartpound,							//オブジェクトの座標、第２引数
+		  pa.DrawStartPosi,							//オブジェクトの座標、第２引数
 		  RecArea,				//どの範囲の画像を描画するか
 		  pa.TexColor,							//Colorは(0～255 , 0～255 , 0～255 , 0～255)
 		  pa.RoteRadius ,						//角度

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading.Tasks;
 
 namespace JaldaFen
 {
@@ -86,7 +85,7 @@ namespace JaldaFen
 
             //初期タスクをタスクシステムに登録する
             TaskManager.Init();
-            TaskManager.Add(first_task, TaskType.SYSTEM, 1);
+            TaskManager.Add(first_task, TaskType.SYSTEM, (int)TaskPrio.SYSTEM_INIT);
         }
 
         //grobal変数を作る
@@ -94,7 +93,7 @@ namespace JaldaFen
         {
             //grobal変数を生成する
             GV.Init(this);
-            GV.G_Main.RenderTD_Master = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(GraphicsDevice, (int)(GV.G_Main.Window_Width), (int)(GV.G_Main.Window_Height));
+            GV.G_Main.RenderTD_Master = new Microsoft.Xna.Framework.Graphics.RenderTarget2D(GraphicsDevice, GV.G_Main.Window_Width, GV.G_Main.Window_Height);
             DrawCallList_2D = new List<DrawCall>();
             DrawCallList_3D = new List<DrawCall>();
             DrawCallList_2D_TexRender = new List<DrawCall>();
@@ -125,7 +124,6 @@ namespace JaldaFen
                     else GV.G_Main.SystemTexture[i] = null;
                 }
             }
-            Microsoft.Xna.Framework.Graphics.SpriteFont[] tempfontlist = new Microsoft.Xna.Framework.Graphics.SpriteFont[3];
         }
 
         //コンテンツをアンロードする
@@ -149,8 +147,6 @@ namespace JaldaFen
             //ブレンド方法の宣言
             Microsoft.Xna.Framework.Graphics.BlendState tempblend_compsite = Microsoft.Xna.Framework.Graphics.BlendState.NonPremultiplied;
 
-            //カメラ関連
-            Microsoft.Xna.Framework.Matrix tempViewProjMatrix = MatView * MatProj;
 
             //タスクシステムループ処理
             TaskManager.Loop();
@@ -315,18 +311,18 @@ namespace JaldaFen
         public void SetCameraAngleParam(float y)
         {
             //転換前の情報を書き出す
-            Microsoft.Xna.Framework.Vector3 tempvec = CameraParam[1] - CameraParam[0];
-            float temp = tempvec.Length();
+            Microsoft.Xna.Framework.Vector3 view_vec = CameraParam[1] - CameraParam[0];
+            float distance = view_vec.Length();
 
             //（カメラの座標）．転換行列----（注視点）
-            Microsoft.Xna.Framework.Vector3 temp2 = Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Normalize(tempvec), Microsoft.Xna.Framework.Matrix.CreateRotationY((y)));
+            Microsoft.Xna.Framework.Vector3 new_view_vec = Microsoft.Xna.Framework.Vector3.TransformNormal(Microsoft.Xna.Framework.Vector3.Normalize(view_vec), Microsoft.Xna.Framework.Matrix.CreateRotationY((y)));
 
             //距離ベクトルを取得する
-            temp2.X *= temp;
-            temp2.Y *= temp;
-            temp2.Z *= temp;
+            new_view_vec.X *= distance;
+            new_view_vec.Y *= distance;
+            new_view_vec.Z *= distance;
 
-            CameraParam[1] = temp2 + CameraParam[0];
+            CameraParam[1] = new_view_vec + CameraParam[0];
 
             //ビュー実行列を取得する
             MatView = Microsoft.Xna.Framework.Matrix.CreateLookAt(CameraParam[0], CameraParam[1], new Microsoft.Xna.Framework.Vector3(0.0f, 1.0f, 0.0f));
@@ -366,10 +362,8 @@ namespace JaldaFen
             try
             {
                 GV.P_Shader.EffectData = new List<Microsoft.Xna.Framework.Graphics.Effect>();
-                Microsoft.Xna.Framework.Graphics.Effect temp = Content.Load<Microsoft.Xna.Framework.Graphics.Effect>("shade/NormalMesh");
-                GV.P_Shader.EffectData.Add(temp);
-                Microsoft.Xna.Framework.Graphics.Effect temp2 = Content.Load<Microsoft.Xna.Framework.Graphics.Effect>("shade/SkinMesh");
-                GV.P_Shader.EffectData.Add(temp2);
+                GV.P_Shader.EffectData.Add(Content.Load<Microsoft.Xna.Framework.Graphics.Effect>("shade/NormalMesh"));
+                GV.P_Shader.EffectData.Add(Content.Load<Microsoft.Xna.Framework.Graphics.Effect>("shade/SkinMesh"));
             }
             catch
             {

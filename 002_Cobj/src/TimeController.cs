@@ -30,9 +30,9 @@ namespace JaldaFen
         }
 
         //DeltaTimeを調べる
-        public double GetDeltaTime(bool istimerate)
+        public double GetDeltaTime(bool ismain)
         {
-            if (istimerate)
+            if (ismain)
                 return DeltaTime * TimeRate[0];
             else
                 return DeltaTime * TimeRate[1];

@@ -180,12 +180,11 @@ namespace JaldaFen_SECOND
 		//これに入る前にテクスチャ座標、座標、カラーを要求していること//
 		public bool Draw(int x,int y,int frame)
 		{
-			int aa = frame;
-			if (this.MaxFrame <= aa) return true;
+			if (this.MaxFrame <= frame) return true;
 
 			for (int i=0;i< this.DrawObj.Count;i++)
 			{
-				this.DrawObj[i].Draw(aa,x,y);
+				this.DrawObj[i].Draw(frame,x,y);
 			}
 
 			return false;
@@ -194,12 +193,11 @@ namespace JaldaFen_SECOND
 		//描画直接アルファ指定//
 		public bool Draw(int x, int y, int frame,float alpha)
 		{
-			int aa = frame;
-			if (this.MaxFrame <= aa) return true;
+			if (this.MaxFrame <= frame) return true;
 
 			for (int i = 0; i < this.DrawObj.Count; i++)
 			{
-				this.DrawObj[i].Draw(aa, x, y,alpha);
+				this.DrawObj[i].Draw(frame, x, y,alpha);
 			}
 
 			return false;
@@ -255,97 +253,97 @@ namespace JaldaFen_SECOND
 				this.Col = col;
 			}
 
-			public void Draw(int cur_frame_aa,int x,int y)
+			public void Draw(int cur_frame,int x,int y)
 			{
-				int aa_2 = -1;
+				int local_frame = -1;
 				int vert_num = -1;
 				int tex_num = 0;
 
 				//開始処理//
-				if (cur_frame_aa >= this.StartFrame)
+				if (cur_frame >= this.StartFrame)
 				{
-					aa_2 = cur_frame_aa-this.StartFrame;
+					local_frame = cur_frame-this.StartFrame;
 
-					tex_num = aa_2 / this.BaseGra.VertNumInOneTex;
-					vert_num = aa_2 % this.BaseGra.VertNumInOneTex;
+					tex_num = local_frame / this.BaseGra.VertNumInOneTex;
+					vert_num = local_frame % this.BaseGra.VertNumInOneTex;
 				}
 		
 				//描画しない条件なら//
-				if (aa_2 == -1) return;
-				if (aa_2 > this.EndFrame) return;
+				if (local_frame == -1) return;
+				if (local_frame > this.EndFrame) return;
 
 				//描画する条件(描画中)//
-				int a = 255;
+				int alpha = 255;
 				//テイント処理//
 				//フェードイン//
 				if (this.Fadein_End_Frame!=0)
 				{
-					if (aa_2 < this.Fadein_End_Frame)
+					if (local_frame < this.Fadein_End_Frame)
 					{
-						float f = (float)(aa_2+1)/ (float)(this.Fadein_End_Frame+1);
-						a = (int)(a * f);
+						float f = (float)(local_frame+1)/ (float)(this.Fadein_End_Frame+1);
+						alpha = (int)(alpha * f);
 					}
 				}//フェードアウト//
 				if (this.Fadeout_Start_Frame != this.EndFrame)
 				{
-					if(aa_2 > this.Fadeout_Start_Frame)
+					if(local_frame > this.Fadeout_Start_Frame)
 					{
-						float f = (float)(this.EndFrame-aa_2 +1)/ (float)(this.EndFrame - this.Fadeout_Start_Frame+1);
-						a = (int)(a * f);
+						float f = (float)(this.EndFrame-local_frame +1)/ (float)(this.EndFrame - this.Fadeout_Start_Frame+1);
+						alpha = (int)(alpha * f);
 					}
 				}
 
 				///内板ポリゴン描写処理///
 				this.BaseGra.Tex[tex_num].SetTexColor((int)this.Col.R, (int)this.Col.G, (int)this.Col.B);
 				this.BaseGra.Tex[tex_num].ChangeUseVertexNum(vert_num);
-				this.BaseGra.Tex[tex_num].Draw(this.Posi_X + x, this.Posi_Y + y, a);
+				this.BaseGra.Tex[tex_num].Draw(this.Posi_X + x, this.Posi_Y + y, alpha);
 
 			}
 
-			public void Draw(int cur_frame_aa, int x, int y,float alpha_ext)
+			public void Draw(int cur_frame, int x, int y,float alpha_ext)
 			{
-				int aa_2 = -1;
+				int local_frame = -1;
 				int vert_num = -1;
 				int tex_num = 0;
 
 				//開始処理//
-				if (cur_frame_aa >= this.StartFrame)
+				if (cur_frame >= this.StartFrame)
 				{
-					aa_2 = cur_frame_aa - this.StartFrame;
+					local_frame = cur_frame - this.StartFrame;
 
-					tex_num = aa_2 / this.BaseGra.VertNumInOneTex;
-					vert_num = aa_2 % this.BaseGra.VertNumInOneTex;
+					tex_num = local_frame / this.BaseGra.VertNumInOneTex;
+					vert_num = local_frame % this.BaseGra.VertNumInOneTex;
 				}
 
 				//描画しない条件なら//
-				if (aa_2 == -1) return;
-				if (aa_2 > this.EndFrame) return;
+				if (local_frame == -1) return;
+				if (local_frame > this.EndFrame) return;
 
 				//描画する条件(描画中)//
-				int a = (int)alpha_ext;
+				int alpha = (int)alpha_ext;
 				//テイント処理//
 				//フェードイン//
 				if (this.Fadein_End_Frame != 0)
 				{
-					if (aa_2 < this.Fadein_End_Frame)
+					if (local_frame < this.Fadein_End_Frame)
 					{
-						float f = (float)(aa_2 + 1) / (float)(this.Fadein_End_Frame + 1);
-						a = (int)(a * f);
+						float f = (float)(local_frame + 1) / (float)(this.Fadein_End_Frame + 1);
+						alpha = (int)(alpha * f);
 					}
 				}//フェードアウト//
 				if (this.Fadeout_Start_Frame != this.EndFrame)
 				{
-					if (aa_2 > this.Fadeout_Start_Frame)
+					if (local_frame > this.Fadeout_Start_Frame)
 					{
-						float f = (float)(this.EndFrame - aa_2 + 1) / (float)(this.EndFrame - this.Fadeout_Start_Frame + 1);
-						a = (int)(a * f);
+						float f = (float)(this.EndFrame - local_frame + 1) / (float)(this.EndFrame - this.Fadeout_Start_Frame + 1);
+						alpha = (int)(alpha * f);
 					}
 				}
 
 				///内板ポリゴン描写処理///
 				this.BaseGra.Tex[tex_num].SetTexColor((int)this.Col.R, (int)this.Col.G, (int)this.Col.B);
 				this.BaseGra.Tex[tex_num].ChangeUseVertexNum(vert_num);
-				this.BaseGra.Tex[tex_num].Draw(this.Posi_X + x, this.Posi_Y + y, a);
+				this.BaseGra.Tex[tex_num].Draw(this.Posi_X + x, this.Posi_Y + y, alpha);
 
 			}
 		}
@@ -368,10 +366,8 @@ namespace JaldaFen_SECOND
 
 		public void SetInterface(int g_texnum,int l_x,int l_y,int s_x,int s_y,int round)
 		{
-			DsTileTex t1 = new DsTileTex(g_texnum,192,192,l_x,l_y,64,64,round);
-			this.BaseTileList[0].Add(t1);
-			DsTileTex t2 = new DsTileTex(g_texnum, 96,96, s_x, s_y,32,32, round);
-			this.BaseTileList[1].Add(t2);
+			this.BaseTileList[0].Add(new DsTileTex(g_texnum,192,192,l_x,l_y,64,64,round));
+			this.BaseTileList[1].Add(new DsTileTex(g_texnum, 96,96, s_x, s_y,32,32, round));
 		}
 
 		public DsTileTex GetTileData(int style,int width,int height)

@@ -271,7 +271,7 @@ namespace JaldaFen_SECOND
     }
 
     // タイルテクスチャ拡張 ボタン
-    // StructTexteriaインライン拡張用クラス
+    // DsTileTexインライン拡張用クラス
     public class DsTileButton : IDisposable
     {
 
@@ -461,7 +461,7 @@ namespace JaldaFen_SECOND
         public void Dispose() { }
     }
 
-    // MonoGameインライン拡張 Struct and Teriaの方との関数を網羅したもの
+    // MonoGameインライン拡張 DsTileTexの方との関数を網羅したもの
     public static class DsFunc
     {
 
@@ -746,8 +746,7 @@ namespace JaldaFen_SECOND
                 this.TexList.Add(new List<Tex2D>());
                 for (int j = 0; j < texnum_y; j++)
                 {
-                    string filename = "";
-                    filename = this.Path + "/" + namerule_before_x + i + namerule_before_y + j + ".png";
+                    string filename = this.Path + "/" + namerule_before_x + i + namerule_before_y + j + ".png";
                     if (System.IO.File.Exists(filename))
                     {
                         this.TexList[i].Add(new Tex2D(1, filename, texsize, texsize, 0, 0, texsize, texsize));

@@ -16,7 +16,6 @@ namespace JaldaFen
             if (ismaximized)WindowState = FormWindowState.Maximized;
         }
 
-        public delegate void EventFunc(object sender, EventArgs ddd);
 
         public class DdTreeView
         {
@@ -35,14 +34,14 @@ namespace JaldaFen
         }
 
         //ボタンのプロパティを作成
-        public Button SetButton(int p_x, int p_y, int width, int height, string text, EventFunc click_func)
+        public Button SetButton(int p_x, int p_y, int width, int height, string text, EventHandler click_func)
         {
             Button but = new Button();
             but.Width = width;
             but.Height = height;
             but.Location = new Point(p_x,p_y);
             but.Text = text;
-            but.Click += click_func.Invoke;
+            but.Click += click_func;
 
 
             this.Controls.Add(but);
@@ -52,7 +51,7 @@ namespace JaldaFen
         }
         //データグリッドビューのプロパティを作成
         public DataGridView SetDataGridView(int p_x, int p_y, int width, int height,int num_column,int num_row,
-            EventFunc valuechange_func)
+            EventHandler valuechange_func)
         {
             DataGridView datagridview = new DataGridView2();
 
@@ -99,7 +98,7 @@ namespace JaldaFen
         }
 
         //リストボックスのプロパティを作成
-        public ListBox SetListBox(int p_x, int p_y, int width, int height,EventFunc select_func)
+        public ListBox SetListBox(int p_x, int p_y, int width, int height,EventHandler select_func)
         {
             ListBox lb = new ListBox();
 
@@ -107,7 +106,7 @@ namespace JaldaFen
 
             lb.Width = width;
             lb.Height = height;
-            if (select_func != null) lb.Click += select_func.Invoke;
+            if (select_func != null) lb.Click += select_func;
             this.Controls.Add(lb);
 
 
@@ -115,7 +114,7 @@ namespace JaldaFen
         }
 
         //コンボビューボックスのプロパティを作成
-        public ComboBox SetComboBox(int p_x, int p_y, int width, int height,EventFunc select_func)
+        public ComboBox SetComboBox(int p_x, int p_y, int width, int height,EventHandler select_func)
         {
             ComboBox cb = new ComboBox();
 
@@ -123,7 +122,7 @@ namespace JaldaFen
             cb.Width = width;
             cb.Height = height;
             cb.DropDownStyle = ComboBoxStyle.DropDownList;
-            if (select_func != null) cb.SelectedIndexChanged += select_func.Invoke;
+            if (select_func != null) cb.SelectedIndexChanged += select_func;
             this.Controls.Add(cb);
 
 
@@ -150,16 +149,16 @@ namespace JaldaFen
         //ピクチャーボックスのプロパティを作成
         public PictureBox SetPictureBox(int p_x, int p_y, int width, int height)
         {
-            PictureBox label = new PictureBox();
+            PictureBox pb = new PictureBox();
 
-            label.Location = new Point(p_x, p_y);
+            pb.Location = new Point(p_x, p_y);
 
-            label.Width = width;
-            label.Height = height;
+            pb.Width = width;
+            pb.Height = height;
 
-            this.Controls.Add(label);
+            this.Controls.Add(pb);
 
-            return label;
+            return pb;
         }
 
     }

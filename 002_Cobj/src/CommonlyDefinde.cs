@@ -7,7 +7,7 @@ namespace JaldaFen
     {
         public const int NOCHANGE = -1;
 
-        public static Matrix ZEROMAT = Matrix.Identity;
+        public static Matrix IDENTITYMAT = Matrix.Identity;
         public static int SIZE_X = 0;
         public static int SIZE_Y = 1;
         public static int SIZE_Z = 2;

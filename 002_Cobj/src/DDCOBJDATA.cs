@@ -197,8 +197,7 @@ namespace JaldaFen
                     if (IsEffect == 1) IsEffect = 0;
                 }
             }
-            mat = ModelData.EffectData[CurrentMotionSystemNumber].GetEffectMatrix(EffectAnimKeyNum, EffectAnimTime);
-            return mat;
+            return ModelData.EffectData[CurrentMotionSystemNumber].GetEffectMatrix(EffectAnimKeyNum, EffectAnimTime);
         }
         /// <summary>
         /// モーションシステム番号(エフェクト)の管理
@@ -402,8 +401,7 @@ namespace JaldaFen
                 else
                 {
                     Matrix mat = MController.GetCalcedMatrix(frame.BoneNum) * basemat;
-                    Matrix newone = frame.MatOffset * mat;
-                    baseinst.BoneMatrix[frame.BoneNum] = newone;
+                    baseinst.BoneMatrix[frame.BoneNum] = frame.MatOffset * mat;
                     frame.CalcedMatTrans = mat;
                 }
             }
@@ -459,7 +457,6 @@ namespace JaldaFen
         {
             SetChangeAnimParam(animnum, CurrentUseAnimNum);
             MaxChangeTime = 10;
-            CurrentChangeTime = 0;
             CurrentChangeTime = 0;
         }
         /// <summary>
@@ -580,8 +577,8 @@ namespace JaldaFen
             {
                 sr.ReadString(-1);
             }
+            sr.ReadString(1);
             string str = sr.ReadString(1);
-            str = sr.ReadString(1);
             if (str != "END" && str != "}")
             {
                 //兄弟フレームが存在する
@@ -848,7 +845,7 @@ namespace JaldaFen
 
             if (IsSkin)
             {
-                foreach (EffectPass pass in GV.P_Shader.EffectData[1].CurrentTechnique.Passes)
+                foreach (EffectPass pass in GV.P_Shader.EffectData[(int)SHADER_TYPE.SKIN].CurrentTechnique.Passes)
                 {
                     pass.Apply();
                     GV.G_Main.GraphicManager.GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, nVert, 0, nFace);
@@ -856,7 +853,7 @@ namespace JaldaFen
             }
             else
             {
-                foreach (EffectPass pass in GV.P_Shader.EffectData[0].CurrentTechnique.Passes)
+                foreach (EffectPass pass in GV.P_Shader.EffectData[(int)SHADER_TYPE.NORMAL].CurrentTechnique.Passes)
                 {
                     pass.Apply();
                     GV.G_Main.GraphicManager.GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, nVert, 0, nFace);
@@ -950,18 +947,18 @@ namespace JaldaFen
             temp = sr.ReadString(1).Split(' ');//scalekey
             if (temp[0] != "ScaleKey") MsgBox.Show("LoadFrameDataForAnimation:ScaleKeyの宣言が見つかりません");
             size = sr.ReadInt(1);
-            Vector3[] temp2 = new Vector3[size];
+            Vector3[] scale_vec = new Vector3[size];
             for (int i = 0; i < size; i++)
             {
                 temp = sr.ReadString(1).Split(' ');
-                temp2[i].X = float.Parse(temp[0]);
-                temp2[i].Y = float.Parse(temp[1]);
-                temp2[i].Z = float.Parse(temp[2]);
+                scale_vec[i].X = float.Parse(temp[0]);
+                scale_vec[i].Y = float.Parse(temp[1]);
+                scale_vec[i].Z = float.Parse(temp[2]);
             }
             Key.scaleKey = new Matrix[size];
             for (int i = 0; i < size; i++)
             {
-                Key.scaleKey[i] = Matrix.CreateScale(temp2[i]);
+                Key.scaleKey[i] = Matrix.CreateScale(scale_vec[i]);
             }
             //数値を飛ばす
             sr.ReadString(1);
@@ -969,19 +966,19 @@ namespace JaldaFen
             temp = sr.ReadString(1).Split(' ');//transkey
             if (temp[0] != "TransKey") MsgBox.Show("LoadFrameDataForAnimation:TransKeyの宣言が見つかりません");
             size = sr.ReadInt(1);
-            Vector3[] temp3 = new Vector3[size];
+            Vector3[] posi_vec = new Vector3[size];
             for (int i = 0; i < size; i++)
             {
                 temp = sr.ReadString(1).Split(' ');
-                temp3[i].X = float.Parse(temp[0]);
-                temp3[i].Y = float.Parse(temp[1]);
-                temp3[i].Z = float.Parse(temp[2]);
-                if (IsBone == false) temp3[i].Z *= -1;//ボーンじゃなかったら-;
+                posi_vec[i].X = float.Parse(temp[0]);
+                posi_vec[i].Y = float.Parse(temp[1]);
+                posi_vec[i].Z = float.Parse(temp[2]);
+                if (IsBone == false) posi_vec[i].Z *= -1;//ボーンじゃなかったら-;
             }
             Key.posiKey = new Matrix[size];
             for (int i = 0; i < size; i++)
             {
-                Key.posiKey[i] = Matrix.CreateTranslation(temp3[i]);
+                Key.posiKey[i] = Matrix.CreateTranslation(posi_vec[i]);
             }
             //数値を飛ばす
             sr.ReadString(2);

@@ -235,13 +235,6 @@ namespace JaldaFen
 
         //データパーツ-データ大分類------------------------
 
-        //データ大分類の総数を確認
-
-        public int GetData_L_Num(int format_num)
-        {
-            return DataFormat[format_num].Data_L.Count;
-        }
-
         //データ大分類を追加
         public void ADdData_L(int format_num)
         {
@@ -264,8 +257,7 @@ namespace JaldaFen
             {
                 for (int i = 0; i < GetFormatPartNum(format_num); i++)
                 {
-                    string gettar = GetData_S(format_num, tar_datal, i, j);
-                    SetData_S(format_num, data_num, i, j, gettar);
+                    SetData_S(format_num, data_num, i, j, GetData_S(format_num, tar_datal, i, j));
                 }
             }
 
@@ -453,8 +445,7 @@ namespace JaldaFen
                     sw.Write(InitPartParam[i]);
                     sw.Write(ColumnWidth[i]);
                     //改行が \n だけ (Mono の TextBox) でも @ にする
-                    string editstring = Comment[i].Replace("\r\n", "@").Replace("\n", "@");
-                    sw.Write(editstring);
+                    sw.Write(Comment[i].Replace("\r\n", "@").Replace("\n", "@"));
 
                 }
 
@@ -476,9 +467,7 @@ namespace JaldaFen
                     SubFormatPartType.Add((SUBFORMAT)sr.ReadInt(1));
                     InitPartParam.Add(sr.ReadString(1));
                     ColumnWidth.Add(sr.ReadInt(1));
-                    string num = sr.ReadString(1);
-                    string str = num.Replace("@", "\r\n");
-                    Comment.Add(str);
+                    Comment.Add(sr.ReadString(1).Replace("@", "\r\n"));
                 }
 
                 if (sr.ReadString(1) != "Data L Start") MsgBox.Show("実データ開始の合図がありません:"+sr.ReadString(0));
@@ -728,7 +717,7 @@ namespace JaldaFen
                 for (int i = 0; i < baseformat.FormatPartType.Count;i++)Data_S[i].Add(new DdDataPart(baseformat,i)); 
             }
 
-            public void Save(DdSW sw, DdDataFormat baseformat,int fnum)
+            public void Save(DdSW sw, DdDataFormat baseformat,int data_l_num)
             {
                 sw.Write("DataL " + Name);
                 int num = Data_S.Count;
@@ -751,8 +740,7 @@ namespace JaldaFen
                         {
 
                             //改行が \n だけ (Mono の TextBox) でも @ にする
-                            string str = Data_S[i][j].Data_S.Replace("\r\n", "@").Replace("\n", "@");
-                            sw.Write(str);
+                            sw.Write(Data_S[i][j].Data_S.Replace("\r\n", "@").Replace("\n", "@"));
                         }
                     }
                     sw.Write("DataL Fpart End");
@@ -761,7 +749,7 @@ namespace JaldaFen
                 sw.Write("DataL End");
             }
 
-            public void Load(DdSR sr, DdDataFormat baseformat,int fnum)
+            public void Load(DdSR sr, DdDataFormat baseformat,int data_l_num)
             {
                 string[] datasplit = sr.ReadString(1).Split(' ');
                 if (datasplit[0] != "DataL")
@@ -779,8 +767,7 @@ namespace JaldaFen
                         if (baseformat.FormatPartType[i] != DdDataFormat.FORMAT.TEXT)Data_S[i][j].Data_S = sr.ReadString(1);
                         else
                         {
-                            string str = sr.ReadString(1).Replace("@", "\r\n");
-                            Data_S[i][j].Data_S = str;
+                            Data_S[i][j].Data_S = sr.ReadString(1).Replace("@", "\r\n");
                         }
                     }
 

@@ -191,7 +191,6 @@ namespace JaldaFen
 				vertexBuffer.Dispose();
 
 			Dispose();
-			Dispose();
 		}
 		public void Dispose()
 		{

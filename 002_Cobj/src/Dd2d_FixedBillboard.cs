@@ -123,7 +123,6 @@ namespace JaldaFen
 				vertexBuffer.Dispose();
 			
 			Dispose();
-			Dispose();
 		}
 		public void Dispose()
 		{

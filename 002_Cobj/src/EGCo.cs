@@ -149,7 +149,7 @@ namespace JaldaFen
             public int NumVert = 0;
             public void Load()
             {
-                int mycount = Int32.Parse(CharSet[3]);
+                int kaisou = Int32.Parse(CharSet[3]);
                 NumVert = Int32.Parse(NextCharSet[0]);
 
                 Mojidata = new List<string>();
@@ -164,7 +164,7 @@ namespace JaldaFen
 
                     if (CharSet[0] == "}")
                     {
-                        if (Int32.Parse(CharSet[1]) == mycount)
+                        if (Int32.Parse(CharSet[1]) == kaisou)
                         {
                             Mojidata.Add(tempString);
                             GetNextLineCharSet(" ");
@@ -176,8 +176,8 @@ namespace JaldaFen
                         string skinweighttype = tempString;
                         GetNextLineCharSet(" ");
 
-                        int a = Int32.Parse(NextCharSet[0]);
-                        if (a == 0)
+                        int num_weights = Int32.Parse(NextCharSet[0]);
+                        if (num_weights == 0)
                         {
                             SkinWeight_OffsetMat.Add("");
                             numDisableSkinWeights++;
@@ -300,8 +300,7 @@ namespace JaldaFen
                         Writer.WriteLine(transmat.Mojidata[1]);
                         break;
                     case "BONE":
-                        int longtemp = GetSkinWeightsNumber(framename);
-                        Writer.WriteLine("BONE { " + longtemp.ToString());
+                        Writer.WriteLine("BONE { " + GetSkinWeightsNumber(framename).ToString());
                         Writer.WriteLine(transmat.Mojidata[1]);
                         Writer.WriteLine(SkinWeight_OffsetMat[b]);
                         break;
@@ -503,8 +502,7 @@ namespace JaldaFen
                 if (nextTempString == null) { NextCharSet = null; return; }
 
                 //区切り文字を変更する。一旦区切り文字を@にする
-                string cc = nextTempString.Replace(bunkatumoji, "@");
-                NextCharSet = cc.Split('@');//@を区切り文字に入れて文章に分割する
+                NextCharSet = nextTempString.Replace(bunkatumoji, "@").Split('@');//@を区切り文字に入れて文章に分割する
 
                 while (NextCharSet[0] == "@" || NextCharSet[0] == "" || NextCharSet[0] ==  " ")
                 {

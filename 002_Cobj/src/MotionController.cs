@@ -67,8 +67,7 @@ namespace JaldaFen
                     switch(Type)
                     {
                         case KEYTYPE.ROTATION:
-                            Quaternion temp = Quaternion.Slerp(anim.Key.rotaKey[framenum_b], anim.Key.rotaKey[framenum_a], frametime);
-                            Data = Matrix.CreateFromQuaternion(temp);
+                            Data = Matrix.CreateFromQuaternion(Quaternion.Slerp(anim.Key.rotaKey[framenum_b], anim.Key.rotaKey[framenum_a], frametime));
                             break;
                         case KEYTYPE.SCALE:
                             Data = anim.Key.scaleKey[framenum_b] * (1 - frametime) + anim.Key.scaleKey[framenum_a] * frametime;
@@ -92,8 +91,8 @@ namespace JaldaFen
             }
             public Matrix GetCalcedKey()
             {
-                Matrix ans = KeyData[1].Data * KeyData[0].Data;
-                ans *= KeyData[2].Data;
+                Matrix ans = KeyData[(int)KEYTYPE.SCALE].Data * KeyData[(int)KEYTYPE.ROTATION].Data;
+                ans *= KeyData[(int)KEYTYPE.TRANLATE].Data;
                 return ans;
             }
         }

@@ -213,7 +213,7 @@ namespace JaldaFen
             int time_all = 0;
             float a = 0;
 
-            for (int b = 0; b < 10; b++)
+            for (int b = 0; b < CO_CONST.TEXNUM; b++)
             {
                 num = Key[b].Key.Count;
                 for (int c = 0; c < num - 1; c++)
@@ -224,7 +224,7 @@ namespace JaldaFen
                         Key_Buffer[b, Key[b].KeyNum[c] + d] = (Key[b].Key[c] + a * d);
                 }
             }
-            for (int b = 10; b < 12; b++)
+            for (int b = CO_CONST.TEXNUM; b < 12; b++)
             {
                 num = Key[b].Key.Count;
                 for (int c = 0; c < num; c++)

@@ -60,8 +60,7 @@ namespace BribeTra
             int max = G_Data.DataSet.GetData_S_Num(TargetFnum, TargetLnum, TargetFPartnum);
             int keisan;
 
-            object hoge = SyoriNaiyou_ComboBox.SelectedItem;
-            switch (hoge as string)
+            switch (SyoriNaiyou_ComboBox.SelectedItem as string)
             {
                 case "加算":
                     int plus;
@@ -141,7 +140,7 @@ namespace BribeTra
                         RefFormat_ComboBox.Items.Add(G_Data.DataSet.GetFormatName(i));
                     break;
                 case 1:
-                    for (int i = 0; i < G_Data.DataSet.GetData_L_Num(selFnum); i++)
+                    for (int i = 0; i < G_Data.DataSet.GetNumData_L(selFnum); i++)
                         RefDataL_ComboBox.Items.Add(G_Data.DataSet.GetData_L_Name(selFnum, i));
                     break;
                 case 2:

@@ -395,15 +395,15 @@ namespace BribeTra
             {
                 if (FormatListBox.SelectedIndex != -1 && FormatListBox.SelectedIndex != CurMouseDownItem)
                 {
-                    int snum2 = FormatListBox.SelectedIndex;
+                    int snum = FormatListBox.SelectedIndex;
                     string str = FormatListBox.Items[CurMouseDownItem].ToString();
                     FormatListBox.Items.RemoveAt(CurMouseDownItem);
-                    FormatListBox.Items.Insert(snum2, str);
+                    FormatListBox.Items.Insert(snum, str);
 
-                    G_Data.DataSet.MoveFormat(CurMouseDownItem, snum2);
+                    G_Data.DataSet.MoveFormat(CurMouseDownItem, snum);
 
-                    FormatListBox.SelectedIndex = snum2;
-                    BaseForm.DataLList.SetDataToForm(snum2);
+                    FormatListBox.SelectedIndex = snum;
+                    BaseForm.DataLList.SetDataToForm(snum);
                 }
                 CurSelectedIndex = -1;
             }
@@ -897,7 +897,7 @@ namespace BribeTra
 
             public void SetDataToForm(int fnum, int datalnum, int fpartnum, int datasnum)
             {
-                bool isgetted = SetDataToGlobal(true);
+                SetDataToGlobal(true);
 
                 CurFormatNum = fnum;
                 CurDataLargeNum = datalnum;
@@ -912,8 +912,7 @@ namespace BribeTra
                 else if (G_Data.DataSet.GetFormatPartType(CurFormatNum, CurFormatPartNum) == DdDataSet.DdDataFormat.FORMAT.TEXT)
                 {
                     TBox.Visible = true;
-                    int cg = G_Data.DataSet.CheckData_S_CanGet(fnum, datalnum, datasnum);
-                    if (cg != -1)
+                    if (G_Data.DataSet.CheckData_S_CanGet(fnum, datalnum, datasnum) != -1)
                         TBox.Text = G_Data.DataSet.GetData_S(fnum, datalnum, fpartnum, datasnum);
                     else
                         TBox.Text = "";
@@ -1169,18 +1168,18 @@ namespace BribeTra
             //! 削除ボタンクリック時関数
             public void ButtonFunc_Delete(object obj, EventArgs args)
             {
-                int numa = FormatPartsList.SelectedIndex;
-                if (numa == -1)
+                int num = FormatPartsList.SelectedIndex;
+                if (num == -1)
                     return;
 
-                FormatPartsList.Items.RemoveAt(numa);
-                G_Data.DataSet.DeleteFormatParts(EditFormatNum, numa);
+                FormatPartsList.Items.RemoveAt(num);
+                G_Data.DataSet.DeleteFormatParts(EditFormatNum, num);
                 if (FormatPartsList.Items.Count != 0)
                 {
-                    if (FormatPartsList.Items.Count == numa)
+                    if (FormatPartsList.Items.Count == num)
                         FormatPartsList.SelectedIndex = 0;
                     else
-                        FormatPartsList.SelectedIndex = numa;
+                        FormatPartsList.SelectedIndex = num;
                 }
                 ListBoxFunc_Click(null, null);
             }

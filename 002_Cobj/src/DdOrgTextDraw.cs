@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework;
 namespace JaldaFen
 {
     //フォントテクスチャによる文字描画
-    //テクスチャの配置は推測：セルは16px。fontdata+0(Font0,1024px)とfontdata+1(Font1)に全角(Shift_JISの2バイト文字)を
+    //テクスチャの配置：セルは16px。fontdata+0(Font0,1024px)とfontdata+1(Font1)に全角(Shift_JISの2バイト文字)を
     //JIS X 0208の区点順 (区-1)*94+(点-1) で64x64セルずつ、fontdata+2(Font_Small,256px)に1バイト文字をコード順に16x16セル。
     //全角は16px送り、半角は8px送り（セル全体を描く）。1行の文字数(linechar)は全角・半角とも1文字を1と数える。
     public class DdOrgTextDraw

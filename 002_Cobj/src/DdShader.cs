@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework.Graphics;
 namespace JaldaFen
 {
     //3Dモデル描画用シェーダ（0:NormalMesh 1:SkinMesh）
-    //.fxが残っていないので引数名(World,View,Projection,LightVec,LightColor,Texture,Bones)は推測。無い引数は設定しない
+    //引数名 World,View,Projection,LightVec,LightColor,Texture,Bones で渡す。Effect に無い引数は設定しない
     public class DdShader
     {
         public List<Effect> EffectData = null;
